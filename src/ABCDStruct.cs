@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+internal struct ABCDStruct
+{
+  public uint A, B, C, D;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum DFXModifiesObject
+{
+  Target,
+  Origin,
+  Specific,
+  Player,
+  MainCamera,
+  None
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum ECurrencyType
+{
+  Standard,
+  Premium,
+  InApp,
+  Lottery
+}

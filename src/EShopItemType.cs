@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum EShopItemType
+{
+  SimpleLock,
+  DeathCoins,
+  InGame,
+  Keys
+}

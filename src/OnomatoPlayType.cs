@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum OnomatoPlayType {
+  PlayNow,
+  PlayNowExclusive,
+  CreateButDontPlay
+}

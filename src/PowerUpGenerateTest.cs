@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PowerUpGenerateTest : MonoBehaviour
+{
+	void OnClick()
+	{
+		PowerUps.Instance.Generate();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TileRotation
+{
+  Rotation0,
+  Rotation90,
+  Rotation180,
+  Rotation270
+}
