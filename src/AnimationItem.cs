@@ -54,7 +54,7 @@ public class AnimationItem
     /// pass of a non-looping clip, plus _clampTime for ClampForever. A looping clip with a negative
     /// time is never stopped.
     /// </summary>
-    public IEnumerator Play(bool i_autoStop, float i_time)
+    public IEnumerator Play(bool i_autoStop, float i_time = -1f)
     {
 		if (p_initialized) {
 			if (_fadeLength >= 0f) {

@@ -39,7 +39,7 @@ public class AnimationManager : MonoBehaviour
 		enabled = false;
     }
 
-    public virtual void Play(string i_clipName, bool i_autoStop, float i_time)
+    public virtual void Play(string i_clipName, bool i_autoStop, float i_time = -1f)
     {
 		// Names that are not in the table are ignored.
 		if (p_table.ContainsKey(i_clipName)) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using CommonPopupsLib;
 
 /// <summary>
 /// GUI logic for the menu screens and popups

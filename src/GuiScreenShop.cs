@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonPopupsLib;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -322,7 +322,7 @@ public class GuiShopItemBox : MonoBehaviour {
         }
         
         // update locks
-        if(_specialType == EShopItemType.Every) {
+        if(_specialType == EShopItemType.SimpleLock) {
             // Every and DeathCoins spend the same way, storing balance minus cost.
             p_locks[p_specialCurrency? MoneyPrice.c_keysLockName: c_coinsLockName] = lockValue - p_cost;
         } else if(_specialType == EShopItemType.DeathCoins) {
@@ -427,7 +427,7 @@ public class GuiShopItemBox : MonoBehaviour {
     
     private void ItemPurchasedActions(bool i_wasUnfolded) {
         int upgradeLevel = 0;
-		if(_specialType == EShopItemType.Every) {
+		if(_specialType == EShopItemType.SimpleLock) {
 			if(!p_isUpgrade) {
                 AnalyticsWrapper.DesignEvent("main:buy:" + p_lock, 1.0f);
                 

@@ -798,13 +798,13 @@ public class HUDLogic : HudNotifyTarget
 	// Powerup
 	// ************************************
 	
-	public void SetPowerup(bool i_active, int i_step)
+	public void SetPowerup(bool i_active, int i_step = 0)
 	{
 		NGUITools.SetActive(_pPowerUp.gameObject, i_active);
 		p_powerupProgress.SetProgress(i_step);
 	}
 
-	public void SetPowerup(PowerUps.EPowerUp i_type, int i_step)
+	public void SetPowerup(PowerUps.EPowerUp i_type, int i_step = 0)
 	{
 		// start or continue animation
 		NGUITools.SetActive(_pPowerUp.gameObject, true);

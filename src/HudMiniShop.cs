@@ -1,5 +1,4 @@
 using UnityEngine;
-using Variables;
 
 /// <summary>
 /// Shows fuel and potion counts in the HUD and toggles the per-level shop buttons from the current

@@ -28,7 +28,7 @@ public class HudShopAvailCheck : MonoBehaviour
             if (result && !string.IsNullOrEmpty(_optionalGVarsFlag))
             {
                 // Special additional variable check
-                result = !(bool)Variables.GVars.Instance._manager.Get(_optionalGVarsFlag);
+                result = !(bool)GVars.Instance._manager.Get(_optionalGVarsFlag);
             }
 
             return result;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Variables;
 
 /// <summary>
 /// One shop entry; decides availability and applies the bought item's effect.

@@ -194,7 +194,7 @@ public class LevelConfig : MonoBehaviour
 				foreach (LevelTipConfig tip in _inGameTips)
 				{
 					string goName;
-					if(tip._trigger._kind == LevelTriggerConfig.ETriggerKind.TILE)
+					if(tip._trigger._kind == LevelTriggerConfig.EKind.None)
 					{
 						goName = "Tip at (" + tip._position.x + "," + tip._position.y + ")";
 					}

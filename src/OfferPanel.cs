@@ -50,7 +50,7 @@ public class OfferPanel : MonoBehaviour
             // The grass compass is offered only if the level allows it and it is not already
             // owned.
             if (lvlConfig._levelFlags._activeFlags.Contains("shop.compass.grass") && 
-                !Variables.GVars.Instance._grassCompass && i < extent)
+                !GVars.Instance._grassCompass && i < extent)
             {
                 // Special check: if we already have the compass, don't show this
                 _items[i++].ConfigSet(_compassConfig);

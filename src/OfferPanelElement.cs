@@ -1,5 +1,4 @@
 using UnityEngine;
-using Variables;
 
 /// <summary>
 /// One offer or key-pack slot; exactly one of the two configs is set at a time.

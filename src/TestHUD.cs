@@ -1,5 +1,4 @@
 using UnityEngine;
-using Variables;
 
 /// <summary>
 /// Debug overlay with two controller buttons and a live fuel readout.

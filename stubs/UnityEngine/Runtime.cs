@@ -470,3 +470,8 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 	}
 }
+
+namespace UnityEngine.Internal
+{
+	// Imported by the game's code (RendererStateCache); nothing in it is used.
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class CoreTests
+{
+	public CoreTests()
+	{
+		Engine.Reset();
+		Engine.Echo = false;
+		Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "core-tests-prefs.txt"));
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+		Engine.AddScene("a", () => { });
+		Engine.AddScene("b", () => { });
+		Engine.LoadScene("a");
+	}
+
+	[Fact]
+	public void SingletonPoliciesFindCreateKeepAndRefuse()
+	{
+		Assert.Null(GVars.Instance);
+		Assert.Contains("Warning: GVars object not found!", Engine.Log);
+		InstanceManager pool = InstanceManager.Instance;
+		LockManager locks = LockManager.Instance;
+		Assert.NotNull(pool);
+		GVars first = new GameObject("first").AddComponent<GVars>();
+		new GameObject("second").AddComponent<GVars>();
+		Assert.Same(first, GVars.Instance);
+		Assert.Contains("Warning: GVars instance already exists!", Engine.Log);
+
+		Application.LoadLevel("b");
+		Engine.Frame();
+		Assert.True(locks);
+		Assert.Same(locks, LockManager.Instance);
+		Assert.False(pool);
+		Assert.False(first);
+		Assert.Null(GVars.Instance);
+	}
+
+	[Fact]
+	public void LockValuesAndTheirListenersSurviveARestart()
+	{
+		List<string> heard = new List<string>();
+		LockManager locks = LockManager.Instance;
+		locks.Listen("shop.coins", (id, v) => heard.Add(id + "=" + v));
+		locks["shop.coins"] = 5;
+		locks["shop.coins"] = 5;
+		locks["shop.coins"] += 2;
+		Assert.Equal(0, locks["never.set"]);
+		Assert.Equal(new[] { "shop.coins=5", "shop.coins=7" }, heard);
+		locks.Flush();
+
+		Engine.Reset();
+		PlayerPrefs.Load();
+		Assert.Equal(7, LockManager.Instance["shop.coins"]);
+	}
+
+	[Fact]
+	public void PooledInstancesAreGivenOutAgain()
+	{
+		GameObject prefab = new GameObject("coin");
+		GameObject a = InstanceManager.Instance.InstanceGet(prefab, Vector3.one, Quaternion.identity);
+		InstanceManager.Instance.InstanceReturn(a);
+		Assert.False(a.activeSelf);
+		GameObject b = InstanceManager.Instance.InstanceGet(prefab, Vector3.zero, Quaternion.identity);
+		Assert.Same(a, b);
+		Assert.True(b.activeSelf);
+	}
+}
