@@ -323,7 +323,7 @@ public class GuiShopItemBox : MonoBehaviour {
         
         // update locks
         if(_specialType == EShopItemType.SimpleLock) {
-            // Every and DeathCoins spend the same way, storing balance minus cost.
+            // SimpleLock and DeathCoins spend the same way, storing balance minus cost.
             p_locks[p_specialCurrency? MoneyPrice.c_keysLockName: c_coinsLockName] = lockValue - p_cost;
         } else if(_specialType == EShopItemType.DeathCoins) {
             p_locks[p_specialCurrency? MoneyPrice.c_keysLockName: c_coinsLockName] = lockValue - p_cost;
