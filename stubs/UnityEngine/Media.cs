@@ -184,11 +184,11 @@ namespace UnityEngine
 		/// <summary>Seen by a camera: enabled, active, and its centre inside some camera's view.</summary>
 		public bool isVisible { get { return p_visible; } }
 
-		bool ComputeVisible()
+		bool ComputeVisible(Object[] cameras)
 		{
 			if(!p_enabled || p_destroyed || !gameObject.activeInHierarchy)
 				return false;
-			foreach(Object o in FindObjectsOfType(typeof(Camera)))
+			foreach(Object o in cameras)
 			{
 				Camera c = (Camera)o;
 				if(!c.enabled || (c.cullingMask & (1 << gameObject.layer)) == 0)
@@ -202,10 +202,11 @@ namespace UnityEngine
 
 		internal static void UpdateVisibility()
 		{
+			Object[] cameras = FindObjectsOfType(typeof(Camera));
 			foreach(Object o in FindObjectsOfType(typeof(Renderer)))
 			{
 				Renderer r = (Renderer)o;
-				bool v = r.ComputeVisible();
+				bool v = r.ComputeVisible(cameras);
 				if(v == r.p_visible)
 					continue;
 				r.p_visible = v;
