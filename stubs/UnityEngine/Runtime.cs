@@ -474,4 +474,5 @@ namespace UnityEngine
 namespace UnityEngine.Internal
 {
 	// Imported by the game's code (RendererStateCache); nothing in it is used.
+	internal static class Namespace { }
 }
