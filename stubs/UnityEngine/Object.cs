@@ -167,6 +167,8 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.p_gameObject = this;
 			c.name = name;
+			if(c is MonoBehaviour)
+				Cloner.InitSerialized(c, componentType, 0);
 			p_components.Add(c);
 			foreach(RequireComponent rq in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach(Type t in new Type[] { rq.m_Type0, rq.m_Type1 })
@@ -603,6 +605,31 @@ namespace UnityEngine
 				}
 			sp_fields[type] = l;
 			return l;
+		}
+
+		/// <summary>As the engine's serializer does for a new script: serialized fields left null get an
+		/// empty array or list, an empty string, or a new instance of their serializable class.</summary>
+		internal static void InitSerialized(object o, Type type, int depth)
+		{
+			foreach(FieldInfo f in SerializedFields(type))
+			{
+				if(f.GetValue(o) != null)
+					continue;
+				Type t = f.FieldType;
+				if(t == typeof(string))
+					f.SetValue(o, "");
+				else if(t.IsArray && t.GetArrayRank() == 1)
+					f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(o, Activator.CreateInstance(t));
+				else if(depth < 7 && t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
+					&& t.Namespace != "System" && !(t.Namespace ?? "").StartsWith("System.") && t.GetConstructor(Type.EmptyTypes) != null)
+				{
+					object v = Activator.CreateInstance(t);
+					InitSerialized(v, t, depth + 1);
+					f.SetValue(o, v);
+				}
+			}
 		}
 
 		static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map)

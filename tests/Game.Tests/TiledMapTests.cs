@@ -7,9 +7,10 @@ public class TiledMapTests
 {
 	TiledMap map;
 	MapDestructibleTile rock;
+	LevelDoor door;
 
-	// A corridor of three tiles, open at both ends (a tunnel), with a wall between tiles 0 and 1
-	// and a destructible rock on tile 2.
+	// A corridor of four tiles, open at both ends (a tunnel), with a wall between tiles 0 and 1,
+	// a closed door on tile 2 and a destructible rock on tile 3.
 	public TiledMapTests()
 	{
 		Engine.Reset();
@@ -20,14 +21,17 @@ public class TiledMapTests
 		wall.transform.parent = floor.transform.parent = prefabs.transform;
 		map = new GameObject("map").AddComponent<TiledMap>();
 		map.transform.position = new Vector3(5f, 0f, -3f);
-		map._mapWidth = 3;
+		map._mapWidth = 4;
 		map._mapHeight = 1;
-		Layout(map._tiles, 3, 1, floor, (x, y) => true);
-		Layout(map._verticalWalls, 4, 1, wall, (x, y) => x == 1);
-		Layout(map._horizontalWalls, 3, 2, wall, (x, y) => true);
+		Layout(map._tiles, 4, 1, floor, (x, y) => true);
+		Layout(map._verticalWalls, 5, 1, wall, (x, y) => x == 1);
+		Layout(map._horizontalWalls, 4, 2, wall, (x, y) => true);
 		rock = new GameObject("rock").AddComponent<MapDestructibleTile>();
 		rock.transform.parent = map.transform;
-		rock.transform.position = map.Tile2World(new Vector2i(2, 0));
+		rock.transform.position = map.Tile2World(new Vector2i(3, 0));
+		door = new GameObject("door").AddComponent<LevelDoor>();
+		door.transform.parent = map.transform;
+		door.transform.position = map.Tile2World(new Vector2i(2, 0));
 		map.Generate();
 	}
 
@@ -53,31 +57,33 @@ public class TiledMapTests
 		Assert.False(Advance(0, 1));
 		Assert.False(map.MovementAllowed(new Vector2i(0, 0), MovementDirection.Right));
 		Assert.False(Advance(1, 2));
+		door.OnSwitchAction(DoorSwitchAction.Open);
+		Assert.True(Advance(1, 2));
 		Assert.False(Advance(2, 3));
 
 		rock.MowerActivationStateChanged(true);
-		Assert.True(Advance(1, 2));
-		Assert.True(Advance(2, 3));
-		Assert.Equal(MovementDirection.Left | MovementDirection.Right, map.GetAllowedMovement(2, 0));
+		Assert.True(Advance(1, 3));
+		Assert.True(Advance(3, 4));
+		Assert.Equal(MovementDirection.Left | MovementDirection.Right, map.GetAllowedMovement(3, 0));
 		rock.MowerActivationStateChanged(false);
-		Assert.False(Advance(1, 2));
+		Assert.False(Advance(2, 3));
 
 		List<Vector2i> destroyed = new List<Vector2i>();
 		map._onTileDestroyed += (m, t) => destroyed.Add(t);
-		map.DestroyTile(new Vector2i(2, 0));
-		Assert.True(Advance(1, 2));
-		Assert.Equal(new[] { new Vector2i(2, 0) }, destroyed);
+		map.DestroyTile(new Vector2i(3, 0));
+		Assert.True(Advance(2, 3));
+		Assert.Equal(new[] { new Vector2i(3, 0) }, destroyed);
 		Assert.Equal(MovementDirection.Right, map.GetAllowedFreeMovement(0, 0));
 	}
 
 	[Fact]
 	public void TilesConvertBothWaysAndTheMapGeneratesAgain()
 	{
-		for(int x = 0; x < 3; ++x)
+		for(int x = 0; x < 4; ++x)
 			Assert.Equal(new Vector2i(x, 0), map.World2Tile(map.Tile2World(new Vector2i(x, 0))));
 		GameObject first = map.TileInstanceGet(new Vector2i(1, 0));
 		Assert.NotNull(map.WallInstanceGet(new Vector2i(1, 0), true));
-		Assert.Null(map.WallInstanceGet(new Vector2i(3, 0), true));
+		Assert.Null(map.WallInstanceGet(new Vector2i(4, 0), true));
 
 		map.Destroy();
 		Assert.False(first);
