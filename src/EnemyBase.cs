@@ -35,6 +35,7 @@ public class EnemyBase : MonoBehaviour
 	private bool p_dead;
 	private float p_freeze;
 	private float p_easeDistance;
+	private Vector2i p_lastCenter = Vector2i.invalid; // centre last stood on, not to be crossed again
 
 	private const float cp_minEase = 0.2f;
 
@@ -352,6 +353,7 @@ public class EnemyBase : MonoBehaviour
 		if(p_movement.Equals(Vector2i.zero))
 		{
 			transform.position = new Vector3(l_center.x, l_pos.y, l_center.z);
+			p_lastCenter = TileCoord;
 			Decide();
 			if(p_movement.Equals(Vector2i.zero))
 			{
@@ -364,6 +366,7 @@ public class EnemyBase : MonoBehaviour
 		if(l_req.x == -p_movement.x && l_req.y == -p_movement.y && !l_req.Equals(Vector2i.zero))
 		{
 			p_movement = l_req;
+			p_lastCenter = Vector2i.invalid;
 			Face(p_movement);
 		}
 
@@ -388,9 +391,10 @@ public class EnemyBase : MonoBehaviour
 		// Distance left to this tile's centre along the step (negative once past it).
 		Vector3 l_dir = new Vector3(p_movement.x, 0.0f, p_movement.y);
 		float l_toCenter = Vector3.Dot(l_center - l_pos, l_dir);
-		if(l_toCenter >= 0.0f && l_step >= l_toCenter)
+		if(l_toCenter >= 0.0f && l_step >= l_toCenter && !p_lastCenter.Equals(TileCoord))
 		{
 			transform.position = new Vector3(l_center.x, l_pos.y, l_center.z);
+			p_lastCenter = TileCoord;
 			if(p_ease == EEase.Out)
 			{
 				p_ease = EEase.None;
@@ -398,7 +402,10 @@ public class EnemyBase : MonoBehaviour
 			OnCenterCrossed(TileCoord);
 			p_reversing = false;
 			Decide();
-			return;
+			// The rest of the step goes on the new way.
+			l_step -= l_toCenter;
+			l_pos = transform.position;
+			l_dir = new Vector3(p_movement.x, 0.0f, p_movement.y);
 		}
 		transform.position = l_pos + l_dir * l_step;
 
