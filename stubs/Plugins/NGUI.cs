@@ -559,3 +559,17 @@ public class ByteReader
 		}
 	}
 }
+
+/// <summary>Sends its function to the target (this object when none) when clicked, with this object as
+/// the argument.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		if(enabled && !string.IsNullOrEmpty(functionName))
+			(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -31,8 +31,11 @@ namespace UnityEngine
 		/// <summary>Exceptions thrown by the game's scripts (the engine logs them and goes on).</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		/// <summary>When false, Debug does not print to the console (it still keeps the log).</summary>
+		/// <summary>When false, Debug does not print (it still keeps the log).</summary>
 		public static bool Echo = true;
+
+		/// <summary>Where Debug prints.</summary>
+		public static System.IO.TextWriter Output = Console.Out;
 
 		class Invocation
 		{
@@ -325,6 +328,17 @@ namespace UnityEngine
 			sp_pendingScene = index;
 			if(op != null)
 				sp_pendingOps.Add(op);
+		}
+
+		/// <summary>Activates a scene's root objects together, then wakes them in order, as a scene load
+		/// does: each Awake can find the objects of the others.</summary>
+		public static void ActivateRoots(IList<GameObject> roots)
+		{
+			foreach(GameObject go in roots)
+				go.p_activeSelf = true;
+			foreach(GameObject go in roots)
+				if(go.activeInHierarchy)
+					ActivationChanged(go, true);
 		}
 
 		/// <summary>Loads a scene at once (the host's first scene).</summary>

@@ -14,7 +14,19 @@ namespace UnityEngine
 		string p_name = "";
 		internal bool p_destroyed;
 
-		public string name { get { return p_name; } set { p_name = value ?? ""; } }
+		/// <summary>A component's name is its object's.</summary>
+		public string name
+		{
+			get { Component c = this as Component; return c != null && c.p_gameObject != null ? c.p_gameObject.name : p_name; }
+			set
+			{
+				Component c = this as Component;
+				if(c != null && c.p_gameObject != null)
+					c.p_gameObject.name = value;
+				else
+					p_name = value ?? "";
+			}
+		}
 		public int GetInstanceID() { return p_id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.p_destroyed; }
@@ -56,7 +68,7 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		/// <summary>Active objects only, as in the engine.</summary>
+		/// <summary>Active objects only, as in the engine; the array's own type is type[].</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> l = new List<Object>();
@@ -70,12 +82,14 @@ namespace UnityEngine
 					if(type.IsInstanceOfType(c) && !c.p_destroyed)
 						l.Add(c);
 			}
-			return l.ToArray();
+			Object[] a = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), l.Count);
+			l.CopyTo(a);
+			return a;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
+			return (T[])FindObjectsOfType(typeof(T));
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }

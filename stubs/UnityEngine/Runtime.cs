@@ -360,7 +360,7 @@ namespace UnityEngine
 		{
 			Engine.Log.Add(s);
 			if(Engine.Echo)
-				Console.WriteLine(s);
+				Engine.Output.WriteLine(s);
 		}
 
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's part: registers the scenes, loads the first one and runs the typed commands.
+/// </summary>
+public static class Host
+{
+	static TextWriter sp_out = Console.Out;
+
+	/// <summary>Loads the menu scene and runs its first frame.</summary>
+	public static void Start(TextWriter i_out)
+	{
+		sp_out = i_out;
+		Engine.Output = i_out;
+		Engine.Reset();
+		PlayerPrefs.Load();
+		Engine.AddScene("menu", MenuScene.Build);
+		Engine.AddScene("world1", () => WorldScene.Build(1));
+		Engine.AddScene("world2", () => WorldScene.Build(2));
+		Engine.AddScene("comic", ComicScene.Build);
+		Engine.LoadScene("menu");
+		Engine.Frame();
+	}
+
+	/// <summary>Runs one command; false at quit.</summary>
+	public static bool Execute(string i_line)
+	{
+		string[] l_words = i_line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if(l_words.Length == 0)
+		{
+			return true;
+		}
+		string l_rest = i_line.Trim().Substring(l_words[0].Length).Trim();
+		try
+		{
+			switch(l_words[0])
+			{
+				case "quit": return false;
+				case "frames": Engine.Frames(int.Parse(l_words[1])); break;
+				case "wait": Engine.RunSeconds(float.Parse(l_words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "tap": Tap(l_rest); break;
+				case "press": Finger(true, l_words); break;
+				case "move": Finger(true, l_words); break;
+				case "release": Input.SetMouse(0, false, Input.mousePosition); Engine.Frames(2); break;
+				case "key": Key(l_words[1]); break;
+				case "tilt": Input.acceleration = new Vector3(F(l_words[1]), F(l_words[2]), F(l_words[3])); Engine.Frame(); break;
+				case "mic": Microphone.wavFile = l_rest; break;
+				case "gui": GUI.Click(l_rest); Engine.Frame(); break;
+				case "pause": Engine.Pause(true); Engine.Frame(); break;
+				case "resume": Engine.Pause(false); Engine.Frame(); break;
+				case "look": sp_out.Write(Look()); break;
+				default: sp_out.WriteLine("unknown command: " + l_words[0]); break;
+			}
+		}
+		catch(Exception e) when(e is FormatException || e is IndexOutOfRangeException)
+		{
+			sp_out.WriteLine("bad arguments: " + i_line.Trim());
+		}
+		if(Application.quitRequested)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>Runs the commands, one a line, and returns what was printed (the tests' start).</summary>
+	public static string Run(string i_commands)
+	{
+		StringWriter l_out = new StringWriter();
+		Start(l_out);
+		foreach(string l_line in i_commands.Split('\n'))
+		{
+			if(!Execute(l_line))
+			{
+				break;
+			}
+		}
+		return l_out.ToString();
+	}
+
+	static float F(string i_text)
+	{
+		return float.Parse(i_text, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static void Finger(bool i_down, string[] i_words)
+	{
+		Input.SetMouse(0, i_down, new Vector3(F(i_words[1]), F(i_words[2]), 0.0f));
+		Engine.Frames(2);
+	}
+
+	static void Key(string i_name)
+	{
+		KeyCode l_key;
+		if(!Enum.TryParse(i_name, true, out l_key))
+		{
+			sp_out.WriteLine("unknown key: " + i_name);
+			return;
+		}
+		Input.SetKey(l_key, true);
+		Input.SetKey(l_key, false);
+		Engine.Frames(2);
+	}
+
+	/// <summary>As UICamera delivers a tap on a widget: OnPress(true), OnPress(false), OnClick.</summary>
+	static void Tap(string i_path)
+	{
+		GameObject l_go = Find(i_path);
+		if(l_go == null)
+		{
+			sp_out.WriteLine("no object: " + i_path);
+			return;
+		}
+		if(l_go.collider == null || !l_go.collider.enabled)
+		{
+			sp_out.WriteLine("does not take taps: " + i_path);
+			return;
+		}
+		l_go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		l_go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		l_go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Engine.Frame();
+	}
+
+	/// <summary>A GameObject.Find path or name, else the first active object whose path ends with it.</summary>
+	static GameObject Find(string i_path)
+	{
+		GameObject l_go = GameObject.Find(i_path);
+		if(l_go != null)
+		{
+			return l_go;
+		}
+		foreach(Transform l_t in Hierarchy())
+		{
+			if(Path(l_t).EndsWith("/" + i_path))
+			{
+				return l_t.gameObject;
+			}
+		}
+		return null;
+	}
+
+	static IEnumerable<Transform> Hierarchy()
+	{
+		List<Transform> l_roots = new List<Transform>();
+		foreach(Transform l_t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			if(l_t.parent == null)
+			{
+				l_roots.Add(l_t);
+			}
+		}
+		Stack<Transform> l_stack = new Stack<Transform>();
+		for(int i = l_roots.Count - 1; i >= 0; --i)
+		{
+			l_stack.Push(l_roots[i]);
+		}
+		while(l_stack.Count > 0)
+		{
+			Transform l_t = l_stack.Pop();
+			yield return l_t;
+			for(int i = l_t.childCount - 1; i >= 0; --i)
+			{
+				if(l_t.GetChild(i).gameObject.activeSelf)
+				{
+					l_stack.Push(l_t.GetChild(i));
+				}
+			}
+		}
+	}
+
+	static string Path(Transform i_t)
+	{
+		return i_t.parent == null ? i_t.name : Path(i_t.parent) + "/" + i_t.name;
+	}
+
+	/// <summary>The screen: texts, what takes taps, what OnGUI drew, and the player's tile.</summary>
+	public static string Look()
+	{
+		StringBuilder l_b = new StringBuilder();
+		l_b.AppendLine("--- scene " + Application.loadedLevelName);
+		foreach(Transform l_t in Hierarchy())
+		{
+			GameObject l_go = l_t.gameObject;
+			UILabel l_label = l_go.GetComponent<UILabel>();
+			if(l_label != null && l_label.enabled)
+			{
+				l_b.AppendLine(Path(l_t) + ": " + l_label.text);
+			}
+			GUIText l_text = l_go.GetComponent<GUIText>();
+			if(l_text != null && l_text.enabled)
+			{
+				l_b.AppendLine(Path(l_t) + ": " + l_text.text);
+			}
+			bool l_taps = l_go.GetComponent<UIButton>() != null || l_go.GetComponent<UIImageButton>() != null || l_go.GetComponent<UICheckbox>() != null
+				|| l_go.GetComponent<GuiNotify>() != null || l_go.GetComponent<HudNotify>() != null;
+			if(l_taps && l_go.collider != null && l_go.collider.enabled)
+			{
+				UICheckbox l_check = l_go.GetComponent<UICheckbox>();
+				l_b.AppendLine("[tap] " + Path(l_t) + (l_check != null ? (l_check.isChecked ? " (on)" : " (off)") : ""));
+			}
+		}
+		foreach(string l_drawn in GUI.Drawn)
+		{
+			l_b.AppendLine("[gui] " + l_drawn);
+		}
+		GameObject l_player = GameObject.FindWithTag("Player");
+		if(l_player != null)
+		{
+			PacManMovement l_move = l_player.GetComponent<PacManMovement>();
+			if(l_move != null)
+			{
+				l_b.AppendLine("[player] tile " + l_move.TileCoord);
+			}
+		}
+		return l_b.ToString();
+	}
+}

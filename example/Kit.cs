@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Helpers for the scene builders: objects are made inactive and woken together at the end, as a
+/// scene load does, so each Awake sees its fields set and the other objects present.
+/// </summary>
+public static class Kit
+{
+	static readonly List<GameObject> sp_roots = new List<GameObject>();
+	static GameObject sp_prefabs;
+
+	public const int c_uiLayer = 5;
+
+	public static GameObject Root(string i_name)
+	{
+		GameObject l_go = new GameObject(i_name);
+		l_go.SetActive(false);
+		sp_roots.Add(l_go);
+		return l_go;
+	}
+
+	public static GameObject Obj(string i_name, GameObject i_parent)
+	{
+		GameObject l_go = new GameObject(i_name);
+		l_go.transform.parent = i_parent.transform;
+		l_go.layer = i_parent.layer;
+		return l_go;
+	}
+
+	public static T Add<T>(GameObject i_parent, string i_name) where T : Component
+	{
+		return Obj(i_name, i_parent).AddComponent<T>();
+	}
+
+	/// <summary>A template object: under an inactive holder, copied by Instantiate.</summary>
+	public static GameObject Prefab(string i_name)
+	{
+		if(sp_prefabs == null)
+		{
+			sp_prefabs = new GameObject("Prefabs");
+			sp_prefabs.SetActive(false);
+		}
+		return Obj(i_name, sp_prefabs);
+	}
+
+	public static UILabel Label(GameObject i_parent, string i_name, string i_text)
+	{
+		UILabel l_label = Add<UILabel>(i_parent, i_name);
+		l_label.text = i_text;
+		l_label.font = Font;
+		return l_label;
+	}
+
+	public static UISprite Sprite(GameObject i_parent, string i_name)
+	{
+		return Add<UISprite>(i_parent, i_name);
+	}
+
+	/// <summary>A widget that takes taps: a box collider and a button.</summary>
+	public static UIButton Button(GameObject i_parent, string i_name)
+	{
+		GameObject l_go = Obj(i_name, i_parent);
+		l_go.layer = c_uiLayer;
+		l_go.AddComponent<BoxCollider>();
+		return l_go.AddComponent<UIButton>();
+	}
+
+	/// <summary>A button that sends a function to a target by name when clicked.</summary>
+	public static UIButton Button(GameObject i_parent, string i_name, GameObject i_target, string i_function)
+	{
+		UIButton l_button = Button(i_parent, i_name);
+		UIButtonMessage l_message = l_button.gameObject.AddComponent<UIButtonMessage>();
+		l_message.target = i_target;
+		l_message.functionName = i_function;
+		return l_button;
+	}
+
+	public static GuiNotify Notify(GameObject i_parent, string i_name, GuiNotifyTarget i_target, int i_parameter)
+	{
+		GuiNotify l_notify = Button(i_parent, i_name).gameObject.AddComponent<GuiNotify>();
+		l_notify._target = i_target;
+		l_notify._parameter = i_parameter;
+		return l_notify;
+	}
+
+	public static T Tween<T>(GameObject i_go, float i_duration) where T : UITweener
+	{
+		T l_tween = i_go.AddComponent<T>();
+		l_tween.duration = i_duration;
+		l_tween.enabled = false;
+		return l_tween;
+	}
+
+	static UIFont sp_font;
+	public static UIFont Font
+	{
+		get
+		{
+			if(sp_font == null)
+			{
+				sp_font = Prefab("Font").AddComponent<UIFont>();
+			}
+			return sp_font;
+		}
+	}
+
+	public static Texture2D Texture()
+	{
+		return new Texture2D(4, 4) { name = "blank" };
+	}
+
+	public static AudioClip Clip(string i_name)
+	{
+		return AudioClip.Silent(i_name, 1.0f);
+	}
+
+	public static TextAsset Text(string i_file)
+	{
+		string l_path = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", i_file);
+		return new TextAsset(System.IO.File.ReadAllText(l_path)) { name = i_file };
+	}
+
+	/// <summary>Ends the builder: every root made since the last call is woken.</summary>
+	public static void Wake()
+	{
+		if(sp_prefabs != null)
+		{
+			sp_prefabs = null;
+		}
+		sp_font = null;
+		Engine.ActivateRoots(sp_roots);
+		sp_roots.Clear();
+	}
+}

@@ -1,0 +1,161 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene 0, the menu: the persistent services, the camera, GuiLogic with every screen and popup,
+/// the menu shop, the info manual and the level modes.
+/// </summary>
+public static class MenuScene
+{
+	public static void Build()
+	{
+		Services();
+
+		GameObject l_camera = Kit.Root("Camera");
+		l_camera.tag = "MainCamera";
+		l_camera.AddComponent<Camera>();
+		l_camera.AddComponent<UICamera>().eventReceiverMask = 0;
+		l_camera.AddComponent<ImageEffectBase>().enabled = false;
+		l_camera.transform.position = new Vector3(0.0f, 0.0f, -10.0f);
+
+		GameObject l_ui = Kit.Root("UI");
+		l_ui.layer = Kit.c_uiLayer;
+		GuiLogic l_logic = l_ui.AddComponent<GuiLogic>();
+		GameObject l_go = l_ui;
+
+		l_logic._mainMenuScreen = MainMenu(l_ui, l_go);
+		l_logic._worldSelectScreen = Worlds(l_ui, l_logic);
+		l_logic._stageSelectScreen = Stages(l_ui, l_logic);
+		l_logic._controlSelectScreen = Controls(l_ui, l_logic);
+		l_logic._creditsScreen = Credits(l_ui, l_go);
+		l_logic._slotsScreen = Slots(l_ui, l_go);
+		l_logic._noCoinsPopup = Popups.NoCoins(l_ui, l_logic);
+		l_logic._noKeysPopup = Popups.NoKeys(l_ui, l_logic);
+		l_logic._genericPopup = Popups.Generic(l_ui, l_logic);
+		l_logic._dealPanel = Kit.Obj("DealPanel", l_ui);
+		ShopUi.Build(l_ui, l_logic, null);
+		Manual.Build(l_ui);
+
+		LevelModes l_modes = Kit.Root("LevelModes").AddComponent<LevelModes>();
+		l_modes._worlds = new LevelModesWorldData[2];
+		for(int w = 0; w < 2; ++w)
+		{
+			l_modes._worlds[w] = new LevelModesWorldData { _levels = new LevelModeConfig.ELevelType[10] };
+		}
+		Kit.Wake();
+	}
+
+	/// <summary>The persistent objects the first scene holds (each destroys itself when it comes again).</summary>
+	static void Services()
+	{
+		GameObject l_isc = Kit.Root("ISC");
+		l_isc.AddComponent<ISC>();
+		l_isc.AddComponent<UTime>();
+
+		LevelLoader l_loader = Kit.Root("LevelLoader").AddComponent<LevelLoader>();
+		l_loader._mainTexture = new Texture2D[] { Kit.Texture() };
+		l_loader._barBackground = Kit.Texture();
+		l_loader._barImage = Kit.Texture();
+		l_loader._tips = new string[] { "loading-tip" };
+
+		GLang l_lang = Kit.Root("GLang").AddComponent<GLang>();
+		l_lang._languageFiles = new LangItem[] { new LangItem { _lang = SystemLanguage.English, _textFile = Kit.Text("english.txt"), _additionalFiles = new TextAsset[0] } };
+
+		Kit.Root("GShopPriceList").AddComponent<GShopPriceList>();
+		Kit.Root("InfoManualData").AddComponent<InfoManualData>();
+		Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
+		Kit.Root("SocialWrapper").AddComponent<SocialWrapper>().enabled = false;
+		Kit.Root("AudioManager").AddComponent<AudioManager>();
+	}
+
+	static GuiScreen MainMenu(GameObject i_ui, GameObject i_logic)
+	{
+		GameObject l_screen = Kit.Obj("MainMenu", i_ui);
+		GuiScreenMainMenu l_menu = l_screen.AddComponent<GuiScreenMainMenu>();
+		l_menu._logoAnchor = Kit.Add<UIAnchor>(l_screen, "Logo");
+		Kit.Tween<TweenScale>(l_menu._logoAnchor.gameObject, 0.5f).to = Vector3.one;
+		Kit.Tween<TweenColor>(l_menu._logoAnchor.gameObject, 0.5f);
+		l_menu._playButton = Kit.Button(l_screen, "Play", i_logic, "ActivateWorldSelect");
+		TweenPosition l_slide = l_menu._playButton.gameObject.AddComponent<TweenPosition>();
+		l_slide.from = new Vector3(0.0f, -400.0f, 0.0f);
+		l_slide.duration = 0.5f;
+		l_menu._shopButton = Kit.Button(l_screen, "Shop", i_logic, "ActivateShop");
+		Kit.Button(l_screen, "Lottery", i_logic, "ActivateLottery");
+		Kit.Button(l_screen, "Credits", i_logic, "ActivateCredits");
+		Kit.Button(l_screen, "Quit", i_logic, "ExitApp");
+		UIButton l_tap = Kit.Button(l_screen, "TapToGo");
+		UICheckbox l_check = l_tap.gameObject.AddComponent<UICheckbox>();
+		l_check.eventReceiver = i_logic;
+		l_check.functionName = "OnTouchCheck";
+		l_check.startsChecked = false;
+		l_tap.gameObject.AddComponent<GuiLockValueCheckbox>()._lockName = "settings.tapToGo";
+		return l_menu;
+	}
+
+	static GuiScreen Worlds(GameObject i_ui, GuiLogic i_logic)
+	{
+		GameObject l_screen = Kit.Obj("Worlds", i_ui);
+		GuiScreenWorld l_worlds = l_screen.AddComponent<GuiScreenWorld>();
+		l_worlds._grid = Kit.Add<GuiSpringPosition>(l_screen, "Grid");
+		l_worlds._worldButtons = new UIButton[2];
+		for(int w = 1; w <= 2; ++w)
+		{
+			GuiNotify l_button = Kit.Notify(l_worlds._grid.gameObject, "World" + w, i_logic, w);
+			l_worlds._worldButtons[w - 1] = l_button.GetComponent<UIButton>();
+			Kit.Obj("SprLocked", l_button.gameObject);
+			GameObject l_stats = Kit.Obj("Stats", l_button.gameObject);
+			UILabel l_percent = Kit.Label(l_stats, "Percentage", "");
+			l_percent.gameObject.AddComponent<GuiWorldPercentageLabel>()._numWorld = w;
+			Kit.Obj("WorldOff", l_button.gameObject);
+		}
+		Kit.Button(l_screen, "Back", i_logic.gameObject, "ActivateMainMenu");
+		return l_worlds;
+	}
+
+	static GuiScreenStage Stages(GameObject i_ui, GuiLogic i_logic)
+	{
+		GameObject l_screen = Kit.Obj("Stages", i_ui);
+		GuiScreenStage l_stages = l_screen.AddComponent<GuiScreenStage>();
+		GameObject l_box = Kit.Prefab("LevelBox");
+		l_box.layer = Kit.c_uiLayer;
+		l_box.AddComponent<BoxCollider>();
+		l_box.AddComponent<UIButton>();
+		l_box.AddComponent<GuiNotify>();
+		Kit.Label(l_box, "Number", "");
+		GuiLevelBox l_levelBox = l_box.AddComponent<GuiLevelBox>();
+		l_stages._levelBoxPrefab = l_box;
+		l_stages._guiLogic = i_logic;
+		l_stages._tittle = Kit.Label(l_screen, "Title", "");
+		l_stages._topGrid = Kit.Add<GuiSpringPosition>(l_screen, "TopGrid");
+		l_stages._bottomGrid = Kit.Add<GuiSpringPosition>(l_screen, "BottomGrid");
+		Kit.Button(l_screen, "Back", i_logic.gameObject, "ActivateWorldSelect");
+		return l_stages;
+	}
+
+	static GuiScreen Controls(GameObject i_ui, GuiLogic i_logic)
+	{
+		GameObject l_screen = Kit.Obj("Controls", i_ui);
+		GuiScreen l_controls = l_screen.AddComponent<GuiScreen>();
+		Kit.Notify(l_screen, "Pad", i_logic, 0);
+		Kit.Notify(l_screen, "Touch", i_logic, 1);
+		return l_controls;
+	}
+
+	static GuiScreen Credits(GameObject i_ui, GameObject i_logic)
+	{
+		GameObject l_screen = Kit.Obj("Credits", i_ui);
+		GuiScreenCredits l_credits = l_screen.AddComponent<GuiScreenCredits>();
+		Kit.Label(l_screen, "Text", "credits");
+		Kit.Button(l_screen, "Web").gameObject.AddComponent<GuiButtonUrlShow>()._url = "http://localhost/";
+		Kit.Button(l_screen, "Back", i_logic, "ActivateMainMenu");
+		return l_credits;
+	}
+
+	static GuiScreenSlotMachine Slots(GameObject i_ui, GameObject i_logic)
+	{
+		GameObject l_screen = Kit.Obj("Slots", i_ui);
+		GuiScreenSlotMachine l_slots = l_screen.AddComponent<GuiScreenSlotMachine>();
+		l_slots._messageLabel = Kit.Label(l_screen, "Message", "");
+		Kit.Button(l_screen, "Back", i_logic, "ActivateMainMenu");
+		return l_slots;
+	}
+}
