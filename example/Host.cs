@@ -191,6 +191,11 @@ public static class Host
 			{
 				l_b.AppendLine(Path(l_t) + ": " + l_label.text);
 			}
+			UISprite l_sprite = l_go.GetComponent<UISprite>();
+			if(l_sprite != null && l_sprite.enabled && !string.IsNullOrEmpty(l_sprite.spriteName))
+			{
+				l_b.AppendLine(Path(l_t) + " [sprite] " + l_sprite.spriteName);
+			}
 			GUIText l_text = l_go.GetComponent<GUIText>();
 			if(l_text != null && l_text.enabled)
 			{

@@ -122,6 +122,17 @@ public static class MenuScene
 		l_box.AddComponent<GuiNotify>();
 		Kit.Label(l_box, "Number", "");
 		GuiLevelBox l_levelBox = l_box.AddComponent<GuiLevelBox>();
+		l_levelBox._darkMode = Kit.Sprite(l_box, "Dark");
+		l_levelBox._puzzleMode = Kit.Sprite(l_box, "Puzzle");
+		l_levelBox._timeMode = Kit.Sprite(l_box, "Time");
+		l_levelBox._surviveMode = Kit.Sprite(l_box, "Survive");
+		foreach(UISprite l_mode in new UISprite[] { l_levelBox._darkMode, l_levelBox._puzzleMode, l_levelBox._timeMode, l_levelBox._surviveMode })
+		{
+			l_mode.spriteName = "mode " + l_mode.name.ToLower();
+		}
+		l_levelBox._completeTrophy = Kit.Add<UISlicedSprite>(l_box, "CompleteTrophy");
+		l_levelBox._timeTrophy = Kit.Add<UISlicedSprite>(l_box, "TimeTrophy");
+		l_levelBox._killsTrophy = Kit.Add<UISlicedSprite>(l_box, "KillsTrophy");
 		l_stages._levelBoxPrefab = l_box;
 		l_stages._guiLogic = i_logic;
 		l_stages._tittle = Kit.Label(l_screen, "Title", "");

@@ -106,7 +106,7 @@ public class Comic : MonoBehaviour {
 		if(p_maySkip) {
 			p_maySkip = false;
 			StopAllCoroutines();
-			ISC.Instance.LevelLoad(1);
+			ISC.Instance.LevelLoad(1, 0);
 		}
 	}
 	
@@ -162,6 +162,6 @@ public class Comic : MonoBehaviour {
 		p_maySkip = false;
 		yield return StartCoroutine(_textBox.HideAndWait());
 		
-		ISC.Instance.LevelLoad(1);
+		ISC.Instance.LevelLoad(1, 0);
 	}
 }
