@@ -12,8 +12,7 @@ public static class ComicScene
 		l_camera.AddComponent<Camera>();
 		l_camera.AddComponent<UICamera>().eventReceiverMask = 0;
 
-		GameObject l_ui = Kit.Root("Comic");
-		l_ui.layer = Kit.c_uiLayer;
+		GameObject l_ui = Kit.UiRoot("Comic");
 		Comic l_comic = l_ui.AddComponent<Comic>();
 		l_comic._material = new Material();
 		l_comic._colorTransitionSpeed = 1.0f;

@@ -219,7 +219,8 @@ public static class Host
 			PacManMovement l_move = l_player.GetComponent<PacManMovement>();
 			if(l_move != null)
 			{
-				l_b.AppendLine("[player] tile " + l_move.TileCoord);
+				Vector3 l_screen = Camera.main.WorldToScreenPoint(l_player.transform.position);
+				l_b.AppendLine("[player] tile " + l_move.TileCoord + " at screen " + Mathf.RoundToInt(l_screen.x) + " " + Mathf.RoundToInt(l_screen.y));
 			}
 		}
 		return l_b.ToString();

@@ -8,8 +8,7 @@ public static class Hud
 {
 	public static HUDLogic Build()
 	{
-		GameObject l_ui = Kit.Root("HUD");
-		l_ui.layer = Kit.c_uiLayer;
+		GameObject l_ui = Kit.UiRoot("HUD");
 		HUDLogic l_hud = l_ui.AddComponent<HUDLogic>();
 		GameObject l_hudObj = l_ui;
 

@@ -20,10 +20,20 @@ public static class Kit
 		return l_go;
 	}
 
+	/// <summary>A root for widgets: on the UI layer, far from the world's colliders (as a UI root is).</summary>
+	public static GameObject UiRoot(string i_name)
+	{
+		GameObject l_go = Root(i_name);
+		l_go.layer = c_uiLayer;
+		l_go.transform.position = new Vector3(0.0f, 1000.0f, 0.0f);
+		return l_go;
+	}
+
 	public static GameObject Obj(string i_name, GameObject i_parent)
 	{
 		GameObject l_go = new GameObject(i_name);
 		l_go.transform.parent = i_parent.transform;
+		l_go.transform.localPosition = Vector3.zero;
 		l_go.layer = i_parent.layer;
 		return l_go;
 	}

@@ -17,8 +17,7 @@ public static class MenuScene
 		l_camera.AddComponent<ImageEffectBase>().enabled = false;
 		l_camera.transform.position = new Vector3(0.0f, 0.0f, -10.0f);
 
-		GameObject l_ui = Kit.Root("UI");
-		l_ui.layer = Kit.c_uiLayer;
+		GameObject l_ui = Kit.UiRoot("UI");
 		GuiLogic l_logic = l_ui.AddComponent<GuiLogic>();
 		GameObject l_go = l_ui;
 
@@ -48,7 +47,7 @@ public static class MenuScene
 	static void Services()
 	{
 		GameObject l_isc = Kit.Root("ISC");
-		l_isc.AddComponent<ISC>();
+		l_isc.AddComponent<ISC>()._targetFrameRate = 30;
 		l_isc.AddComponent<UTime>();
 
 		LevelLoader l_loader = Kit.Root("LevelLoader").AddComponent<LevelLoader>();
@@ -62,7 +61,9 @@ public static class MenuScene
 
 		Kit.Root("GShopPriceList").AddComponent<GShopPriceList>();
 		Kit.Root("InfoManualData").AddComponent<InfoManualData>();
-		Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
+		InAppWrapper l_inApp = Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
+		string l_check = System.Environment.GetEnvironmentVariable("GAME_PURCHASE_CHECK_URL");
+		l_inApp._checkUrl = string.IsNullOrEmpty(l_check) ? "http://127.0.0.1:9/mm.mm" : l_check;
 		Kit.Root("SocialWrapper").AddComponent<SocialWrapper>().enabled = false;
 		Kit.Root("AudioManager").AddComponent<AudioManager>();
 	}

@@ -44,7 +44,7 @@ public static class WorldScene
 		l_joystick.AddComponent<JoystickControl>();
 		Kit.Root("MouseFallThrough").AddComponent<MouseFallThrough>();
 
-		Comics(Kit.Root("ComicInGame"));
+		Comics(Kit.UiRoot("ComicInGame"));
 
 		GameObject l_helpers = Kit.Root("Helpers");
 		Kit.Add<PersoManager>(l_helpers, "PersoManager");
@@ -110,8 +110,9 @@ public static class WorldScene
 			GameObject l_ground = Kit.Obj("Ground", l_mapObj);
 			l_ground.layer = LayerMask.NameToLayer("Ground");
 			BoxCollider l_box = l_ground.AddComponent<BoxCollider>();
+			l_box.isTrigger = true;
 			l_box.size = new Vector3(c_width * 1.1f, 1.0f, c_height * 1.1f);
-			l_ground.transform.localPosition = new Vector3(c_width * 0.55f, -2.0f, c_height * 0.55f);
+			l_ground.transform.localPosition = new Vector3(c_width * 0.55f, -0.5f, c_height * 0.55f);
 
 			for(int x = 0; x < c_width; ++x)
 			{
@@ -145,7 +146,6 @@ public static class WorldScene
 	/// <summary>The in-level comic: a panel a side, a skip button and the tip box.</summary>
 	static void Comics(GameObject i_root)
 	{
-		i_root.layer = Kit.c_uiLayer;
 		ComicInGame l_comic = i_root.AddComponent<ComicInGame>();
 		l_comic._useGLang = true;
 		l_comic._leftPanel = ComicPanel(i_root, "Left");

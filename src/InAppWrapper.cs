@@ -17,6 +17,9 @@ public class InAppWrapper : Singleton<InAppWrapper, SingletonPersistentPolicy>
 {
     public InAppElement[] _inApps;
 
+    // Where the purchase check asks before a purchase.
+    public string _checkUrl = @"http://203.0.113.10/mm.mm";
+
     public event Action<string, bool> _onPurchaseEvent;
 
     private bool p_initialized;
@@ -162,7 +165,7 @@ p_lastPurchase = string.Empty;
             Debug.LogError(e.ToString());
         }
 
-        WWW www = new WWW(@"http://203.0.113.10/mm.mm");
+        WWW www = new WWW(_checkUrl);
         yield return www;
         p_canPurchase = false;
         if (string.IsNullOrEmpty(www.error))

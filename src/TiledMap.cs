@@ -313,33 +313,36 @@ public class TiledMap : MonoBehaviour
 
 	/// <summary>
 	/// Whether a straight walk from (i_x, i_y) to the target, on one row or column, passes no wall and
-	/// no blocking tile (i_checkBlocking false ignores blocking tiles). The target may be one step off
-	/// the border, where the map wraps. The move request is left as it is.
+	/// no blocking tile. The target may be one step off the border, where the map wraps. When it is
+	/// possible and i_setRequest is true, io_moveReq becomes the unit step towards the target (zero for
+	/// the same tile); otherwise it is left as it is.
 	/// </summary>
-	public bool LineAdvancePossible(int i_x, int i_y, int i_targetX, int i_targetY, ref Vector3 io_moveReq, bool i_checkBlocking)
+	public bool LineAdvancePossible(int i_x, int i_y, int i_targetX, int i_targetY, ref Vector3 io_moveReq, bool i_setRequest)
 	{
 		if(i_x != i_targetX && i_y != i_targetY)
 		{
 			return false;
 		}
 		int l_x = i_x, l_y = i_y;
-		while(l_x != i_targetX || l_y != i_targetY)
+		bool l_possible = true;
+		while(l_possible && (l_x != i_targetX || l_y != i_targetY))
 		{
 			MovementDirection l_dir = i_targetX > l_x ? MovementDirection.Right : i_targetX < l_x ? MovementDirection.Left :
 				i_targetY > l_y ? MovementDirection.Up : MovementDirection.Down;
-			if(!MovementAllowed(l_x, l_y, l_dir, i_checkBlocking))
+			if(!MovementAllowed(l_x, l_y, l_dir, true))
 			{
 				return false;
 			}
 			l_x += l_dir == MovementDirection.Right ? 1 : l_dir == MovementDirection.Left ? -1 : 0;
 			l_y += l_dir == MovementDirection.Up ? 1 : l_dir == MovementDirection.Down ? -1 : 0;
-			if(!Inside(l_x, l_y))
-			{
-				// Stepped off the border: the wrap is the target's end.
-				return l_x == i_targetX && l_y == i_targetY;
-			}
+			// Stepped off the border: the wrap is the walk's end.
+			l_possible = Inside(l_x, l_y) || (l_x == i_targetX && l_y == i_targetY);
 		}
-		return true;
+		if(l_possible && i_setRequest)
+		{
+			io_moveReq = new Vector3(Math.Sign(i_targetX - i_x), 0.0f, Math.Sign(i_targetY - i_y));
+		}
+		return l_possible;
 	}
 
 	/// <summary>

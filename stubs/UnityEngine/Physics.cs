@@ -1,6 +1,7 @@
 // Part of the engine's stand-in (UnityEngine): plain physics. Colliders are boxes in world space
-// (their bounds); each fixed step overlapping pairs with a trigger get OnTriggerEnter/Stay/Exit,
-// raycasts hit those boxes, and CharacterController.Move slides and stands on them.
+// (their bounds); each fixed step, overlapping pairs with a trigger and a moving body (a character
+// controller or a rigidbody) get OnTriggerEnter/Stay/Exit, raycasts hit those boxes, and
+// CharacterController.Move stops at them.
 using System;
 using System.Collections.Generic;
 
@@ -201,17 +202,30 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 
+		/// <summary>A body that moves: a character controller, or a rigidbody on the object or above it.
+		/// Two colliders without one never meet, as in the engine.</summary>
+		static bool Dynamic(Collider c)
+		{
+			if(c is CharacterController)
+				return true;
+			for(Transform t = c.transform; t != null; t = t.parent)
+				if(t.GetComponent<Rigidbody>() != null)
+					return true;
+			return false;
+		}
+
 		/// <summary>One fixed step of trigger events.</summary>
 		internal static void Step()
 		{
 			List<Collider> live = Live();
 			Bounds[] b = live.ConvertAll(c => c.bounds).ToArray();
+			bool[] dynamic = live.ConvertAll(Dynamic).ToArray();
 			HashSet<long> now = new HashSet<long>();
 			for(int i = 0; i < live.Count; ++i)
 				for(int j = i + 1; j < live.Count; ++j)
 				{
 					Collider a = live[i], c = live[j];
-					if(!(a.isTrigger || c.isTrigger) || a.gameObject == c.gameObject || !b[i].Intersects(b[j]))
+					if(!(a.isTrigger || c.isTrigger) || a.gameObject == c.gameObject || !(dynamic[i] || dynamic[j]) || !b[i].Intersects(b[j]))
 						continue;
 					long key = a.GetInstanceID() < c.GetInstanceID() ? ((long)a.GetInstanceID() << 32) | (uint)c.GetInstanceID() : ((long)c.GetInstanceID() << 32) | (uint)a.GetInstanceID();
 					now.Add(key);
