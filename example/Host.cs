@@ -196,6 +196,11 @@ public static class Host
 			{
 				l_b.AppendLine(Path(l_t) + " [sprite] " + l_sprite.spriteName);
 			}
+			UITexture l_texture = l_go.GetComponent<UITexture>();
+			if(l_texture != null && l_texture.enabled)
+			{
+				l_b.AppendLine(Path(l_t) + " [texture]");
+			}
 			GUIText l_text = l_go.GetComponent<GUIText>();
 			if(l_text != null && l_text.enabled)
 			{

@@ -20,6 +20,13 @@ public static class MenuScene
 		GameObject l_ui = Kit.UiRoot("UI");
 		GuiLogic l_logic = l_ui.AddComponent<GuiLogic>();
 		GameObject l_go = l_ui;
+		UIRoot l_root = l_ui.AddComponent<UIRoot>();
+		DemoLogo l_demo = Kit.Add<UITexture>(l_ui, "DemoLogo").gameObject.AddComponent<DemoLogo>();
+		l_demo._uiRoot = l_root;
+		l_demo._moveAround = true;
+		Kit.Label(l_ui, "Title", "").gameObject.AddComponent<LocalizedUILabel>()._key = "menu-title";
+		Kit.Label(l_ui, "Coins", "").gameObject.AddComponent<GuiLockValueLabel>()._lockName = "coins";
+		Kit.Label(l_ui, "Keys", "").gameObject.AddComponent<GuiLockValueLabel>()._lockName = "keys";
 
 		l_logic._mainMenuScreen = MainMenu(l_ui, l_go);
 		l_logic._worldSelectScreen = Worlds(l_ui, l_logic);
@@ -38,7 +45,7 @@ public static class MenuScene
 		l_modes._worlds = new LevelModesWorldData[2];
 		for(int w = 0; w < 2; ++w)
 		{
-			l_modes._worlds[w] = new LevelModesWorldData { _levels = new LevelModeConfig.ELevelType[10] };
+			l_modes._worlds[w] = new LevelModesWorldData { _levels = (LevelModeConfig.ELevelType[])WorldScene.s_modes.Clone() };
 		}
 		Kit.Wake();
 	}
@@ -47,7 +54,9 @@ public static class MenuScene
 	static void Services()
 	{
 		GameObject l_isc = Kit.Root("ISC");
-		l_isc.AddComponent<ISC>()._targetFrameRate = 30;
+		ISC l_iscScript = l_isc.AddComponent<ISC>();
+		l_iscScript._targetFrameRate = 30;
+		l_iscScript._demoBuild = System.Environment.GetEnvironmentVariable("GAME_DEMO") == "1";
 		l_isc.AddComponent<UTime>();
 
 		LevelLoader l_loader = Kit.Root("LevelLoader").AddComponent<LevelLoader>();
@@ -57,7 +66,23 @@ public static class MenuScene
 		l_loader._tips = new string[] { "loading-tip" };
 
 		GLang l_lang = Kit.Root("GLang").AddComponent<GLang>();
-		l_lang._languageFiles = new LangItem[] { new LangItem { _lang = SystemLanguage.English, _textFile = Kit.Text("english.txt"), _additionalFiles = new TextAsset[0] } };
+		l_lang._languageFiles = new LangItem[]
+		{
+			new LangItem { _lang = SystemLanguage.English, _textFile = Kit.Text("english.txt"), _additionalFiles = new TextAsset[0] },
+			new LangItem { _lang = SystemLanguage.Spanish, _textFile = Kit.Text("spanish.txt"), _additionalFiles = new TextAsset[0] }
+		};
+		string l_forced = System.Environment.GetEnvironmentVariable("GAME_LANGUAGE");
+		if(!string.IsNullOrEmpty(l_forced))
+		{
+			l_lang._forcedLanguage = (SystemLanguage)System.Enum.Parse(typeof(SystemLanguage), l_forced, true);
+		}
+		// Spanish texts print with their own font, a little lower.
+		FontChanger l_fonts = Kit.Root("FontChanger").AddComponent<FontChanger>();
+		UIFont l_spanishFont = Kit.Prefab("SpanishFont").AddComponent<UIFont>();
+		l_fonts._fontReplacers = new FontChangerItem[]
+		{
+			new FontChangerItem { _language = SystemLanguage.Spanish, _fontReplacements = new UIFontPair[] { new UIFontPair { _originalFont = Kit.Font, _targetFont = l_spanishFont, _labelOffset = new Vector3(0.0f, -2.0f, 0.0f) } } }
+		};
 
 		Kit.Root("GShopPriceList").AddComponent<GShopPriceList>();
 		Kit.Root("InfoManualData").AddComponent<InfoManualData>();
@@ -66,6 +91,13 @@ public static class MenuScene
 		l_inApp._checkUrl = string.IsNullOrEmpty(l_check) ? "http://127.0.0.1:9/mm.mm" : l_check;
 		Kit.Root("SocialWrapper").AddComponent<SocialWrapper>().enabled = false;
 		Kit.Root("AudioManager").AddComponent<AudioManager>();
+
+		GameObject l_intro = Kit.Root("Intro");
+		FirstStartGame l_first = l_intro.AddComponent<FirstStartGame>();
+		l_first._videoFile = "intro.mp4";
+		l_first._mainAudio = l_intro.AddComponent<AudioSource>();
+		l_first._mainAudio.clip = Kit.Clip("menu-music");
+		l_first._mainAudio.playOnAwake = false;
 	}
 
 	static GuiScreen MainMenu(GameObject i_ui, GameObject i_logic)
@@ -102,11 +134,11 @@ public static class MenuScene
 		{
 			GuiNotify l_button = Kit.Notify(l_worlds._grid.gameObject, "World" + w, i_logic, w);
 			l_worlds._worldButtons[w - 1] = l_button.GetComponent<UIButton>();
-			Kit.Obj("SprLocked", l_button.gameObject);
+			Kit.Sprite(Kit.Obj("SprLocked", l_button.gameObject), "Lock").spriteName = "lock";
 			GameObject l_stats = Kit.Obj("Stats", l_button.gameObject);
 			UILabel l_percent = Kit.Label(l_stats, "Percentage", "");
 			l_percent.gameObject.AddComponent<GuiWorldPercentageLabel>()._numWorld = w;
-			Kit.Obj("WorldOff", l_button.gameObject);
+			Kit.Sprite(Kit.Obj("WorldOff", l_button.gameObject), "Off").spriteName = "world off";
 		}
 		Kit.Button(l_screen, "Back", i_logic.gameObject, "ActivateMainMenu");
 		return l_worlds;
@@ -139,8 +171,19 @@ public static class MenuScene
 		l_stages._tittle = Kit.Label(l_screen, "Title", "");
 		l_stages._topGrid = Kit.Add<GuiSpringPosition>(l_screen, "TopGrid");
 		l_stages._bottomGrid = Kit.Add<GuiSpringPosition>(l_screen, "BottomGrid");
+		l_stages._levelBoxKills = SpecialBox(l_screen, "KillsBox");
+		l_stages._levelBoxTime = SpecialBox(l_screen, "TimeBox");
 		Kit.Button(l_screen, "Back", i_logic.gameObject, "ActivateWorldSelect");
 		return l_stages;
+	}
+
+	static GuiLevelSpecialBox SpecialBox(GameObject i_screen, string i_name)
+	{
+		GameObject l_box = Kit.Button(i_screen, i_name).gameObject;
+		l_box.AddComponent<GuiNotify>();
+		GuiLevelSpecialBox l_special = l_box.AddComponent<GuiLevelSpecialBox>();
+		l_special._lockValueLabel = Kit.Label(l_box, "Value", "");
+		return l_special;
 	}
 
 	static GuiScreen Controls(GameObject i_ui, GuiLogic i_logic)

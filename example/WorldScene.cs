@@ -9,6 +9,15 @@ public static class WorldScene
 	public const int c_width = 6;
 	public const int c_height = 4;
 
+	/// <summary>Each level's mode (the menu's LevelModes shows the same).</summary>
+	public static readonly LevelModeConfig.ELevelType[] s_modes =
+	{
+		LevelModeConfig.ELevelType.Normal, LevelModeConfig.ELevelType.Dark, LevelModeConfig.ELevelType.TimeAttack,
+		LevelModeConfig.ELevelType.TimeSurvive, LevelModeConfig.ELevelType.Puzzle, LevelModeConfig.ELevelType.Normal,
+		LevelModeConfig.ELevelType.Normal, LevelModeConfig.ELevelType.Normal, LevelModeConfig.ELevelType.Normal,
+		LevelModeConfig.ELevelType.Normal
+	};
+
 	public static void Build(int i_world)
 	{
 		GameObject l_camera = Kit.Root("Camera");
@@ -104,6 +113,8 @@ public static class WorldScene
 			LevelConfig l_config = l_mapObj.AddComponent<LevelConfig>();
 			l_config._fuelConfig._initialFuel = 10;
 			l_config._levelModeConfig._badGrassToDie = 0;
+			l_config._levelModeConfig._mode = s_modes[l];
+			l_config._levelModeConfig._time = 60.0f;
 			l_config._playerConfig._normalSpeed = 3.0f;
 			l_config._playerConfig._highSpeed = 4.5f;
 

@@ -440,7 +440,7 @@ namespace UnityEngine
 				string v = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
 				b.Append(t).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
-			File.WriteAllText(path, b.ToString(), Encoding.UTF8);
+			File.WriteAllText(path, b.ToString(), new UTF8Encoding(false));
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }

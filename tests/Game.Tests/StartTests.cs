@@ -7,12 +7,50 @@ using Xunit;
 /// </summary>
 public static class Start
 {
-	public static string Run(string i_commands)
+	public static string Prefs;
+
+	/// <summary>Runs the commands from a first start; the given locks (id, value, ...) are set once
+	/// the menu is up, as earlier play would have left them.</summary>
+	public static string Run(string i_commands, params object[] i_locks)
 	{
-		string l_prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
-		Environment.SetEnvironmentVariable("UNITY_PREFS", l_prefs);
+		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
+		Environment.SetEnvironmentVariable("UNITY_PREFS", Prefs);
 		UnityEngine.Engine.Echo = true;
-		return Host.Run(i_commands);
+		StringWriter l_out = new StringWriter();
+		Host.Start(l_out);
+		for(int i = 0; i + 1 < i_locks.Length; i += 2)
+		{
+			LockManager.Instance[(string)i_locks[i]] = (int)i_locks[i + 1];
+		}
+		foreach(string l_line in i_commands.Split('\n'))
+		{
+			if(!Host.Execute(l_line))
+			{
+				break;
+			}
+		}
+		return l_out.ToString();
+	}
+
+	/// <summary>The value a lock has in the prefs file (0 when unset).</summary>
+	public static int Lock(string i_id)
+	{
+		foreach(string l_line in File.ReadAllLines(Prefs))
+		{
+			string[] l_parts = l_line.Split('\t');
+			if(l_parts.Length == 3 && l_parts[1] == "lock." + i_id)
+			{
+				return int.Parse(l_parts[2]);
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>The text of each look, in order.</summary>
+	public static string[] Looks(string i_out)
+	{
+		string[] l_parts = i_out.Split("--- scene ");
+		return l_parts[1..];
 	}
 
 	/// <summary>From the first start to world 1's first level, with tap-to-go controls.</summary>

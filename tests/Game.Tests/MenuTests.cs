@@ -1,0 +1,113 @@
+using System;
+using System.Reflection;
+using Xunit;
+
+[Collection("engine")]
+public class MenuTests
+{
+	[Fact]
+	public void TheIntroVideoPlaysOnceThenMusicAndSocialLoginStart()
+	{
+		typeof(FirstStartGame).GetField("p_firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		string l_first = Start.Run("frames 3");
+		int l_movie = l_first.IndexOf("[Handheld] PlayFullScreenMovie intro.mp4");
+		Assert.True(l_movie >= 0 && l_first.IndexOf("Authenticated, loading friends and achievements") > l_movie);
+		Assert.DoesNotContain("PlayFullScreenMovie", Start.Run("frames 3"));
+	}
+
+	[Fact]
+	public void MainMenuButtonsOpenTheirScreensAndQuitEndsTheProgram()
+	{
+		string l_out = Start.Run("wait 1\ntap Credits\nlook\ntap Web\ntap Credits/Back\ntap Lottery\nlook\ntap Slots/Back\ntap Quit\nlook");
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("UI/Credits/Text: credits", l_looks[0]);
+		Assert.Contains("[Application] OpenURL http://localhost/", l_out);
+		Assert.Contains("[tap] UI/Slots/Back", l_looks[1]);
+		Assert.Contains("[Application] Quit", l_out);
+		Assert.Equal(2, l_looks.Length);
+	}
+
+	[Fact]
+	public void TheTapToGoCheckboxAndTheLockStayInStep()
+	{
+		string l_out = Start.Run("look\ntap TapToGo\nframes 1\nlook", "settings.tapToGo", 1, "coins", 250);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("[tap] UI/MainMenu/TapToGo (on)", l_looks[0]);
+		Assert.Contains("UI/Coins: 250", l_looks[0]);
+		Assert.Contains("[tap] UI/MainMenu/TapToGo (off)", l_looks[1]);
+		Assert.Equal(0, Start.Lock("settings.tapToGo"));
+	}
+
+	[Fact]
+	public void ALockedWorldRefusesTapsAndShowsItsLock()
+	{
+		string l_out = Start.Run("wait 1\ntap Play\ntap World2\nlook");
+		string l_look = Start.Looks(l_out)[0];
+		Assert.Contains("UI/Worlds/Grid/World2/SprLocked/Lock [sprite] lock", l_look);
+		Assert.DoesNotContain("World1/SprLocked", l_look);
+		Assert.DoesNotContain("UI/Stages", l_look);
+	}
+
+	[Fact]
+	public void StagesAreOpenUpToTheUnlockedLevelWithTrophiesAndModes()
+	{
+		string l_out = Start.Run("wait 1\ntap Play\ntap World1\nwait 1\nlook", "lock.level.0", 3, "lock.level.0.0.completed", 1, "lock.level.0.1.kills", 1);
+		string l_look = Start.Looks(l_out)[0];
+		Assert.Contains("[tap] UI/Stages/TopGrid/BtnLevel3", l_look);
+		Assert.DoesNotContain("[tap] UI/Stages/TopGrid/BtnLevel4", l_look);
+		Assert.Contains("BtnLevel1/CompleteTrophy [sprite] logro cesped on_", l_look);
+		Assert.Contains("BtnLevel2/KillsTrophy [sprite] logro skull on_", l_look);
+		Assert.Contains("BtnLevel2/Dark [sprite] mode dark", l_look);
+		Assert.Contains("UI/Stages/BottomGrid/BtnLevel10/Number: 10", l_look);
+	}
+
+	[Fact]
+	public void ControlsAreAskedWhenNoneIsSavedAndTheChoiceIsKept()
+	{
+		string l_out = Start.Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nlook\ntap Pad\nlook\nwait 3\nlook", "lock.level.0", 3, "settings.controlSet", 0);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("[tap] UI/Controls/Pad", l_looks[0]);
+		Assert.Contains("[gui] Mow all the grass to finish a level", l_looks[1]);
+		Assert.StartsWith("world1", l_looks[2]);
+		Assert.Contains("HUD/Health", l_looks[2]);
+		Assert.Equal(1, Start.Lock("settings.controlSet"));
+		Assert.Equal(0, Start.Lock("settings.tapToGo"));
+		Assert.StartsWith("world1", Start.Looks(Start.Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nwait 3\nlook", "lock.level.0", 3))[0]);
+	}
+
+	[Fact]
+	public void TextsComeFromTheLanguageFileWithEnglishAsTheFallback()
+	{
+		try
+		{
+			// The texts are loaded once a run (a static of GLang): each start here is a new run.
+			FieldInfo l_texts = typeof(GLang).GetField("sp_current_lang", BindingFlags.NonPublic | BindingFlags.Static);
+			l_texts.SetValue(null, null);
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Spanish");
+			Assert.Contains("UI/Title: Cortacésped", Start.Run("look"));
+			l_texts.SetValue(null, null);
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "French");
+			Assert.Contains("UI/Title: Lawn Mower", Start.Run("look"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
+			typeof(GLang).GetField("sp_current_lang", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+	}
+
+	[Fact]
+	public void ADemoBuildShowsTheDemoLogo()
+	{
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_DEMO", "1");
+			Assert.Contains("UI/DemoLogo [texture]", Start.Run("frames 2\nlook"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_DEMO", null);
+		}
+		Assert.DoesNotContain("DemoLogo", Start.Run("frames 2\nlook"));
+	}
+}
