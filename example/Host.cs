@@ -44,6 +44,7 @@ public static class Host
 				case "wait": Engine.RunSeconds(float.Parse(l_words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "tap": Tap(l_rest); break;
 				case "press": Finger(true, l_words); break;
+				case "tile": Tile(int.Parse(l_words[1]), int.Parse(l_words[2])); break;
 				case "move": Finger(true, l_words); break;
 				case "release": Input.SetMouse(0, false, Input.mousePosition); Engine.Frames(2); break;
 				case "key": Key(l_words[1]); break;
@@ -90,6 +91,21 @@ public static class Host
 	static void Finger(bool i_down, string[] i_words)
 	{
 		Input.SetMouse(0, i_down, new Vector3(F(i_words[1]), F(i_words[2]), 0.0f));
+		Engine.Frames(2);
+	}
+
+	/// <summary>A tap on the screen point of a tile of the level being played.</summary>
+	static void Tile(int i_x, int i_y)
+	{
+		Logic l_logic = UnityEngine.Object.FindObjectOfType(typeof(Logic)) as Logic;
+		if(l_logic == null || l_logic.CurrentMap == null)
+		{
+			sp_out.WriteLine("no level");
+			return;
+		}
+		Vector3 l_screen = Camera.main.WorldToScreenPoint(l_logic.CurrentMap.Tile2World(new Vector2i(i_x, i_y)));
+		Input.SetMouse(0, true, l_screen);
+		Input.SetMouse(0, false, l_screen);
 		Engine.Frames(2);
 	}
 
@@ -217,6 +233,12 @@ public static class Host
 		foreach(string l_drawn in GUI.Drawn)
 		{
 			l_b.AppendLine("[gui] " + l_drawn);
+		}
+		GVars l_vars = UnityEngine.Object.FindObjectOfType(typeof(GVars)) as GVars;
+		if(l_vars != null)
+		{
+			l_b.AppendLine("[level] running " + l_vars._levelRunning + " health " + l_vars._health + " coins " + l_vars._coins + " fuel " + l_vars._fuel
+				+ " grass " + l_vars._grassCount + (l_vars._time >= 0.0f ? " time " + Mathf.CeilToInt(l_vars._time) : ""));
 		}
 		GameObject l_player = GameObject.FindWithTag("Player");
 		if(l_player != null)

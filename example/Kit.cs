@@ -102,6 +102,17 @@ public static class Kit
 		return l_tween;
 	}
 
+	/// <summary>An effect: a sequence with one step that logs its message and lasts the duration.</summary>
+	public static DFXSequence Effect(GameObject i_parent, string i_name, string i_message, float i_duration)
+	{
+		GameObject l_go = Obj(i_name, i_parent);
+		DFXSequence l_sequence = l_go.AddComponent<DFXSequence>();
+		GameObject l_step = Obj(i_name + "Step", l_go);
+		l_step.AddComponent<DFXTimedStep>()._duration = i_duration;
+		l_step.AddComponent<DFXDebugEffect>()._message = i_message;
+		return l_sequence;
+	}
+
 	static UIFont sp_font;
 	public static UIFont Font
 	{

@@ -98,25 +98,40 @@ public static class WorldScene
 	static void Levels(int i_world)
 	{
 		GameObject l_manager = Kit.Root("Levels");
-		l_manager.AddComponent<LevelManager>();
+		LevelManager l_levels = l_manager.AddComponent<LevelManager>();
+		// The maps wait inactive: LevelManager activates the one it loads.
+		l_levels._levelsByName = new TiledMap[10];
 		GameObject l_wall = Kit.Prefab("Wall");
 		GameObject l_floor = Kit.Prefab("Floor");
+		GameObject l_fuel = FuelPrefab();
+		GameObject l_spot = Kit.Prefab("PowerUpSpot");
 		for(int l = 0; l < 10; ++l)
 		{
 			GameObject l_mapObj = Kit.Obj("Level" + l.ToString("D2"), l_manager);
 			TiledMap l_map = l_mapObj.AddComponent<TiledMap>();
+			l_levels._levelsByName[l] = l_map;
+			l_mapObj.SetActive(false);
 			l_map._mapWidth = c_width;
 			l_map._mapHeight = c_height;
 			Layout(l_map._tiles, c_width, c_height, l_floor, (x, y) => true);
+			// A wall between tiles 2 and 3 of the bottom two rows.
 			Layout(l_map._verticalWalls, c_width + 1, c_height, l_wall, (x, y) => x == 0 || x == c_width || (x == 3 && y < 2));
 			Layout(l_map._horizontalWalls, c_width, c_height + 1, l_wall, (x, y) => y == 0 || y == c_height);
 			LevelConfig l_config = l_mapObj.AddComponent<LevelConfig>();
 			l_config._fuelConfig._initialFuel = 10;
+			l_config._fuelConfig._fuelPrefab = l_fuel;
+			l_config._fuelConfig._fuelTanks = new GrassCountConfig[] { new GrassCountConfig { _minGrass = 3, _maxGrass = 3 } };
 			l_config._levelModeConfig._badGrassToDie = 0;
 			l_config._levelModeConfig._mode = s_modes[l];
-			l_config._levelModeConfig._time = 60.0f;
+			l_config._levelModeConfig._time = 30.0f;
+			l_config._levelModeConfig._lightChangeTime = 1.0f;
 			l_config._playerConfig._normalSpeed = 3.0f;
 			l_config._playerConfig._highSpeed = 4.5f;
+			l_config._startEffect = Kit.Effect(l_mapObj, "StartEffect", "the level starts", 0.5f);
+			l_config._powerUpConfig._liveTime = 30.0f;
+			l_config._powerUpConfig._powerUps = PowerUpKinds();
+			l_config._powerUpConfig._instantiationSpots = new Vector2i[] { new Vector2i(4, 2) };
+			l_config._powerUpConfig._spotPrefab = l_spot;
 
 			GameObject l_ground = Kit.Obj("Ground", l_mapObj);
 			l_ground.layer = LayerMask.NameToLayer("Ground");
@@ -130,12 +145,63 @@ public static class WorldScene
 				for(int y = 0; y < c_height; ++y)
 				{
 					GameObject l_grass = Kit.Obj("Grass", l_mapObj);
-					l_grass.transform.localPosition = new Vector3((x + 0.5f) * 1.1f, 0.0f, (y + 0.5f) * 1.1f);
+					l_grass.transform.localPosition = Center(x, y);
 					l_grass.AddComponent<BoxCollider>().isTrigger = true;
-					l_grass.AddComponent<Grass>();
+					// Level 6 has one bad grass, on its last tile.
+					l_grass.AddComponent<Grass>()._bad = l == 6 && x == c_width - 1 && y == c_height - 1;
 				}
 			}
+			if(l == 0)
+			{
+				GameObject l_flowers = Kit.Obj("Flowers", l_mapObj);
+				l_flowers.transform.localPosition = Center(1, 0);
+				l_flowers.AddComponent<BoxCollider>().isTrigger = true;
+				l_flowers.AddComponent<Flowers>();
+			}
+			if(l == 5)
+			{
+				// a power-up appears after two grass
+				l_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 2, _maxGrass = 2, _spotIndex = 0, _type = PowerUps.EPowerUp.Death } };
+			}
 		}
+	}
+
+	/// <summary>The centre of a tile, in the map's space.</summary>
+	public static Vector3 Center(int i_x, int i_y)
+	{
+		return new Vector3((i_x + 0.5f) * 1.1f, 0.0f, (i_y + 0.5f) * 1.1f);
+	}
+
+	static PowerUpConfig[] PowerUpKinds()
+	{
+		return new PowerUpConfig[]
+		{
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Death, _count = 1, _duration = 5.0f, _speedMod = 1.5f },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Zombie, _count = 1, _duration = 5.0f, _speedMod = 1.0f },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Armor, _count = 1, _duration = 5.0f },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Coins, _count = 1, _value = 3 },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Thumbtack, _count = 1, _value = 2, _duration = 4.0f },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Twister, _count = 1, _duration = 3.0f }
+		};
+	}
+
+	static GameObject FuelPrefab()
+	{
+		GameObject l_fuel = Kit.Prefab("Fuel");
+		Fuel l_script = l_fuel.AddComponent<Fuel>();
+		l_script._pickupDistance = 0.5f;
+		l_script._bounceTime = 0.3f;
+		Texts(l_fuel);
+		return l_fuel;
+	}
+
+	/// <summary>The floating "+1" texts of a pickup.</summary>
+	static void Texts(GameObject i_parent)
+	{
+		Text3DSpawn l_texts = Kit.Add<Text3DSpawn>(i_parent, "Texts");
+		GameObject l_text = Kit.Prefab("FloatingText");
+		l_text.AddComponent<TextMesh>();
+		l_texts._hitTextTypes = new Text3D[] { l_text.AddComponent<Text3D>() };
 	}
 
 	static void Layout(TileConfigMatrix i_matrix, int i_width, int i_height, GameObject i_prefab, System.Func<int, int, bool> i_where)
@@ -181,8 +247,13 @@ public static class WorldScene
 	static GameObject CoinPrefab()
 	{
 		GameObject l_coin = Kit.Prefab("Coin");
-		l_coin.AddComponent<BoxCollider>().isTrigger = true;
-		l_coin.AddComponent<Coin>();
+		Coin l_script = l_coin.AddComponent<Coin>();
+		l_script._value = 1;
+		l_script._pickupDistance = 0.6f;
+		l_script._bounceTime = 0.3f;
+		l_script._liveTime = 20.0f;
+		l_script._flashingTime = 3.0f;
+		Texts(l_coin);
 		return l_coin;
 	}
 
@@ -190,7 +261,13 @@ public static class WorldScene
 	{
 		GameObject l_power = Kit.Prefab("PowerUp");
 		l_power.AddComponent<BoxCollider>().isTrigger = true;
+		l_power.AddComponent<Rigidbody>().isKinematic = true;
 		l_power.AddComponent<PowerUp>();
+		GameObject l_turn = Kit.Obj("Turn", l_power);
+		foreach(PowerUps.EPowerUp l_kind in System.Enum.GetValues(typeof(PowerUps.EPowerUp)))
+		{
+			Kit.Add<PowerUpVisualObject>(l_turn, l_kind.ToString())._powerUpKind = l_kind;
+		}
 		return l_power;
 	}
 }
