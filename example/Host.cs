@@ -247,7 +247,8 @@ public static class Host
 			if(l_move != null)
 			{
 				Vector3 l_screen = Camera.main.WorldToScreenPoint(l_player.transform.position);
-				l_b.AppendLine("[player] tile " + l_move.TileCoord + " at screen " + Mathf.RoundToInt(l_screen.x) + " " + Mathf.RoundToInt(l_screen.y));
+				l_b.AppendLine("[player] tile " + l_move.TileCoord + " at screen " + Mathf.RoundToInt(l_screen.x) + " " + Mathf.RoundToInt(l_screen.y)
+					+ " mower " + l_player.GetComponent<LawnMowerController>()._current + (l_move.IsGod ? " god" : "") + (l_move.IsInvisible ? " invisible" : ""));
 			}
 		}
 		return l_b.ToString();

@@ -31,11 +31,11 @@ public static class Hud
 		l_hud._btnPauseExit = Kit.Button(l_hud._pPause.gameObject, "Exit");
 
 		l_hud._pGameOver = Panel(l_ui, "GameOver");
-		l_hud._btnOverCoin = Kit.Button(l_hud._pGameOver.gameObject, "Continue");
 		l_hud._btnOverRetry = Kit.Button(l_hud._pGameOver.gameObject, "Retry");
 		l_hud._btnOverExit = Kit.Button(l_hud._pGameOver.gameObject, "Exit");
-		l_hud._labelGameOverCoin = Kit.Label(l_hud._pGameOver.gameObject, "Continues", "");
 		GameObject l_continue = Kit.Obj("ContinuePanel", l_hud._pGameOver.gameObject);
+		l_hud._btnOverCoin = Kit.Button(l_continue, "Continue");
+		l_hud._labelGameOverCoin = Kit.Label(l_continue, "Continues", "");
 		HudContinuePanel l_continuePanel = l_continue.AddComponent<HudContinuePanel>();
 		l_continuePanel._normalView = Kit.Label(l_continue, "Offer", "Continue?").gameObject;
 		l_continuePanel._noCoinsView = Kit.Label(l_continue, "NoContinues", "No continues left").gameObject;
@@ -63,7 +63,9 @@ public static class Hud
 		l_gasBar._gasSlider = Kit.Add<UISlider>(l_gas, "Gauge");
 		l_gasBar._progressSlider = Kit.Add<UISlider>(l_gas, "Progress");
 
-		l_hud._fuelButton = Notify(l_ui, "BuyFuel", HudNotify.EHudType.Gas, 1).gameObject;
+		l_hud._fuelButton = Kit.Button(l_ui, "BuyFuel", l_hudObj, "OnBuyFuelClick").gameObject;
+		Notify(l_gas, "Mower1", HudNotify.EHudType.Gas, 0);
+		Notify(l_gas, "Mower2", HudNotify.EHudType.Gas, 1);
 		l_hud._potionButton = Kit.Button(l_ui, "BuyPotion", l_hudObj, "OnBuyPotionClick").gameObject;
 		Kit.Button(l_ui, "ShopButton", l_hudObj, "OnShopClick");
 		l_hud._buttonEnabledControlledObjects = new GameObject[] { l_hud._fuelButton, l_hud._potionButton };

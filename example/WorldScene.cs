@@ -92,6 +92,11 @@ public static class WorldScene
 			Kit.Add<LawnMowerType1>(l_player, "Mower1"),
 			Kit.Add<LawnMowerType2>(l_player, "Mower2")
 		};
+		for(int i = 0; i < 3; ++i)
+		{
+			l_mowers._lawnMower[i]._config = new LawnMowerConfig { _time = i == 0 ? 0.0f : 5.0f, _cost = i == 0 ? 0 : 3 };
+			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
+		}
 		Kit.Add<Light>(l_player, "PlayerLight");
 	}
 
@@ -108,6 +113,8 @@ public static class WorldScene
 		for(int l = 0; l < 10; ++l)
 		{
 			GameObject l_mapObj = Kit.Obj("Level" + l.ToString("D2"), l_manager);
+			// What a map holds is on the Ground layer: LevelManager activates that when it loads the map.
+			l_mapObj.layer = LayerMask.NameToLayer("Ground");
 			TiledMap l_map = l_mapObj.AddComponent<TiledMap>();
 			l_levels._levelsByName[l] = l_map;
 			l_mapObj.SetActive(false);
@@ -147,8 +154,8 @@ public static class WorldScene
 					GameObject l_grass = Kit.Obj("Grass", l_mapObj);
 					l_grass.transform.localPosition = Center(x, y);
 					l_grass.AddComponent<BoxCollider>().isTrigger = true;
-					// Level 6 has one bad grass, on its last tile.
-					l_grass.AddComponent<Grass>()._bad = l == 6 && x == c_width - 1 && y == c_height - 1;
+					// Level 6's top row is bad grass.
+					l_grass.AddComponent<Grass>()._bad = l == 6 && y == c_height - 1;
 				}
 			}
 			if(l == 0)

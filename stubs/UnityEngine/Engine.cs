@@ -368,9 +368,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene and timer: a fresh engine for the next run.</summary>
 		public static void Reset()
 		{
-			foreach(GameObject go in sp_objects.ToArray())
-				if(go.transform.p_parent == null)
-					go.DestroyNow();
+			// what OnDestroy makes while everything goes is destroyed in turn
+			for(int pass = 0; pass < 10 && sp_objects.Count > 0; ++pass)
+				foreach(GameObject go in sp_objects.ToArray())
+					if(go.transform.p_parent == null)
+						go.DestroyNow();
 			sp_objects.Clear();
 			sp_behaviours.Clear();
 			sp_awoken.Clear();

@@ -29,7 +29,7 @@ public static class Start
 				break;
 			}
 		}
-		return l_out.ToString();
+		File.AppendAllText("/tmp/testout.txt", "=====\n" + i_commands + "\n-----\n" + l_out); return l_out.ToString();
 	}
 
 	/// <summary>The value a lock has in the prefs file (0 when unset).</summary>
@@ -52,6 +52,22 @@ public static class Start
 		string[] l_parts = i_out.Split("--- scene ");
 		return l_parts[1..];
 	}
+
+	/// <summary>Plays level N (1 to 10) of world 1 with all ten open and tap-to-go (0 for the
+	/// joystick); the commands run once the level has started.</summary>
+	public static string Level(int i_level, string i_commands, int i_tapToGo = 1, params object[] i_locks)
+	{
+		object[] l_locks = new object[i_locks.Length + 6];
+		new object[] { "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", i_tapToGo }.CopyTo(l_locks, 0);
+		i_locks.CopyTo(l_locks, 6);
+		// World 1's first level asks for the controls and shows the comic first.
+		string l_first = i_level == 1 ? (i_tapToGo == 1 ? "tap Touch\n" : "tap Pad\n") + "tap Skip\n" : "";
+		return Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel" + i_level + "\n" + l_first + "wait 3\n" + i_commands, l_locks);
+	}
+
+	/// <summary>A route over every tile of a level (from tile 0,0).</summary>
+	public const string MowAll = "tile 2 0\nwait 2\ntile 2 1\nwait 2\ntile 0 1\nwait 2\ntile 0 2\nwait 2\ntile 5 2\nwait 3\ntile 5 3\nwait 2\ntile 0 3\nwait 3\n"
+		+ "tile 3 3\nwait 2\ntile 3 0\nwait 2\ntile 4 0\nwait 2\ntile 4 1\nwait 2\ntile 5 1\nwait 2\ntile 5 0\nwait 3\n";
 
 	/// <summary>From the first start to world 1's first level, with tap-to-go controls.</summary>
 	public const string ToFirstLevel = "wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel1\ntap Touch\ntap Skip\nwait 3\n";

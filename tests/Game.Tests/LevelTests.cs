@@ -1,0 +1,47 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class LevelTests
+{
+	[Fact]
+	public void ALevelLoadsAndStartsWithItsHudAndStartEffect()
+	{
+		string l_out = Start.Level(3, "look");
+		string l_look = Start.Looks(l_out)[^1];
+		Assert.Contains("StartEffectStep: the level starts", l_out);
+		Assert.Contains("HUD/Health: X 3", l_look);
+		Assert.Contains("HUD/Fuel: 10", l_look);
+		Assert.Contains("HUD/Time/Clock: 00:2", l_look);
+		Assert.Contains("[level] running True health 3 coins 100 fuel 10 grass 23 time", l_look);
+	}
+
+	[Fact]
+	public void TapToGoWalksTheAllowedRouteAndNeverThroughAWall()
+	{
+		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nwait 2\nlook\ntile 5 0\nwait 3\nlook\ntile 5 3\nwait 4\nlook"));
+		Assert.Contains("[player] tile (2, 0)", l_looks[^3]);
+		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
+		Assert.Contains("[player] tile (5, 3)", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TheJoystickMovesAlongOneAxis()
+	{
+		string[] l_looks = Start.Looks(Start.Level(1, "press 150 150\nmove 300 170\nwait 0.6\nrelease\nlook\npress 150 150\nmove 160 300\nwait 0.6\nrelease\nlook", 0));
+		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
+		Assert.Contains("[player] tile (2, 2)", l_looks[^1]);
+	}
+
+	[Fact]
+	public void MowingTheLastGrassEndsTheLevelWithItsRewards()
+	{
+		string[] l_looks = Start.Looks(Start.Level(1, Start.MowAll + "look\ntap Success/Next\nwait 3\nlook"));
+		Assert.Contains("HUD/Success/GrassTrophy: Level complete", l_looks[^2]);
+		Assert.Contains("[level] running False", l_looks[^2]);
+		Assert.Equal(1, Start.Lock("lock.level.0.0.completed"));
+		Assert.Equal(10, Start.Lock("lock.level.0"));
+		Assert.Contains("[level] running True", l_looks[^1]);
+		Assert.Contains("grass 23", l_looks[^1]);
+	}
+}
