@@ -54,7 +54,11 @@ public static class Hud
 		l_hud._pPopup = Panel(l_ui, "Popup");
 		Kit.Label(l_hud._pPopup.gameObject, "Text", "");
 		l_hud._pPowerUp = Panel(l_ui, "PowerUp");
-		Kit.Add<UITexture>(l_hud._pPowerUp.gameObject, "Card").gameObject.AddComponent<PowerupProgress>();
+		UITexture l_card = Kit.Add<UITexture>(l_hud._pPowerUp.gameObject, "Card");
+		l_card.material = new Material();
+		PowerupProgress l_progress = l_card.gameObject.AddComponent<PowerupProgress>();
+		l_progress._cards = new Texture2D[] { Kit.Texture(), Kit.Texture(), Kit.Texture(), Kit.Texture(), Kit.Texture(), Kit.Texture() };
+		l_progress._bitedFrames = new Texture2D[] { Kit.Texture(), Kit.Texture(), Kit.Texture(), Kit.Texture(), Kit.Texture() };
 		l_hud._pCombos = Panel(l_ui, "Combos");
 
 		GameObject l_gas = Kit.Obj("GasBar", l_ui);

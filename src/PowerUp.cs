@@ -233,8 +233,8 @@ public class PowerUp : MonoBehaviour
 					gameObject.SetActiveRecursively(false);
 				}
 				
-				// The HUD timer uses the base duration, not the shop-scaled one.
-				sp_powerUps.StartPower(_config._type, _config._duration);
+				// The HUD timer runs for the shop-scaled duration.
+				sp_powerUps.StartPower(_config._type, duration);
 			}
 		}
 	}

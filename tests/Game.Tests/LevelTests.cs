@@ -45,3 +45,37 @@ public class LevelTests
 		Assert.Contains("grass 23", l_looks[^1]);
 	}
 }
+
+[Collection("engine")]
+public class LevelPlayTests
+{
+	[Fact]
+	public void FlowersSpawnCoinsThatArePickedUpAndBadGrassHurts()
+	{
+		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nwait 2\nlook"));
+		Assert.Matches(@"\[level\] running True health 3 coins 1(0[3-9]|1[0-9]) fuel 11", l_looks[^1]);
+		Assert.Contains("[level] running True health 2", Start.Looks(Start.Level(7, "tile 0 3\nwait 2\nlook"))[^1]);
+	}
+
+	[Fact]
+	public void PaidMowersSpendFuelWhileTheyLastThenTheNormalOneReturns()
+	{
+		string[] l_looks = Start.Looks(Start.Level(2, "tap Mower1\nlook\nwait 6\nlook\ntap Mower2\nlook"));
+		Assert.Contains("fuel 7", l_looks[^3]);
+		Assert.Contains("mower 1", l_looks[^3]);
+		Assert.Contains("mower -1", l_looks[^2]);
+		Assert.Contains("mower 2", l_looks[^1]);
+		Assert.Contains("fuel 4", l_looks[^1]);
+	}
+
+	[Fact]
+	public void APowerUpAppearsOnTheMapAndItsPowerRunsWithTheHudCountdown()
+	{
+		string[] l_looks = Start.Looks(Start.Level(6, "tile 2 0\nwait 2\ntile 2 2\nwait 2\ntile 4 2\nwait 2\nlook\nwait 8\nlook"));
+		Assert.Contains(" god", l_looks[^2]);
+		Assert.Contains("HUD/PowerUp", l_looks[^2]);
+		Assert.DoesNotContain(" god", l_looks[^1]);
+		string l_upgraded = Start.Looks(Start.Level(6, "tile 2 0\nwait 2\ntile 2 2\nwait 2\ntile 4 2\nwait 6.5\nlook", 1, "shop.upgrades.death", 5))[^1];
+		Assert.Contains(" god", l_upgraded);
+	}
+}
