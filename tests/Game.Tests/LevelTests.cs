@@ -79,3 +79,55 @@ public class LevelPlayTests
 		Assert.Contains(" god", l_upgraded);
 	}
 }
+
+[Collection("engine")]
+public class LevelModeTests
+{
+	[Fact]
+	public void TimeAttackWarnsThenFailsTimeSurviveEndsAndDarkTurnsTheLightOff()
+	{
+		string[] l_attack = Start.Looks(Start.Level(3, "wait 15\nlook\nwait 20\nlook"));
+		Assert.Contains("HUD/Time/Clock: 00:1", l_attack[^2]);
+		Assert.Contains("[tap] HUD/GameOver/Retry", l_attack[^1]);
+		Assert.DoesNotContain("ContinuePanel/Continue", l_attack[^1]);
+		string[] l_survive = Start.Looks(Start.Level(4, "wait 35\nlook"));
+		Assert.Contains("HUD/Success/GrassTrophy: Level complete", l_survive[^1]);
+		Start.Level(2, "wait 3");
+		Assert.True(GameObject.FindWithTag("Light").GetComponent<Light>().intensity < 0.5f);
+		Start.Level(5, "wait 3");
+		Assert.True(GameObject.FindWithTag("Light").GetComponent<Light>().intensity > 0.5f);
+	}
+
+	[Fact]
+	public void GameOverOffersAContinueThatRaisesThePlayerAndExitWorks()
+	{
+		string l_out = Start.Level(7, "tile 0 3\nwait 2\ntile 5 3\nwait 3\nlook\ntap Continue\nwait 3\nlook\ntile 5 3\nwait 3\ntap Continue\nlook\ntap GameOver/Exit\nwait 2\nlook", 1, "shop.consumibles.continues", 1);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("GAME OVER", l_out);
+		Assert.Contains("[tap] HUD/GameOver/ContinuePanel/Continue", l_looks[^4]);
+		Assert.Contains("[level] running True health 3", l_looks[^3]);
+		Assert.Equal(0, Start.Lock("shop.consumibles.continues"));
+		Assert.Contains("HUD/GameOver/ContinuePanel/NoContinues", l_looks[^2]);
+		Assert.StartsWith("menu", l_looks[^1]);
+	}
+
+	[Fact]
+	public void PauseFromTheButtonOrTheAppLeavingOpensThePausePanel()
+	{
+		string[] l_looks = Start.Looks(Start.Level(2, "tile 2 0\nwait 2\ntap Pause\nwait 1.1\nlook\ntap PausePanel/Continue\nwait 1.1\nlook\npause\nresume\nwait 1.1\nlook\ntap PausePanel/Retry\nwait 3\nlook\ntap Pause\nwait 1.1\ntap PausePanel/Exit\nwait 2\nlook"));
+		Assert.Contains("[tap] HUD/PausePanel/Continue", l_looks[^5]);
+		Assert.DoesNotContain("PausePanel", l_looks[^4]);
+		Assert.Contains("[tap] HUD/PausePanel/Retry", l_looks[^3]);
+		Assert.Contains("[player] tile (0, 0)", l_looks[^2]);
+		Assert.StartsWith("menu", l_looks[^1]);
+	}
+
+	[Fact]
+	public void LevelStatsReachTheAnalyticsStandIn()
+	{
+		string l_out = Start.Level(2, "tile 2 0\nwait 2");
+		Assert.Contains("[GA] area level-1-1", l_out);
+		Assert.Contains("[GA] design level-1-1:start", l_out);
+		Assert.Contains("[GA] design level-1-1:fuel value 1", l_out);
+	}
+}
