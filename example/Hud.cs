@@ -8,6 +8,8 @@ public static class Hud
 {
 	public static HUDLogic Build()
 	{
+		// The shop wakes before the HUD, which hides it in its own Awake.
+		GameObject l_shopRoot = Kit.UiRoot("HUDShop");
 		GameObject l_ui = Kit.UiRoot("HUD");
 		HUDLogic l_hud = l_ui.AddComponent<HUDLogic>();
 		GameObject l_hudObj = l_ui;
@@ -85,7 +87,7 @@ public static class Hud
 		}
 		Popups.Generic(l_ui, null).gameObject.SetActive(false);
 
-		ShopUi.Build(l_ui, null, l_hud);
+		ShopUi.Build(l_shopRoot, null, l_hud);
 		Manual.Build(l_ui);
 		return l_hud;
 	}

@@ -84,7 +84,7 @@ public static class MenuScene
 			new FontChangerItem { _language = SystemLanguage.Spanish, _fontReplacements = new UIFontPair[] { new UIFontPair { _originalFont = Kit.Font, _targetFont = l_spanishFont, _labelOffset = new Vector3(0.0f, -2.0f, 0.0f) } } }
 		};
 
-		Kit.Root("GShopPriceList").AddComponent<GShopPriceList>();
+		ShopUi.Prices(Kit.Root("GShopPriceList").AddComponent<GShopPriceList>());
 		Kit.Root("InfoManualData").AddComponent<InfoManualData>();
 		InAppWrapper l_inApp = Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
 		string l_check = System.Environment.GetEnvironmentVariable("GAME_PURCHASE_CHECK_URL");

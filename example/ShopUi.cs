@@ -1,10 +1,51 @@
 using UnityEngine;
 
 /// <summary>
-/// The shop screen: a grid of item boxes in a draggable panel.
+/// The shop screen: one draggable section per kind of item, each a grid of items (a box that folds
+/// out a side panel with the buy button), with a checkbox per section; and the price list.
 /// </summary>
 public static class ShopUi
 {
+	/// <summary>The menu shop's items by section: price id, type, increase (player, costumes,
+	/// upgrades, specials).</summary>
+	static readonly object[][][] sp_menuItems =
+	{
+		new object[][] { new object[] { "continue", EShopItemType.DeathCoins, 1 }, new object[] { "keys.pack.1", EShopItemType.Keys, 2 } },
+		new object[][] { new object[] { "costume.zombie", EShopItemType.SimpleLock, 0 } },
+		new object[][] { new object[] { "mower.1", EShopItemType.SimpleLock, 0 }, new object[] { "armor", EShopItemType.SimpleLock, 0 } },
+		new object[][] { new object[] { "lucky.hat", EShopItemType.SimpleLock, 0 } }
+	};
+
+	/// <summary>The in-level shop's items: price id, what it grants, the level flag that offers it.</summary>
+	static readonly object[][] sp_levelItems =
+	{
+		new object[] { "fuel", HudShopItemBox.EType.Fuel, "shop.fuel" },
+		new object[] { "potion", HudShopItemBox.EType.Potion, "shop.potion.life" },
+		new object[] { "power.death", HudShopItemBox.EType.PowerDeath, "shop.power.death" },
+		new object[] { "compass.grass", HudShopItemBox.EType.GrassCompass, "shop.compass.grass" }
+	};
+
+	/// <summary>The price list the menu scene holds (the menu's prices, and those in a level).</summary>
+	public static void Prices(GShopPriceList i_list)
+	{
+		i_list._prices = new GShopPriceElement[]
+		{
+			new GShopPriceElement { _id = "continue", _currency = ECurrencyType.Standard, _cost = new int[] { 50 }, _lock = "" },
+			new GShopPriceElement { _id = "keys.pack.1", _currency = ECurrencyType.InApp, _cost = new int[0], _lock = "keys.pack.1" },
+			new GShopPriceElement { _id = "costume.zombie", _currency = ECurrencyType.Standard, _cost = new int[] { 150 }, _lock = "shop.perso.zombie.1" },
+			new GShopPriceElement { _id = "mower.1", _currency = ECurrencyType.Standard, _cost = new int[] { 80, 160, 320 }, _lock = "shop.upgrades.mower.1" },
+			new GShopPriceElement { _id = "armor", _currency = ECurrencyType.Premium, _cost = new int[] { 2, 4 }, _lock = "shop.upgrades.armor" },
+			new GShopPriceElement { _id = "lucky.hat", _currency = ECurrencyType.Lottery, _cost = new int[] { 1 }, _lock = "shop.perso.hat.1" }
+		};
+		i_list._inGamePrices = new GShopPriceElement[]
+		{
+			new GShopPriceElement { _id = "fuel", _currency = ECurrencyType.Standard, _cost = new int[] { 20 }, _lock = "" },
+			new GShopPriceElement { _id = "potion", _currency = ECurrencyType.Standard, _cost = new int[] { 30, 60 }, _lock = "_nPotionsBought" },
+			new GShopPriceElement { _id = "power.death", _currency = ECurrencyType.Premium, _cost = new int[] { 1 }, _lock = "" },
+			new GShopPriceElement { _id = "compass.grass", _currency = ECurrencyType.Standard, _cost = new int[] { 40 }, _lock = "" }
+		};
+	}
+
 	public static GuiScreenShop Build(GameObject i_ui, GuiLogic i_logic, HUDLogic i_hud)
 	{
 		GameObject l_go = Kit.Obj("Shop", i_ui);
@@ -16,7 +57,72 @@ public static class ShopUi
 		l_panel.AddComponent<UIDraggablePanel>();
 		l_shop._grid = Kit.Add<UIGrid>(l_panel, "Grid");
 		l_shop._grid.gameObject.AddComponent<TweenRotation>().enabled = false;
-		Kit.Button(l_go, "Back", i_logic != null ? i_logic.gameObject : null, "ActivateMainMenu");
+		// outside the shop, which may hide at once
+		l_shop._defaultBuyEffect = Kit.Effect(i_ui, "BuyEffect", "bought", 0.2f);
+
+		string[] l_names = i_hud == null ? new string[] { "Player", "Costumes", "Upgrades", "Specials" } : new string[] { "Items" };
+		string[] l_handlers = { "EnterPlayerSection", "EnterCostumesSection", "EnterUpgradesSection", "EnterSpecialsSection" };
+		l_shop._sectionScreens = new UIDraggablePanel[l_names.Length];
+		l_shop._sectionsCheckboxes = new UICheckbox[l_names.Length];
+		for(int s = 0; s < l_names.Length; ++s)
+		{
+			GameObject l_section = Kit.Obj(l_names[s], l_shop._grid.gameObject);
+			l_section.AddComponent<UIPanel>();
+			l_shop._sectionScreens[s] = l_section.AddComponent<UIDraggablePanel>();
+			GameObject l_grid = Kit.Add<UIGrid>(l_section, "Grid").gameObject;
+			if(i_hud == null)
+			{
+				foreach(object[] l_item in sp_menuItems[s])
+				{
+					Item(l_grid, (string)l_item[0], (EShopItemType)l_item[1], (int)l_item[2]);
+				}
+			}
+			else
+			{
+				foreach(object[] l_item in sp_levelItems)
+				{
+					GuiShopItemBox l_box = Item(l_grid, (string)l_item[0], EShopItemType.InGame, 0);
+					l_box.transform.parent.gameObject.AddComponent<HudShopAvailCheck>()._levelFlag = (string)l_item[2];
+					l_box.gameObject.AddComponent<HudShopItemBox>()._type = (HudShopItemBox.EType)l_item[1];
+				}
+			}
+			UICheckbox l_check = Kit.Button(l_go, l_names[s] + "Tab").gameObject.AddComponent<UICheckbox>();
+			l_check.startsChecked = s == 0;
+			l_check.eventReceiver = l_go;
+			l_check.functionName = l_handlers[s];
+			l_shop._sectionsCheckboxes[s] = l_check;
+		}
+		l_shop._firstCheckbox = l_shop._sectionsCheckboxes[0];
+		if(i_logic != null)
+		{
+			Kit.Button(l_go, "Back", i_logic.gameObject, "ActivateMainMenu");
+		}
+		else
+		{
+			Kit.Button(l_go, "Back", i_hud.gameObject, "OnShopExitClick");
+		}
 		return l_shop;
+	}
+
+	/// <summary>An item: its box (picture, price, upgrade level) and the side panel with the buy button.</summary>
+	static GuiShopItemBox Item(GameObject i_grid, string i_priceId, EShopItemType i_type, int i_increase)
+	{
+		GameObject l_container = Kit.Obj(i_priceId, i_grid);
+		l_container.AddComponent<UIDragPanelContents>();
+		GameObject l_box = Kit.Button(l_container, "Box").gameObject;
+		l_box.AddComponent<GuiSpringPosition>().enabled = false;
+		Kit.Sprite(l_box, "Pic").spriteName = i_priceId;
+		Kit.Label(Kit.Obj("Price", l_box), "Label", "").transform.parent.gameObject.AddComponent<GuiShopPrice>();
+		Kit.Add<UISlider>(l_box, "Level");
+		GuiShopItemBox l_item = l_box.AddComponent<GuiShopItemBox>();
+		l_item._priceId = i_priceId;
+		l_item._specialType = i_type;
+		l_item._optionalIncreaseValue = i_increase;
+		GameObject l_side = Kit.Obj("Side", l_container);
+		l_side.AddComponent<GuiShopItemSideBox>();
+		l_side.AddComponent<GuiSpringPosition>().enabled = false;
+		Kit.Tween<TweenScale>(l_side, 0.2f);
+		Kit.Button(l_side, "Buy").gameObject.AddComponent<GuiShopBuyButton>();
+		return l_item;
 	}
 }

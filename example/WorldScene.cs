@@ -125,6 +125,7 @@ public static class WorldScene
 			Layout(l_map._verticalWalls, c_width + 1, c_height, l_wall, (x, y) => x == 0 || x == c_width || (x == 3 && y < 2));
 			Layout(l_map._horizontalWalls, c_width, c_height + 1, l_wall, (x, y) => y == 0 || y == c_height);
 			LevelConfig l_config = l_mapObj.AddComponent<LevelConfig>();
+			l_config._levelFlags = LevelFlags.Default;
 			l_config._fuelConfig._initialFuel = 10;
 			l_config._fuelConfig._fuelPrefab = l_fuel;
 			l_config._fuelConfig._fuelTanks = new GrassCountConfig[] { new GrassCountConfig { _minGrass = 3, _maxGrass = 3 } };

@@ -256,7 +256,7 @@ namespace UnityEngine
 			get
 			{
 				if(!p_task.IsCompleted)
-					p_task.Wait(TimeSpan.FromSeconds(3));
+					((IAsyncResult)p_task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3));
 				return p_task.IsCompleted;
 			}
 		}

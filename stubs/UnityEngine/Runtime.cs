@@ -175,7 +175,15 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = 30;
-		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
+		/// <summary>The installed package: the program's own file.</summary>
+		public static string dataPath
+		{
+			get
+			{
+				System.Reflection.Assembly a = System.Reflection.Assembly.GetEntryAssembly();
+				return a != null ? a.Location : Directory.GetCurrentDirectory();
+			}
+		}
 		public static bool isPlaying { get { return true; } }
 
 		public static int loadedLevel { get { return p_loadedLevel; } }
