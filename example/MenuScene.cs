@@ -208,9 +208,38 @@ public static class MenuScene
 	static GuiScreenSlotMachine Slots(GameObject i_ui, GameObject i_logic)
 	{
 		GameObject l_screen = Kit.Obj("Slots", i_ui);
+		// Three reels and three prize lines: coins, a mower upgrade, and the lottery-only hat.
+		SlotMachine l_machine = l_screen.AddComponent<SlotMachine>();
+		l_machine._slots = new SlotMachineCylinder[3];
+		for(int i = 0; i < 3; ++i)
+		{
+			l_machine._slots[i] = Kit.Add<UITexture>(l_screen, "Reel" + i).gameObject.AddComponent<SlotMachineCylinder>();
+		}
+		l_machine._minSpeed = 2.0f;
+		l_machine._maxSpeed = 3.0f;
+		l_machine._startTime = 0.5f;
+		l_machine._runTime = 1.0f;
+		l_machine._stopTime = 0.5f;
 		GuiScreenSlotMachine l_slots = l_screen.AddComponent<GuiScreenSlotMachine>();
 		l_slots._messageLabel = Kit.Label(l_screen, "Message", "");
-		Kit.Button(l_screen, "Back", i_logic, "ActivateMainMenu");
+		l_slots._textOnFreeUse = "slots-free";
+		l_slots._textOnPayingUse = "slots-paying";
+		l_slots._backButton = Kit.Button(l_screen, "Back", i_logic, "ActivateMainMenu").gameObject;
+		GameObject l_play = Kit.Button(l_screen, "Spin", l_screen, "OnPlayClicked").gameObject;
+		Object.DestroyImmediate(l_play.GetComponent<UIButton>());
+		l_slots._playButton = l_play.AddComponent<UIImageButtonEx>();
+		l_slots._playButtonTween = Kit.Tween<TweenScale>(l_play, 0.5f);
+		l_slots._winPanelLabel = Kit.Label(l_screen, "Prize", "");
+		l_slots._winItemSprite = Kit.Sprite(l_screen, "PrizeItem");
+		l_slots._winItemHalo = Kit.Sprite(l_screen, "Halo");
+		l_slots._lines = new SlotMachineLine[]
+		{
+			new SlotMachineLine { _name = "coins", _probability = 0.2f, _prizes = new SlotMachinePrize[] { new SlotMachinePrize { _lockId = "coins", _kind = SlotMachinePrize.EKind.Coins, _value = 50, _prizeTag = "slots-prize-coins", _spriteName = "coins" } } },
+			new SlotMachineLine { _name = "upgrade", _probability = 0.2f, _prizes = new SlotMachinePrize[] { new SlotMachinePrize { _lockId = "shop.upgrades.mower.1", _kind = SlotMachinePrize.EKind.Upgrade, _maxValue = 3, _prizeTag = "slots-prize-upgrade", _spriteName = "mower.1" } } },
+			new SlotMachineLine { _name = "hat", _probability = 0.2f, _prizes = new SlotMachinePrize[] { new SlotMachinePrize { _lockId = "shop.perso.hat.1", _prizeTag = "slots-prize-hat", _spriteName = "lucky.hat" } } }
+		};
+		l_slots._looseEffect = Kit.Effect(i_ui, "NoPrize", "no prize this time", 0.3f);
+		l_slots._winEffect = Kit.Effect(i_ui, "Win", "a prize!", 0.3f);
 		return l_slots;
 	}
 }

@@ -118,10 +118,14 @@ public static class ShopUi
 		l_item._priceId = i_priceId;
 		l_item._specialType = i_type;
 		l_item._optionalIncreaseValue = i_increase;
+		// The side panel scales out and, folded back, goes away (the box is told when its tween ends).
+		l_item._animType = true;
 		GameObject l_side = Kit.Obj("Side", l_container);
 		l_side.AddComponent<GuiShopItemSideBox>();
 		l_side.AddComponent<GuiSpringPosition>().enabled = false;
-		Kit.Tween<TweenScale>(l_side, 0.2f);
+		TweenScale l_scale = Kit.Tween<TweenScale>(l_side, 0.2f);
+		l_scale.eventReceiver = l_box;
+		l_scale.callWhenFinished = "OnSideBoxTweenEnd";
 		Kit.Button(l_side, "Buy").gameObject.AddComponent<GuiShopBuyButton>();
 		return l_item;
 	}

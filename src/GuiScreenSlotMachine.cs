@@ -262,7 +262,8 @@ public class GuiScreenSlotMachine : GuiScreen
         }
 
         SlotMachinePrize l_prize = null;
-        if (p_prize >= 0)
+        // A draw past the summed line probabilities (index _lines.Length) is no prize.
+        if (p_prize >= 0 && p_prize < _lines.Length)
         {
             l_prize = _lines[p_prize].GivePrize();
         }

@@ -1,0 +1,80 @@
+using Xunit;
+
+[Collection("engine")]
+public class ShopTests
+{
+	const string c_upgrades = "wait 1\ntap Shop\nwait 1.5\ntap UpgradesTab\n";
+	const string c_buyMower = "tap mower.1/Box\nwait 0.5\ntap mower.1/Side/Buy\nwait 1\n";
+
+	[Fact]
+	public void BuyingAnUpgradeSpendsCoinsRaisesItsLockAndShowsTheNextPrice()
+	{
+		string l_look = Start.Looks(Start.Run(c_upgrades + c_buyMower + "look", "coins", 300))[^1];
+		Assert.Contains("UI/Coins: 220", l_look);
+		Assert.Contains("mower.1/Box/Price/Label: 160", l_look);
+		Assert.Equal(1, Start.Lock("shop.upgrades.mower.1"));
+		string l_costume = Start.Looks(Start.Run("wait 1\ntap Shop\nwait 1.5\ntap CostumesTab\ntap costume.zombie/Box\nwait 0.5\ntap costume.zombie/Side/Buy\nwait 1\ntap costume.zombie/Side/Buy\nwait 1\nlook", "coins", 400))[^1];
+		Assert.Contains("UI/Coins: 250", l_costume);
+		Assert.Equal(1, Start.Lock("shop.perso.zombie.1"));
+	}
+
+	[Fact]
+	public void ShortCoinsOfferKeysAndShortKeysOfferAPackThatIsRefusedUnpaid()
+	{
+		string l_out = Start.Run(c_upgrades + c_buyMower + "look\ntap NoCoinsPopup/Buy\nwait 0.5\nlook\ntap NoKeysPopup/Buy\nwait 5\nlook", "coins", 20, "keys", 0);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("UI/NoCoinsPopup/Price: 1", l_looks[^3]);
+		Assert.Contains("[tap] UI/NoKeysPopup/Buy", l_looks[^2]);
+		Assert.Contains("Checking ", l_out);
+		Assert.DoesNotContain("[Java] com.belderenstudio.grumpyreaper.mm.UnisocialPlugin.Unity_purchase", l_out);
+		Assert.DoesNotContain("NoKeysPopup", l_looks[^1]);
+		Assert.Equal(0, Start.Lock("keys"));
+		Assert.Equal(0, Start.Lock("shop.upgrades.mower.1"));
+		string l_keys = Start.Looks(Start.Run(c_upgrades + c_buyMower + "tap NoCoinsPopup/Buy\nwait 1\nlook", "coins", 20, "keys", 3))[^1];
+		Assert.Equal(2, Start.Lock("keys"));
+		Assert.Equal(1, Start.Lock("shop.upgrades.mower.1"));
+	}
+
+	[Fact]
+	public void TheLevelShopSellsFuelPotionsAndPowerUpsWhileTheGamePauses()
+	{
+		string l_out = Start.Level(2, "tap BuyFuel\nlook\ntap ShopButton\nwait 1.5\nlook\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 2\nlook", 1, "coins", 100, "keys", 3);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("[level] running True health 3 coins 80 fuel 11", l_looks[^3]);
+		Assert.Contains("HUDShop/Shop/Panel/Grid/Items/Grid/potion/Box/Price/Label: 30", l_looks[^2]);
+		Assert.Contains("shop:show", l_out);
+		Assert.Contains(" god", l_looks[^1]);
+		Assert.Equal(2, Start.Lock("keys"));
+	}
+}
+
+[Collection("engine")]
+public class SlotTests
+{
+	const string c_spin = "wait 1\ntap Lottery\ntap Spin\nwait 6\nlook\n";
+
+	[Fact]
+	public void TheFirstSpinOfTheDayIsFreeThenEachCostsAKey()
+	{
+		string l_out = Start.Run(c_spin + "tap Spin\nwait 6\ntap Spin\nlook", "keys", 1);
+		Assert.Contains("slots:play-free", l_out);
+		Assert.Contains("slots:play-pay", l_out);
+		Assert.Contains("UI/Slots/Message: Spin for 1 key", Start.Looks(l_out)[0]);
+		Assert.Contains("[tap] UI/NoKeysPopup/Buy", Start.Looks(l_out)[^1]);
+		Assert.Equal(0, Start.Lock("keys"));
+		Assert.Equal(1, Start.Lock("slots.lock.num"));
+	}
+
+	[Fact]
+	public void ASpinWithNoPrizeSaysSoAndFreesTheScreen()
+	{
+		// This seed draws past the three lines' probabilities.
+		UnityEngine.Random.seed = 3;
+		string l_out = Start.Run(c_spin);
+		string l_look = Start.Looks(l_out)[^1];
+		Assert.Contains("slots:result:3", l_out);
+		Assert.Contains("NoPrizeStep: no prize this time", l_out);
+		Assert.Contains("[tap] UI/Slots/Spin", l_look);
+		Assert.Contains("[tap] UI/Slots/Back", l_look);
+	}
+}
