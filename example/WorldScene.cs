@@ -97,6 +97,12 @@ public static class WorldScene
 			l_mowers._lawnMower[i]._config = new LawnMowerConfig { _time = i == 0 ? 0.0f : 5.0f, _cost = i == 0 ? 0 : 3 };
 			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
 		}
+		// The paid mowers meet what they mow down or kill with a trigger of their own.
+		for(int i = 1; i < 3; ++i)
+		{
+			l_mowers._lawnMower[i].gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			l_mowers._lawnMower[i].gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		}
 		Kit.Add<Light>(l_player, "PlayerLight");
 	}
 
@@ -165,6 +171,15 @@ public static class WorldScene
 				l_flowers.transform.localPosition = Center(1, 0);
 				l_flowers.AddComponent<BoxCollider>().isTrigger = true;
 				l_flowers.AddComponent<Flowers>();
+			}
+			if(l == 8)
+			{
+				// a rock that only the second paid mower goes through, destroying it
+				GameObject l_rock = Kit.Obj("Rock", l_mapObj);
+				l_rock.layer = LayerMask.NameToLayer("Removable");
+				l_rock.transform.localPosition = Center(1, 0);
+				l_rock.AddComponent<BoxCollider>().isTrigger = true;
+				l_rock.AddComponent<MapDestructibleTile>();
 			}
 			if(l == 5)
 			{

@@ -332,14 +332,15 @@ public class HUDLogic : HudNotifyTarget
 		if (i_visible)
 		{
 			// The keys popup pauses the game with the HUD source. Closing it, including through
-			// OnHudNotify, lifts that pause.
+			// OnHudNotify, lifts that pause unless the shop, which holds the same source, is open.
 			Singleton<Logic, SingletonStandardPolicy>.Instance.SetPause(true, Logic.FPauseSource.HUD);
 			_noKeysPopup.Activate();
 		}
 		else
 		{
 			NGUITools.SetActive(_noKeysPopup.gameObject, false );
-			Singleton<Logic, SingletonStandardPolicy>.Instance.SetPause(false, Logic.FPauseSource.HUD);
+			if (!p_isShopShown)
+				Singleton<Logic, SingletonStandardPolicy>.Instance.SetPause(false, Logic.FPauseSource.HUD);
 		}
 	}
 	

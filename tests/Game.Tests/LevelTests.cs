@@ -66,6 +66,10 @@ public class LevelPlayTests
 		Assert.Contains("mower -1", l_looks[^2]);
 		Assert.Contains("mower 2", l_looks[^1]);
 		Assert.Contains("fuel 4", l_looks[^1]);
+		string[] l_rock = Start.Looks(Start.Level(9, "tile 2 0\nwait 2\nlook\ntap Mower2\ntile 2 0\nwait 2\nlook"));
+		Assert.Contains("[player] tile (0, 0)", l_rock[^2]);
+		Assert.Contains("[player] tile (2, 0)", l_rock[^1]);
+		Assert.Null(GameObject.Find("Rock"));
 	}
 
 	[Fact]
@@ -120,6 +124,20 @@ public class LevelModeTests
 		Assert.Contains("[tap] HUD/PausePanel/Retry", l_looks[^3]);
 		Assert.Contains("[player] tile (0, 0)", l_looks[^2]);
 		Assert.StartsWith("menu", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TheLevelEndBonusConvertsToKeysAndOnlyTheFirstCompletionRewardsTrophies()
+	{
+		Start.Level(2, Start.MowAll, 1, "lock.level.0", 2);
+		// level 2: 60 coins, doubled the first time, +110% time, +120% kills: 100 + 258 = 358 = 2 keys + 58
+		Assert.Equal(58, Start.Lock("coins"));
+		Assert.Equal(5, Start.Lock("keys"));
+		Assert.Equal(3, Start.Lock("lock.level.0"));
+		Start.Level(2, Start.MowAll, 1, "lock.level.0.1.completed", 1, "lock.level.0.1.time", 1, "lock.level.0.1.kills", 1);
+		// again: 100 + 60 = 160 = 1 key + 10, and no key for trophies already held
+		Assert.Equal(10, Start.Lock("coins"));
+		Assert.Equal(1, Start.Lock("keys"));
 	}
 
 	[Fact]

@@ -109,5 +109,9 @@ public class MenuTests
 			Environment.SetEnvironmentVariable("GAME_DEMO", null);
 		}
 		Assert.DoesNotContain("DemoLogo", Start.Run("frames 2\nlook"));
+		Start.Level(10, Start.MowAll, 1, "demo", 1);
+		Assert.Equal(0, Start.Lock("lock.level.1"));
+		Start.Level(10, Start.MowAll);
+		Assert.Equal(1, Start.Lock("lock.level.1"));
 	}
 }

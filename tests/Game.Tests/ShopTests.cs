@@ -46,6 +46,15 @@ public class ShopTests
 		Assert.Contains(" god", l_looks[^1]);
 		Assert.Equal(2, Start.Lock("keys"));
 	}
+
+	[Fact]
+	public void ClosingTheKeysPopupKeepsTheGamePausedUnderTheOpenShop()
+	{
+		Start.Level(2, "tap ShopButton\nwait 1.5\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 0.5\ntap NoKeysPopup/Close\nwait 0.5", 1, "keys", 0);
+		Assert.Equal(0f, UnityEngine.Time.timeScale);
+		Start.Level(2, "tap ShopButton\nwait 1.5\ntap HUDShop/Shop/Back\nwait 1");
+		Assert.Equal(1f, UnityEngine.Time.timeScale);
+	}
 }
 
 [Collection("engine")]
