@@ -18,6 +18,8 @@ public static class Host
 		Engine.Output = i_out;
 		Engine.Reset();
 		PlayerPrefs.Load();
+		// The project's layer collision matrix: monsters do not touch the map's grass and tiles.
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Enemies"), LayerMask.NameToLayer("Ground"));
 		Engine.AddScene("menu", MenuScene.Build);
 		Engine.AddScene("world1", () => WorldScene.Build(1));
 		Engine.AddScene("world2", () => WorldScene.Build(2));
@@ -239,6 +241,14 @@ public static class Host
 		{
 			l_b.AppendLine("[level] running " + l_vars._levelRunning + " health " + l_vars._health + " coins " + l_vars._coins + " fuel " + l_vars._fuel
 				+ " grass " + l_vars._grassCount + (l_vars._time >= 0.0f ? " time " + Mathf.CeilToInt(l_vars._time) : ""));
+		}
+		Logic l_logic = UnityEngine.Object.FindObjectOfType(typeof(Logic)) as Logic;
+		foreach(GameObject l_monster in GameObject.FindGameObjectsWithTag("Enemy"))
+		{
+			if(l_logic != null && l_logic.CurrentMap != null)
+			{
+				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_logic.CurrentMap.World2Tile(l_monster.transform.position));
+			}
 		}
 		GameObject l_player = GameObject.FindWithTag("Player");
 		if(l_player != null)

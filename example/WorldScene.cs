@@ -84,7 +84,9 @@ public static class WorldScene
 		l_player.AddComponent<PlayerDecorations>();
 		l_player.AddComponent<ExpressionManager>();
 		l_player.AddComponent<PlayerAnim>();
-		l_player.AddComponent<PlayerDamage>();
+		PlayerDamage l_damage = l_player.AddComponent<PlayerDamage>();
+		l_damage._flashTime = 1.5f;
+		l_damage._hurtEffect = Kit.Effect(l_player, "Hurt", "ouch", 0.3f);
 		LawnMowerController l_mowers = l_player.AddComponent<LawnMowerController>();
 		l_mowers._lawnMower = new LawnMowerBase[]
 		{
@@ -162,7 +164,7 @@ public static class WorldScene
 					l_grass.transform.localPosition = Center(x, y);
 					l_grass.AddComponent<BoxCollider>().isTrigger = true;
 					// Level 6's top row is bad grass.
-					l_grass.AddComponent<Grass>()._bad = l == 6 && y == c_height - 1;
+					l_grass.AddComponent<Grass>()._bad = i_world == 1 && l == 6 && y == c_height - 1;
 				}
 			}
 			if(l == 0)
@@ -172,7 +174,7 @@ public static class WorldScene
 				l_flowers.AddComponent<BoxCollider>().isTrigger = true;
 				l_flowers.AddComponent<Flowers>();
 			}
-			if(l == 8)
+			if(i_world == 1 && l == 8)
 			{
 				// a rock that only the second paid mower goes through, destroying it
 				GameObject l_rock = Kit.Obj("Rock", l_mapObj);
@@ -181,7 +183,11 @@ public static class WorldScene
 				l_rock.AddComponent<BoxCollider>().isTrigger = true;
 				l_rock.AddComponent<MapDestructibleTile>();
 			}
-			if(l == 5)
+			if(i_world == 2)
+			{
+				Monsters.Add(l, l_config);
+			}
+			if(i_world == 1 && l == 5)
 			{
 				// a power-up appears after two grass
 				l_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 2, _maxGrass = 2, _spotIndex = 0, _type = PowerUps.EPowerUp.Death } };

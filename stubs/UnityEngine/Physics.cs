@@ -159,6 +159,13 @@ namespace UnityEngine
 		public const int AllLayers = -1;
 
 		static readonly HashSet<long> sp_touching = new HashSet<long>();
+		static readonly bool[,] sp_ignored = new bool[32, 32];
+
+		/// <summary>The layer collision matrix (a project setting): pairs of these layers never meet.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			sp_ignored[layer1, layer2] = sp_ignored[layer2, layer1] = ignore;
+		}
 		static readonly Dictionary<long, KeyValuePair<Collider, Collider>> sp_pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
 		static List<Collider> Live()
@@ -225,7 +232,8 @@ namespace UnityEngine
 				for(int j = i + 1; j < live.Count; ++j)
 				{
 					Collider a = live[i], c = live[j];
-					if(!(a.isTrigger || c.isTrigger) || a.gameObject == c.gameObject || !(dynamic[i] || dynamic[j]) || !b[i].Intersects(b[j]))
+					if(!(a.isTrigger || c.isTrigger) || a.gameObject == c.gameObject || !(dynamic[i] || dynamic[j])
+						|| sp_ignored[a.gameObject.layer, c.gameObject.layer] || !b[i].Intersects(b[j]))
 						continue;
 					long key = a.GetInstanceID() < c.GetInstanceID() ? ((long)a.GetInstanceID() << 32) | (uint)c.GetInstanceID() : ((long)c.GetInstanceID() << 32) | (uint)a.GetInstanceID();
 					now.Add(key);

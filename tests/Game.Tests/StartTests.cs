@@ -57,12 +57,17 @@ public static class Start
 	/// joystick); the commands run once the level has started.</summary>
 	public static string Level(int i_level, string i_commands, int i_tapToGo = 1, params object[] i_locks)
 	{
-		object[] l_locks = new object[i_locks.Length + 6];
-		new object[] { "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", i_tapToGo }.CopyTo(l_locks, 0);
-		i_locks.CopyTo(l_locks, 6);
+		return Level(1, i_level, i_commands, i_tapToGo, i_locks);
+	}
+
+	public static string Level(int i_world, int i_level, string i_commands, int i_tapToGo, params object[] i_locks)
+	{
+		object[] l_locks = new object[i_locks.Length + 8];
+		new object[] { "lock.level.0", 10, "lock.level.1", 10, "settings.controlSet", 1, "settings.tapToGo", i_tapToGo }.CopyTo(l_locks, 0);
+		i_locks.CopyTo(l_locks, 8);
 		// World 1's first level asks for the controls and shows the comic first.
-		string l_first = i_level == 1 ? (i_tapToGo == 1 ? "tap Touch\n" : "tap Pad\n") + "tap Skip\n" : "";
-		return Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel" + i_level + "\n" + l_first + "wait 3\n" + i_commands, l_locks);
+		string l_first = i_world == 1 && i_level == 1 ? (i_tapToGo == 1 ? "tap Touch\n" : "tap Pad\n") + "tap Skip\n" : "";
+		return Run("wait 1\ntap Play\ntap World" + i_world + "\nwait 1\ntap BtnLevel" + i_level + "\n" + l_first + "wait 3\n" + i_commands, l_locks);
 	}
 
 	/// <summary>A route over every tile of a level (from tile 0,0).</summary>

@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// World 2's levels 1 to 6 hold one kind of monster each: a random walker (ghost), a skeleton, a
+/// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer.
+/// </summary>
+public static class Monsters
+{
+	public static void Add(int i_level, LevelConfig i_config)
+	{
+		MonsterGeneratorConfig l_gen = new MonsterGeneratorConfig { _availableMonsters = 2, _maxAliveMonsters = 1, _spawnCheckTime = 1.0f, _initialSpawnTime = 0.5f, _monsterSpeed = 2.0f, _minCoins = 2, _maxCoins = 2 };
+		switch(i_level)
+		{
+			case 0:
+				l_gen._monster = Enemy<EnemyRandom>("Ghost", "Fantasma_flotar", "Fantasma_volar_loop").gameObject;
+				l_gen._monster.AddComponent<GhostPlugin>();
+				l_gen._tilePos = new Vector2i(5, 3);
+				l_gen._randomConfig = new MonsterGeneratorConfig.RandomConfig();
+				break;
+			case 1:
+				EnemySkeleton l_skeleton = Enemy<EnemySkeleton>("Skeleton", "Esqueleto_correr", "Esqueleto_desenterrarse", "Esqueleto_enterrarse");
+				l_skeleton.gameObject.AddComponent<SkeletonPlugin>();
+				Kit.Obj("Body", l_skeleton.gameObject).AddComponent<Renderer>();
+				l_skeleton.gameObject.AddComponent<RendererStateCache>();
+				l_gen._monster = l_skeleton.gameObject;
+				l_gen._tilePos = new Vector2i(4, 3);
+				l_gen._skeletonConfig = new MonsterGeneratorConfig.SkeletonConfig { _areaRadius = 5, _livingTime = 4.0f, _deadTime = 1.0f };
+				break;
+			case 2:
+				EnemyPatrolFollow l_zombie = Enemy<EnemyPatrolFollow>("Zombie", "Zombi_andar");
+				l_zombie.gameObject.AddComponent<ZombiPlugin>();
+				l_zombie._chargeSpeedFactor = 1.5f;
+				l_gen._monster = l_zombie.gameObject;
+				l_gen._tilePos = new Vector2i(5, 0);
+				l_gen._routeName = "patrol";
+				i_config._routes = new RouteConfig[] { new RouteConfig { _name = "patrol", _points = new Vector2i[] { new Vector2i(5, 0), new Vector2i(5, 3), new Vector2i(3, 3), new Vector2i(3, 0) } } };
+				break;
+			case 3:
+				l_gen._monster = Enemy<EnemyPatrolFollowTurn>("Turner").gameObject;
+				l_gen._tilePos = new Vector2i(5, 3);
+				l_gen._routeName = "line";
+				i_config._routes = new RouteConfig[] { new RouteConfig { _name = "line", _points = new Vector2i[] { new Vector2i(5, 3), new Vector2i(0, 3) } } };
+				break;
+			case 4:
+				GameObject l_rabbit = Kit.Prefab("Rabbit");
+				l_rabbit.layer = LayerMask.NameToLayer("Enemies");
+				l_rabbit.tag = "Enemy";
+				l_rabbit.AddComponent<BoxCollider>().isTrigger = true;
+				EnemyRabbit l_shooter = l_rabbit.AddComponent<EnemyRabbit>();
+				GameObject l_shot = Kit.Prefab("Shot");
+				l_shot.AddComponent<RabbitShot>();
+				l_shooter._projectile = l_shot;
+				l_shooter._burrow = Kit.Obj("Burrow", l_rabbit).transform;
+				l_gen._monster = l_rabbit;
+				l_gen._tilePos = new Vector2i(0, 3);
+				l_gen._rabbitConfig = new MonsterGeneratorConfig.RabbitConfig { _hitDistance = 3.0f };
+				break;
+			case 5:
+				GameObject l_stealer = Kit.Prefab("Stealer");
+				l_stealer.layer = LayerMask.NameToLayer("Enemies");
+				l_stealer.tag = "Enemy";
+				l_stealer.AddComponent<CharacterController>();
+				l_stealer.AddComponent<EnemyStealer>();
+				l_gen._monster = l_stealer;
+				l_gen._tilePos = new Vector2i(5, 3);
+				l_gen._stealerConfig = new MonsterGeneratorConfig.StealerConfig { _idleTime = 1.0f };
+				i_config._routes = new RouteConfig[] { new RouteConfig { _name = "steal", _points = new Vector2i[] { new Vector2i(5, 3), new Vector2i(4, 3), new Vector2i(4, 2) } } };
+				i_config._powerUpConfig._stealerRouteNames = new string[] { "steal" };
+				i_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 1, _maxGrass = 1, _spotIndex = 0, _type = PowerUps.EPowerUp.Armor } };
+				break;
+			default:
+				return;
+		}
+		i_config._monsters = new MonsterGeneratorConfig[] { l_gen };
+	}
+
+	/// <summary>A monster prefab: on the Enemies layer, tagged Enemy, a trigger with a kinematic body,
+	/// and animations with the given clips.</summary>
+	static T Enemy<T>(string i_name, params string[] i_clips) where T : EnemyBase
+	{
+		GameObject l_go = Kit.Prefab(i_name);
+		l_go.layer = LayerMask.NameToLayer("Enemies");
+		l_go.tag = "Enemy";
+		l_go.AddComponent<BoxCollider>().isTrigger = true;
+		l_go.AddComponent<Rigidbody>().isKinematic = true;
+		Animation l_animation = l_go.AddComponent<Animation>();
+		AnimationManager l_manager = l_go.AddComponent<AnimationManager>();
+		l_manager._animations = new AnimationItem[i_clips.Length];
+		for(int i = 0; i < i_clips.Length; ++i)
+		{
+			l_animation.AddClip(new AnimationClip { length = 1.0f }, i_clips[i]);
+			l_manager._animations[i] = new AnimationItem { _clipName = i_clips[i], _wrapMode = WrapMode.Loop };
+		}
+		return l_go.AddComponent<T>();
+	}
+}
