@@ -20,6 +20,7 @@ public static class Host
 		PlayerPrefs.Load();
 		// The project's layer collision matrix: monsters do not touch the map's grass and tiles.
 		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Enemies"), LayerMask.NameToLayer("Ground"));
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("PlayerNoGrass"), LayerMask.NameToLayer("Ground"));
 		Engine.AddScene("menu", MenuScene.Build);
 		Engine.AddScene("world1", () => WorldScene.Build(1));
 		Engine.AddScene("world2", () => WorldScene.Build(2));
@@ -59,7 +60,7 @@ public static class Host
 				default: sp_out.WriteLine("unknown command: " + l_words[0]); break;
 			}
 		}
-		catch(Exception e) when(e is FormatException || e is IndexOutOfRangeException)
+		catch(Exception e) when(e is FormatException || (e is IndexOutOfRangeException && e.TargetSite.DeclaringType == typeof(Host)))
 		{
 			sp_out.WriteLine("bad arguments: " + i_line.Trim());
 		}

@@ -256,10 +256,16 @@ namespace UnityEngine
 			{
 				Time.p_fixedTime += Time.fixedDeltaTime;
 				Time.p_inFixed = true;
-				EachActive("FixedUpdate");
-				Physics.Step();
-				Coroutines.Resume(Coroutines.Phase.Fixed);
-				Time.p_inFixed = false;
+				try
+				{
+					EachActive("FixedUpdate");
+					Physics.Step();
+					Coroutines.Resume(Coroutines.Phase.Fixed);
+				}
+				finally
+				{
+					Time.p_inFixed = false;
+				}
 			}
 			EachActive("Update");
 			RunInvokes();

@@ -557,7 +557,7 @@ namespace UnityEngine
 		{
 			sp_names[0] = "Default"; sp_names[1] = "TransparentFX"; sp_names[2] = "Ignore Raycast"; sp_names[4] = "Water"; sp_names[5] = "UI";
 			sp_names[8] = "Ground"; sp_names[9] = "Enemies"; sp_names[10] = "Interactuable"; sp_names[11] = "Removable";
-			sp_names[12] = "Player"; sp_names[13] = "GUI";
+			sp_names[12] = "Player"; sp_names[13] = "GUI"; sp_names[14] = "PlayerNoGrass"; sp_names[15] = "God";
 		}
 
 		int p_mask;

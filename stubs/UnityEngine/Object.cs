@@ -125,7 +125,17 @@ namespace UnityEngine
 		public Transform transform { get { return p_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return p_tag; } set { p_tag = value; } }
-		public int layer { get { return p_layer; } set { p_layer = value; } }
+		public int layer
+		{
+			get { return p_layer; }
+			set
+			{
+				if(value < 0 || value > 31)
+					Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+				else
+					p_layer = value;
+			}
+		}
 		public bool CompareTag(string tag) { return p_tag == tag; }
 
 		public bool activeSelf { get { return p_activeSelf; } }

@@ -34,6 +34,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			sp_time = sp_delta = sp_real = p_fixedTime = 0f;
+			p_inFixed = false;
 			sp_scale = 1f;
 			sp_frame = 0;
 		}

@@ -109,9 +109,10 @@ public class MenuTests
 			Environment.SetEnvironmentVariable("GAME_DEMO", null);
 		}
 		Assert.DoesNotContain("DemoLogo", Start.Run("frames 2\nlook"));
-		Start.Level(10, Start.MowAll, 1, "demo", 1);
+		string l_lastLevel = "wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel10\nwait 3\n" + Start.MowAll;
+		Start.Run(l_lastLevel, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1, "demo", 1);
 		Assert.Equal(0, Start.Lock("lock.level.1"));
-		Start.Level(10, Start.MowAll);
+		Start.Run(l_lastLevel, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1);
 		Assert.Equal(1, Start.Lock("lock.level.1"));
 	}
 }
