@@ -48,11 +48,16 @@ public static class Monsters
 				l_rabbit.AddComponent<BoxCollider>().isTrigger = true;
 				EnemyRabbit l_shooter = l_rabbit.AddComponent<EnemyRabbit>();
 				GameObject l_shot = Kit.Prefab("Shot");
+				l_shot.layer = LayerMask.NameToLayer("Enemies");
+				l_shot.tag = "Enemy";
+				l_shot.AddComponent<BoxCollider>().isTrigger = true;
+				l_shot.AddComponent<Rigidbody>().isKinematic = true;
 				l_shot.AddComponent<RabbitShot>();
 				l_shooter._projectile = l_shot;
 				l_shooter._burrow = Kit.Obj("Burrow", l_rabbit).transform;
 				l_gen._monster = l_rabbit;
 				l_gen._tilePos = new Vector2i(0, 3);
+				l_gen._monsterRotation = EEnemyRotation.Rotation180;
 				l_gen._rabbitConfig = new MonsterGeneratorConfig.RabbitConfig { _hitDistance = 3.0f };
 				break;
 			case 5:

@@ -22,6 +22,7 @@ public static class ShopUi
 		new object[] { "fuel", HudShopItemBox.EType.Fuel, "shop.fuel" },
 		new object[] { "potion", HudShopItemBox.EType.Potion, "shop.potion.life" },
 		new object[] { "power.death", HudShopItemBox.EType.PowerDeath, "shop.power.death" },
+		new object[] { "power.armor", HudShopItemBox.EType.PowerArmor, "shop.power.armor" },
 		new object[] { "compass.grass", HudShopItemBox.EType.GrassCompass, "shop.compass.grass" }
 	};
 
@@ -42,6 +43,7 @@ public static class ShopUi
 			new GShopPriceElement { _id = "fuel", _currency = ECurrencyType.Standard, _cost = new int[] { 20 }, _lock = "" },
 			new GShopPriceElement { _id = "potion", _currency = ECurrencyType.Standard, _cost = new int[] { 30, 60 }, _lock = "_nPotionsBought" },
 			new GShopPriceElement { _id = "power.death", _currency = ECurrencyType.Premium, _cost = new int[] { 1 }, _lock = "" },
+			new GShopPriceElement { _id = "power.armor", _currency = ECurrencyType.Standard, _cost = new int[] { 10 }, _lock = "" },
 			new GShopPriceElement { _id = "compass.grass", _currency = ECurrencyType.Standard, _cost = new int[] { 40 }, _lock = "" }
 		};
 	}

@@ -207,7 +207,7 @@ public static class WorldScene
 		{
 			new PowerUpConfig { _type = PowerUps.EPowerUp.Death, _count = 1, _duration = 5.0f, _speedMod = 1.5f },
 			new PowerUpConfig { _type = PowerUps.EPowerUp.Zombie, _count = 1, _duration = 5.0f, _speedMod = 1.0f },
-			new PowerUpConfig { _type = PowerUps.EPowerUp.Armor, _count = 1, _duration = 5.0f },
+			new PowerUpConfig { _type = PowerUps.EPowerUp.Armor, _count = 1, _duration = 20.0f },
 			new PowerUpConfig { _type = PowerUps.EPowerUp.Coins, _count = 1, _value = 3 },
 			new PowerUpConfig { _type = PowerUps.EPowerUp.Thumbtack, _count = 1, _value = 2, _duration = 4.0f },
 			new PowerUpConfig { _type = PowerUps.EPowerUp.Twister, _count = 1, _duration = 3.0f }

@@ -1,0 +1,51 @@
+using Xunit;
+
+[Collection("engine")]
+public class MonsterTests
+{
+	static string Play(int i_level, string i_commands, params object[] i_locks)
+	{
+		return Start.Level(2, i_level, i_commands, 1, i_locks);
+	}
+
+	static string Monster(string i_look)
+	{
+		int l_at = i_look.IndexOf("[monster] ");
+		return l_at < 0 ? "" : i_look.Substring(l_at, i_look.IndexOf('\n', l_at) - l_at);
+	}
+
+	[Fact]
+	public void EachKindOfMonsterSpawnsAndMovesByItsOwnRule()
+	{
+		foreach(int l_level in new[] { 1, 3, 4 })
+		{
+			string[] l_looks = Start.Looks(Play(l_level, "wait 1\nlook\nwait 2\nlook"));
+			Assert.NotEqual("", Monster(l_looks[^2]));
+			Assert.NotEqual(Monster(l_looks[^2]), Monster(l_looks[^1]));
+		}
+		string l_rabbit = Play(5, "wait 4\nlook");
+		Assert.Contains("[monster] Rabbit(Clone) tile (0, 3)", Start.Looks(l_rabbit)[^1]);
+		Assert.Contains("Hurt", l_rabbit);
+		// the stealer leaves its tile for the power-up that appeared
+		Assert.Contains("[monster] Stealer(Clone) tile (4, 3)", Start.Looks(Play(6, "wait 2\nlook"))[^1]);
+	}
+
+	[Fact]
+	public void AMonsterHurtsThePlayerWhoThenFlashesAndArmorAbsorbsAHit()
+	{
+		string l_out = Play(2, "wait 6\nlook");
+		Assert.Contains("HurtStep: ouch", l_out);
+		Assert.Contains("health 2", Start.Looks(l_out)[^1]);
+		string l_armored = Play(2, "tap ShopButton\nwait 1.5\ntap power.armor/Box\nwait 0.5\ntap power.armor/Side/Buy\nwait 6\nlook\ntap BuyPotion\nwait 1\nlook");
+		Assert.DoesNotContain("HurtStep: ouch", l_armored);
+		Assert.Contains("health 3", Start.Looks(l_armored)[^2]);
+	}
+
+	[Fact]
+	public void AKilledMonsterPaysItsKillerAndAnotherOneComesFromTheStock()
+	{
+		string l_out = Play(2, "tap Mower1\nwait 4\nlook\nwait 3\nlook");
+		Assert.Contains("coins:spawn value 2", l_out);
+		Assert.Contains("[monster] Skeleton(Clone)", Start.Looks(l_out)[^1]);
+	}
+}
