@@ -153,7 +153,8 @@ public static class WorldScene
 			l_ground.layer = LayerMask.NameToLayer("Ground");
 			BoxCollider l_box = l_ground.AddComponent<BoxCollider>();
 			l_box.isTrigger = true;
-			l_box.size = new Vector3(c_width * 1.1f, 1.0f, c_height * 1.1f);
+			// one tile wider than the map all round, so taps just off the border land
+			l_box.size = new Vector3(c_width * 1.1f + 2.2f, 1.0f, c_height * 1.1f + 2.2f);
 			l_ground.transform.localPosition = new Vector3(c_width * 0.55f, -0.5f, c_height * 0.55f);
 
 			for(int x = 0; x < c_width; ++x)
@@ -186,6 +187,10 @@ public static class WorldScene
 			if(i_world == 2)
 			{
 				Monsters.Add(l, l_config);
+				if(l == 6)
+				{
+					DoorsAndTeleports(l_mapObj, l_config);
+				}
 			}
 			if(i_world == 1 && l == 5)
 			{
@@ -193,6 +198,24 @@ public static class WorldScene
 				l_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 2, _maxGrass = 2, _spotIndex = 0, _type = PowerUps.EPowerUp.Death } };
 			}
 		}
+	}
+
+	/// <summary>A door on tile (1,0) that the switch on tile (0,2) opens, and a teleport from above
+	/// tile (2,3) to above tile (5,3).</summary>
+	static void DoorsAndTeleports(GameObject i_map, LevelConfig i_config)
+	{
+		GameObject l_door = Kit.Obj("Door", i_map);
+		l_door.transform.localPosition = Center(1, 0);
+		l_door.AddComponent<LevelDoor>();
+		i_config._doors = new DoorConfig[] { new DoorConfig { _id = 1, _tilePos = new Vector2i(1, 0), _isHorizontal = true } };
+		GameObject l_switch = Kit.Prefab("Switch");
+		l_switch.AddComponent<BoxCollider>().isTrigger = true;
+		l_switch.AddComponent<LevelDoorSwitch>();
+		i_config._switches = new DoorSwitchConfig[] { new DoorSwitchConfig { _tilePos = new Vector2i(0, 2), _doorId = 1, _action = DoorSwitchAction.Open, _prefab = l_switch } };
+		GameObject l_teleport = Kit.Prefab("Teleport");
+		Kit.Obj("End", l_teleport).AddComponent<BoxCollider>().isTrigger = true;
+		l_teleport.transform.GetChild(0).gameObject.AddComponent<LevelTeleport>();
+		i_config._teleports = new TeleportConfig[] { new TeleportConfig { _prefab = l_teleport, _originPos = new Vector2i(2, 3), _originWall = MovementDirection.Up, _targetPos = new Vector2i(5, 3), _targetWall = MovementDirection.Up } };
 	}
 
 	/// <summary>The centre of a tile, in the map's space.</summary>

@@ -49,3 +49,16 @@ public class MonsterTests
 		Assert.Contains("[monster] Skeleton(Clone)", Start.Looks(l_out)[^1]);
 	}
 }
+
+[Collection("engine")]
+public class MapPieceTests
+{
+	[Fact]
+	public void AClosedDoorBlocksUntilItsSwitchOpensItAndATeleportCarriesThePlayer()
+	{
+		string[] l_looks = Start.Looks(Start.Level(2, 7, "tile 2 0\nwait 2\nlook\ntile 0 2\nwait 2\ntile 2 0\nwait 3\nlook\ntile 2 3\nwait 3\ntile 2 4\nwait 3\nlook", 1));
+		Assert.Contains("[player] tile (0, 0)", l_looks[^3]);
+		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
+		Assert.Contains("[player] tile (5, 3)", l_looks[^1]);
+	}
+}
