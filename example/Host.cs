@@ -205,18 +205,21 @@ public static class Host
 		foreach(Transform l_t in Hierarchy())
 		{
 			GameObject l_go = l_t.gameObject;
+			// NGUI draws a widget through the nearest panel above it: a disabled panel draws none.
+			UIPanel l_panel = NGUITools.FindInParents<UIPanel>(l_go);
+			bool l_drawn = l_panel == null || l_panel.enabled;
 			UILabel l_label = l_go.GetComponent<UILabel>();
-			if(l_label != null && l_label.enabled)
+			if(l_drawn && l_label != null && l_label.enabled)
 			{
 				l_b.AppendLine(Path(l_t) + ": " + l_label.text);
 			}
 			UISprite l_sprite = l_go.GetComponent<UISprite>();
-			if(l_sprite != null && l_sprite.enabled && !string.IsNullOrEmpty(l_sprite.spriteName))
+			if(l_drawn && l_sprite != null && l_sprite.enabled && !string.IsNullOrEmpty(l_sprite.spriteName))
 			{
 				l_b.AppendLine(Path(l_t) + " [sprite] " + l_sprite.spriteName);
 			}
 			UITexture l_texture = l_go.GetComponent<UITexture>();
-			if(l_texture != null && l_texture.enabled)
+			if(l_drawn && l_texture != null && l_texture.enabled)
 			{
 				l_b.AppendLine(Path(l_t) + " [texture]");
 			}

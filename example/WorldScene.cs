@@ -192,6 +192,10 @@ public static class WorldScene
 					DoorsAndTeleports(l_mapObj, l_config);
 				}
 			}
+			if(i_world == 1 && l == 7)
+			{
+				Tips(l_config);
+			}
 			if(i_world == 1 && l == 5)
 			{
 				// a power-up appears after two grass
@@ -216,6 +220,21 @@ public static class WorldScene
 		Kit.Obj("End", l_teleport).AddComponent<BoxCollider>().isTrigger = true;
 		l_teleport.transform.GetChild(0).gameObject.AddComponent<LevelTeleport>();
 		i_config._teleports = new TeleportConfig[] { new TeleportConfig { _prefab = l_teleport, _originPos = new Vector2i(2, 3), _originWall = MovementDirection.Up, _targetPos = new Vector2i(5, 3), _targetWall = MovementDirection.Up } };
+	}
+
+	/// <summary>A dialogue before the level, a tip on tile (1,0), one once more than three grass are
+	/// mowed, and a blocking tip after twelve seconds of play.</summary>
+	static void Tips(LevelConfig i_config)
+	{
+		i_config._startComic = new ComicInGameStep[] {
+			new ComicInGameStep { _character = ComicInGameStep.EChar.Gardener, _text = "comic-level-1", _time = 2.0f, _textColor = Color.white },
+			new ComicInGameStep { _character = ComicInGameStep.EChar.Death, _text = "comic-level-2", _time = 2.0f, _textColor = Color.white } };
+		i_config._inGameTips = new LevelTipConfig[] {
+			new LevelTipConfig { _position = new Vector2i(1, 0), _tipId = "tip-flowers", _duration = 2.0f, _show = OnTriggerShowTip.EWhen.OncePerLevel, _trigger = new LevelTriggerConfig() },
+			new LevelTipConfig { _tipId = "tip-mowed", _duration = 2.0f, _show = OnTriggerShowTip.EWhen.OnceInLifetime, _lockId = "tip.mowed",
+				_trigger = new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.MowedGrassGreaterThan, _value = 3 } },
+			new LevelTipConfig { _tipId = "tip-blocking", _isBlocking = true, _show = OnTriggerShowTip.EWhen.OncePerLevel,
+				_trigger = new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.PlayingTime, _value = 12 } } };
 	}
 
 	/// <summary>The centre of a tile, in the map's space.</summary>
@@ -283,11 +302,17 @@ public static class WorldScene
 		l_comic._tipBox = Kit.Obj("TipBox", i_root);
 		Kit.Label(l_comic._tipBox, "Text", "");
 		Kit.Sprite(l_comic._tipBox, "Box");
+		// the blocking tip waits for a tap anywhere
+		BlockingTipEffect l_blocking = Kit.Obj("BlockingTip", i_root).AddComponent<BlockingTipEffect>();
+		l_blocking._id = "tip-blocking";
+		l_blocking._steps = new BlockingTipStep[] { new BlockingTipStep() };
 	}
 
 	static UIPanel ComicPanel(GameObject i_root, string i_name)
 	{
 		UIPanel l_panel = Kit.Add<UIPanel>(i_root, i_name);
+		// the speakers' panels wait disabled until a dialogue shows them
+		l_panel.enabled = false;
 		Kit.Tween<TweenPosition>(l_panel.gameObject, 0.3f);
 		Kit.Sprite(l_panel.gameObject, "Character");
 		GameObject l_text = Kit.Obj("Text", l_panel.gameObject);

@@ -351,6 +351,17 @@ public class LevelConfig : MonoBehaviour
 
   IEnumerator StartComicShow()
   {
+    if(_startComic != null && _startComic.Length > 0)
+    {
+      p_startComicFinished = false;
+      ComicInGame comic = Singleton<ComicInGame>.Instance;
+      comic.Launch(_startComic);
+      comic._onCompleteCallback += () => p_startComicFinished = true;
+      while(!p_startComicFinished)
+      {
+        yield return null;
+      }
+    }
     yield return null;
   }
 

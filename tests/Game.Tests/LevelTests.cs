@@ -149,3 +149,34 @@ public class LevelModeTests
 		Assert.Contains("[GA] design level-1-1:fuel value 1", l_out);
 	}
 }
+
+[Collection("engine")]
+public class LevelTipTests
+{
+	[Fact]
+	public void TheLevelsDialogueHoldsItsStartUntilSkipped()
+	{
+		string[] l_looks = Start.Looks(Start.Level(8, "look\ntap ComicInGame/Skip\nwait 1\nlook"));
+		Assert.Contains("ComicInGame/Left/Text/Label: Another lawn, another day.", l_looks[^2]);
+		Assert.Contains("[level] running False", l_looks[^2]);
+		Assert.DoesNotContain("ComicInGame/Left", l_looks[^1]);
+		Assert.Contains("[level] running True", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TipsShowOnTheirTileOrConditionOnceAndTheBlockingTipWaitsForATap()
+	{
+		string l_out = Start.Level(8, "tap ComicInGame/Skip\nwait 1\ntile 1 0\nwait 1\nlook\nwait 2\ntile 0 0\nwait 2\ntile 2 0\nwait 2\nlook\n"
+			+ "tile 2 1\nwait 1\nlook\nwait 8\nlook\npress 100 100\nrelease\nwait 1\nlook");
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("ComicInGame/TipBox/Text: Mow around the flowers for coins", l_looks[^5]);
+		// once a level: crossing its tile again shows nothing
+		Assert.DoesNotContain("TipBox", l_looks[^4]);
+		Assert.Contains("ComicInGame/TipBox/Text: Keep going, the fuel runs low", l_looks[^3]);
+		Assert.Equal(1, Start.Lock("tip.mowed"));
+		Assert.Contains("ComicInGame/TipBox/Text: Tap to go on", l_looks[^2]);
+		// paused until the tap
+		Assert.True(l_out.IndexOf("Unpause Before BlockTip") > l_out.IndexOf("Text: Tap to go on"));
+		Assert.DoesNotContain("TipBox", l_looks[^1]);
+	}
+}

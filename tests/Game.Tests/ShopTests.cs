@@ -78,7 +78,7 @@ public class SlotTests
 	public void ASpinWithNoPrizeSaysSoAndFreesTheScreen()
 	{
 		// This seed draws past the three lines' probabilities.
-		UnityEngine.Random.seed = 3;
+		Start.Seed = 3;
 		string l_out = Start.Run(c_spin);
 		string l_look = Start.Looks(l_out)[^1];
 		Assert.Contains("slots:result:3", l_out);

@@ -8,6 +8,8 @@ using Xunit;
 public static class Start
 {
 	public static string Prefs;
+	/// <summary>What the next run's random numbers start from; each run starts the same way.</summary>
+	public static int Seed = 12345;
 
 	/// <summary>Runs the commands from a first start; the given locks (id, value, ...) are set once
 	/// the menu is up, as earlier play would have left them.</summary>
@@ -16,6 +18,8 @@ public static class Start
 		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
 		Environment.SetEnvironmentVariable("UNITY_PREFS", Prefs);
 		UnityEngine.Engine.Echo = true;
+		UnityEngine.Random.seed = Seed;
+		Seed = 12345;
 		StringWriter l_out = new StringWriter();
 		Host.Start(l_out);
 		for(int i = 0; i + 1 < i_locks.Length; i += 2)
@@ -29,7 +33,7 @@ public static class Start
 				break;
 			}
 		}
-		File.AppendAllText("/tmp/testout.txt", "=====\n" + i_commands + "\n-----\n" + l_out); return l_out.ToString();
+		return l_out.ToString();
 	}
 
 	/// <summary>The value a lock has in the prefs file (0 when unset).</summary>
