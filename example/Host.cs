@@ -249,10 +249,15 @@ public static class Host
 		Logic l_logic = UnityEngine.Object.FindObjectOfType(typeof(Logic)) as Logic;
 		foreach(GameObject l_monster in GameObject.FindGameObjectsWithTag("Enemy"))
 		{
-			if(l_logic != null && l_logic.CurrentMap != null)
+			if(l_logic != null && l_logic.CurrentMap != null && l_monster.layer == LayerMask.NameToLayer("Enemies"))
 			{
 				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_logic.CurrentMap.World2Tile(l_monster.transform.position));
 			}
+		}
+		Twister l_twister = UnityEngine.Object.FindObjectOfType(typeof(Twister)) as Twister;
+		if(l_twister != null && l_twister.enabled && l_logic != null && l_logic.CurrentMap != null)
+		{
+			l_b.AppendLine("[twister] tile " + l_logic.CurrentMap.World2Tile(l_twister.transform.position));
 		}
 		GameObject l_player = GameObject.FindWithTag("Player");
 		if(l_player != null)

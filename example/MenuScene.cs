@@ -57,6 +57,7 @@ public static class MenuScene
 		ISC l_iscScript = l_isc.AddComponent<ISC>();
 		l_iscScript._targetFrameRate = 30;
 		l_iscScript._demoBuild = System.Environment.GetEnvironmentVariable("GAME_DEMO") == "1";
+		// the one real-time clock: a second would read a zero step
 		l_isc.AddComponent<UTime>();
 
 		LevelLoader l_loader = Kit.Root("LevelLoader").AddComponent<LevelLoader>();

@@ -23,6 +23,8 @@ public static class ShopUi
 		new object[] { "potion", HudShopItemBox.EType.Potion, "shop.potion.life" },
 		new object[] { "power.death", HudShopItemBox.EType.PowerDeath, "shop.power.death" },
 		new object[] { "power.armor", HudShopItemBox.EType.PowerArmor, "shop.power.armor" },
+		new object[] { "power.twister", HudShopItemBox.EType.PowerTwister, "shop.power.twister" },
+		new object[] { "power.thumbtack", HudShopItemBox.EType.PowerThumbtack, "shop.power.thumbtack" },
 		new object[] { "compass.grass", HudShopItemBox.EType.GrassCompass, "shop.compass.grass" }
 	};
 
@@ -44,6 +46,8 @@ public static class ShopUi
 			new GShopPriceElement { _id = "potion", _currency = ECurrencyType.Standard, _cost = new int[] { 30, 60 }, _lock = "_nPotionsBought" },
 			new GShopPriceElement { _id = "power.death", _currency = ECurrencyType.Premium, _cost = new int[] { 1 }, _lock = "" },
 			new GShopPriceElement { _id = "power.armor", _currency = ECurrencyType.Standard, _cost = new int[] { 10 }, _lock = "" },
+			new GShopPriceElement { _id = "power.twister", _currency = ECurrencyType.Standard, _cost = new int[] { 10 }, _lock = "" },
+			new GShopPriceElement { _id = "power.thumbtack", _currency = ECurrencyType.Standard, _cost = new int[] { 10 }, _lock = "" },
 			new GShopPriceElement { _id = "compass.grass", _currency = ECurrencyType.Standard, _cost = new int[] { 40 }, _lock = "" }
 		};
 	}

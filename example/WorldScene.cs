@@ -33,7 +33,6 @@ public static class WorldScene
 		l_light.tag = "Light";
 		l_light.AddComponent<Light>();
 
-		Kit.Root("UTime").AddComponent<UTime>();
 		Kit.Root("AudioManager").AddComponent<AudioManager>();
 
 		GameObject l_globals = Kit.Root("Globals");
@@ -65,11 +64,14 @@ public static class WorldScene
 		l_coins._coins = new CoinSpawnItem[] { new CoinSpawnItem { _prefab = CoinPrefab(), _nCoins = 1 } };
 		GameObject l_twister = Kit.Obj("Twister", l_helpers);
 		l_twister.AddComponent<BoxCollider>().isTrigger = true;
+		l_twister.AddComponent<Rigidbody>().isKinematic = true;
 		l_twister.AddComponent<Twister>().enabled = false;
 		ThumbstackPlacer l_placer = Kit.Add<ThumbstackPlacer>(l_helpers, "ThumbstackPlacer");
 		l_placer._prefab = Kit.Prefab("Thumbstack");
 		l_placer._prefab.AddComponent<BoxCollider>().isTrigger = true;
-		l_placer._prefab.AddComponent<Thumbstack>();
+		Thumbstack l_tack = l_placer._prefab.AddComponent<Thumbstack>();
+		l_tack._freezeTime = 3.0f;
+		l_tack._trapEffect = Kit.Effect(l_placer._prefab, "Trap", "a monster is caught", 0.3f);
 		Kit.Wake();
 	}
 
@@ -180,6 +182,8 @@ public static class WorldScene
 				// a rock that only the second paid mower goes through, destroying it
 				GameObject l_rock = Kit.Obj("Rock", l_mapObj);
 				l_rock.layer = LayerMask.NameToLayer("Removable");
+				// what the twister meets it destroys
+				l_rock.tag = "Enemy";
 				l_rock.transform.localPosition = Center(1, 0);
 				l_rock.AddComponent<BoxCollider>().isTrigger = true;
 				l_rock.AddComponent<MapDestructibleTile>();

@@ -355,10 +355,8 @@ public class EnemyBase : MonoBehaviour
 			transform.position = new Vector3(l_center.x, l_pos.y, l_center.z);
 			p_lastCenter = TileCoord;
 			Decide();
-			if(p_movement.Equals(Vector2i.zero))
-			{
-				return;
-			}
+			// From rest it stands on the centre for this frame too.
+			return;
 		}
 
 		// A request against the current step turns back at once.
@@ -402,10 +400,8 @@ public class EnemyBase : MonoBehaviour
 			OnCenterCrossed(TileCoord);
 			p_reversing = false;
 			Decide();
-			// The rest of the step goes on the new way.
-			l_step -= l_toCenter;
-			l_pos = transform.position;
-			l_dir = new Vector3(p_movement.x, 0.0f, p_movement.y);
+			// It stands on the centre for this frame, so what waits there (a thumbtack) meets it.
+			return;
 		}
 		transform.position = l_pos + l_dir * l_step;
 

@@ -48,6 +48,29 @@ public class MonsterTests
 		Assert.Contains("coins:spawn value 2", l_out);
 		Assert.Contains("[monster] Skeleton(Clone)", Start.Looks(l_out)[^1]);
 	}
+
+	const string c_twister = "wait 1\ntap ShopButton\nwait 1.5\ntap power.twister/Box\nwait 0.5\ntap power.twister/Side/Buy\nwait 0.2\ntilt 1 0 0\n";
+
+	[Fact]
+	public void TheTiltedTwisterKillsTheMonsterAndBreaksTheRockInItsWayThenEnds()
+	{
+		string l_out = Play(1, c_twister + "wait 2.5\nlook\nwait 2\nlook");
+		Assert.Contains("[twister] tile (5, 0)", Start.Looks(l_out)[^2]);
+		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^2]);
+		Assert.Contains("coins:spawn value 2", l_out);
+		Assert.DoesNotContain("[twister]", Start.Looks(l_out)[^1]);
+		// the rock on tile (1,0) is gone, so the player walks onto it
+		Assert.Contains("[player] tile (1, 0)", Start.Looks(Start.Level(9, c_twister + "wait 4\ntile 1 0\nwait 1\nlook"))[^1]);
+	}
+
+	[Fact]
+	public void AThumbtackLeftOnTheWayHoldsTheMonsterThatReachesIt()
+	{
+		string l_out = Play(4, "tile 0 3\nwait 3\ntap ShopButton\nwait 1.5\ntap power.thumbtack/Box\nwait 0.5\ntap power.thumbtack/Side/Buy\nwait 0.5\ntile 0 1\nwait 3\nlook\nwait 1.5\nlook");
+		Assert.Contains("TrapStep: a monster is caught", l_out);
+		Assert.Contains("[monster] Turner(Clone) tile (0, 3)", Start.Looks(l_out)[^2]);
+		Assert.Contains("[monster] Turner(Clone) tile (0, 3)", Start.Looks(l_out)[^1]);
+	}
 }
 
 [Collection("engine")]
