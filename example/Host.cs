@@ -254,6 +254,13 @@ public static class Host
 				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_logic.CurrentMap.World2Tile(l_monster.transform.position));
 			}
 		}
+		foreach(Onomatopeia l_word in UnityEngine.Object.FindObjectsOfType(typeof(Onomatopeia)))
+		{
+			if(l_word.enabled && l_word._config != null)
+			{
+				l_b.AppendLine("[word] " + l_word._config._name);
+			}
+		}
 		Twister l_twister = UnityEngine.Object.FindObjectOfType(typeof(Twister)) as Twister;
 		if(l_twister != null && l_twister.enabled && l_logic != null && l_logic.CurrentMap != null)
 		{

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// World 2's levels 1 to 6 hold one kind of monster each: a random walker (ghost), a skeleton, a
-/// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer.
+/// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer; level 8
+/// holds two ghosts that stay on their tiles.
 /// </summary>
 public static class Monsters
 {
@@ -73,10 +74,26 @@ public static class Monsters
 				i_config._powerUpConfig._stealerRouteNames = new string[] { "steal" };
 				i_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 1, _maxGrass = 1, _spotIndex = 0, _type = PowerUps.EPowerUp.Armor } };
 				break;
+			case 7:
+				// two ghosts held on their tiles, in the way of a paid mower
+				i_config._monsters = new MonsterGeneratorConfig[] { StillGhost(1), StillGhost(2) };
+				return;
 			default:
 				return;
 		}
 		i_config._monsters = new MonsterGeneratorConfig[] { l_gen };
+	}
+
+	static MonsterGeneratorConfig StillGhost(int i_x)
+	{
+		MonsterGeneratorConfig l_gen = new MonsterGeneratorConfig { _availableMonsters = 1, _maxAliveMonsters = 1, _spawnCheckTime = 1.0f, _initialSpawnTime = 0.5f, _monsterSpeed = 2.0f, _minCoins = 2, _maxCoins = 2 };
+		EnemyRandom l_ghost = Enemy<EnemyRandom>("Ghost", "Fantasma_flotar", "Fantasma_volar_loop");
+		// an ethereal ghost keeps inside its area: a radius of 0 is its own tile
+		l_ghost._ethereal = true;
+		l_gen._monster = l_ghost.gameObject;
+		l_gen._tilePos = new Vector2i(i_x, 2);
+		l_gen._randomConfig = new MonsterGeneratorConfig.RandomConfig { _areaRadius = 0 };
+		return l_gen;
 	}
 
 	/// <summary>A monster prefab: on the Enemies layer, tagged Enemy, a trigger with a kinematic body,

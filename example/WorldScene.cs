@@ -56,8 +56,10 @@ public static class WorldScene
 
 		GameObject l_helpers = Kit.Root("Helpers");
 		Kit.Add<PersoManager>(l_helpers, "PersoManager");
-		Kit.Add<KillComboEffects>(l_helpers, "KillCombo");
-		Kit.Add<OnomatoManager>(l_helpers, "Onomatopeia");
+		Combos(Kit.Obj("KillCombo", l_helpers));
+		OnomatoManager l_words = Kit.Add<OnomatoManager>(l_helpers, "Onomatopeia");
+		l_words._config = new OnomatoConfig[] { new OnomatoConfig { _name = "combo", _object = WordPrefab(), _size = new Vector2(500.0f, 250.0f),
+			_grow = new OnomatoDinamycs { _initialSize = new Vector2(100.0f, 50.0f), _time = 0.3f }, _lifeTime = 1.0f, _material = new Material() } };
 		PowerUps l_powerUps = Kit.Add<PowerUps>(l_helpers, "PowerUps");
 		l_powerUps._prefab = PowerUpPrefab();
 		CoinSpawner l_coins = Kit.Add<CoinSpawner>(l_helpers, "CoinSpawner");
@@ -101,6 +103,13 @@ public static class WorldScene
 			l_mowers._lawnMower[i]._config = new LawnMowerConfig { _time = i == 0 ? 0.0f : 5.0f, _cost = i == 0 ? 0 : 3 };
 			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
 		}
+		// The second mower, once upgraded, leaves a mine where it starts.
+		GameObject l_mine = Kit.Prefab("Mine");
+		l_mine.AddComponent<BoxCollider>().isTrigger = true;
+		LandMine l_landMine = l_mine.AddComponent<LandMine>();
+		l_landMine._enableEffect = Kit.Effect(l_mine, "Arm", "the mine is armed", 0.5f);
+		l_landMine._explodeEffect = Kit.Effect(l_mine, "Explode", "boom", 0.3f);
+		((LawnMowerType2)l_mowers._lawnMower[2])._up1BombPrefab = l_mine;
 		// The paid mowers meet what they mow down or kill with a trigger of their own.
 		for(int i = 1; i < 3; ++i)
 		{
@@ -239,6 +248,32 @@ public static class WorldScene
 				_trigger = new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.MowedGrassGreaterThan, _value = 3 } },
 			new LevelTipConfig { _tipId = "tip-blocking", _isBlocking = true, _show = OnTriggerShowTip.EWhen.OncePerLevel,
 				_trigger = new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.PlayingTime, _value = 12 } } };
+	}
+
+	/// <summary>What a combo of kills shows: a double, and three or more, each with its word.</summary>
+	static void Combos(GameObject i_root)
+	{
+		int[][] l_ranges = { new[] { 2, 2 }, new[] { 3, 99 } };
+		foreach(int[] l_range in l_ranges)
+		{
+			KillComboItem l_item = Kit.Add<KillComboItem>(i_root, "Combo" + l_range[0]);
+			l_item._minKills = l_range[0];
+			l_item._maxKills = l_range[1];
+			l_item._enableEffect = Kit.Effect(l_item.gameObject, "Show", l_range[0] + " kills combo", 0.5f);
+			DFXOnomatopeia l_word = l_item._enableEffect.transform.GetChild(0).gameObject.AddComponent<DFXOnomatopeia>();
+			l_word._name = "combo";
+			l_word._affects = DFXModifiesObject.Player;
+		}
+		i_root.AddComponent<KillComboEffects>();
+	}
+
+	/// <summary>A word: the object that faces the camera, a part that grows, and the panel that shows it.</summary>
+	static Onomatopeia WordPrefab()
+	{
+		GameObject l_word = Kit.Prefab("Word");
+		l_word.AddComponent<SmoothLookAt>();
+		Kit.Obj("Panel", Kit.Obj("Scale", l_word)).AddComponent<Renderer>();
+		return l_word.AddComponent<Onomatopeia>();
 	}
 
 	/// <summary>The centre of a tile, in the map's space.</summary>

@@ -64,6 +64,27 @@ public class MonsterTests
 	}
 
 	[Fact]
+	public void TheUpgradedSecondMowerLeavesAMineThatBlowsUpTheMonsterReachingIt()
+	{
+		const string c_mine = "tile 0 3\nwait 1.2\ntap Mower2\ntile 0 0\nwait 5\nlook";
+		string l_out = Play(4, c_mine, "shop.upgrades.mower.2", 1);
+		Assert.Contains("ArmStep: the mine is armed", l_out);
+		Assert.Contains("ExplodeStep: boom", l_out);
+		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^1]);
+		Assert.DoesNotContain("ArmStep", Play(4, c_mine));
+	}
+
+	[Fact]
+	public void TwoKillsInOneMowerRunPayTheComboBonusAndShowItsWord()
+	{
+		string l_out = Play(8, "tile 0 2\nwait 1.5\ntap Mower1\ntile 3 2\nwait 1\nlook");
+		Assert.Contains("ShowStep: 2 kills combo", l_out);
+		// the second kill's 2 coins and the bonus of 3
+		Assert.Contains("coins:spawn value 5", l_out);
+		Assert.Contains("[word] combo", Start.Looks(l_out)[^1]);
+	}
+
+	[Fact]
 	public void AThumbtackLeftOnTheWayHoldsTheMonsterThatReachesIt()
 	{
 		string l_out = Play(4, "tile 0 3\nwait 3\ntap ShopButton\nwait 1.5\ntap power.thumbtack/Box\nwait 0.5\ntap power.thumbtack/Side/Buy\nwait 0.5\ntile 0 1\nwait 3\nlook\nwait 1.5\nlook");
