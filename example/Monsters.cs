@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// World 2's levels 1 to 6 hold one kind of monster each: a random walker (ghost), a skeleton, a
 /// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer; level 8
-/// holds two ghosts that stay on their tiles.
+/// holds two ghosts that stay on their tiles, and their totem.
 /// </summary>
 public static class Monsters
 {
@@ -90,6 +90,7 @@ public static class Monsters
 		EnemyRandom l_ghost = Enemy<EnemyRandom>("Ghost", "Fantasma_flotar", "Fantasma_volar_loop");
 		// an ethereal ghost keeps inside its area: a radius of 0 is its own tile
 		l_ghost._ethereal = true;
+		l_ghost.gameObject.AddComponent<GhostPlugin>();
 		l_gen._monster = l_ghost.gameObject;
 		l_gen._tilePos = new Vector2i(i_x, 2);
 		l_gen._randomConfig = new MonsterGeneratorConfig.RandomConfig { _areaRadius = 0 };

@@ -188,14 +188,12 @@ public static class WorldScene
 			}
 			if(i_world == 1 && l == 8)
 			{
-				// a rock that only the second paid mower goes through, destroying it
-				GameObject l_rock = Kit.Obj("Rock", l_mapObj);
-				l_rock.layer = LayerMask.NameToLayer("Removable");
-				// what the twister meets it destroys
-				l_rock.tag = "Enemy";
-				l_rock.transform.localPosition = Center(1, 0);
-				l_rock.AddComponent<BoxCollider>().isTrigger = true;
-				l_rock.AddComponent<MapDestructibleTile>();
+				Rock(l_mapObj, "Rock");
+			}
+			if(i_world == 2 && l == 7)
+			{
+				// breaking the totem kills every ghost and stops their generators
+				Rock(l_mapObj, "Totem").AddComponent<GhostTotem>()._destroyEffect = Kit.Effect(l_mapObj, "TotemFalls", "the totem falls", 0.3f);
 			}
 			if(i_world == 2)
 			{
@@ -233,6 +231,19 @@ public static class WorldScene
 		Kit.Obj("End", l_teleport).AddComponent<BoxCollider>().isTrigger = true;
 		l_teleport.transform.GetChild(0).gameObject.AddComponent<LevelTeleport>();
 		i_config._teleports = new TeleportConfig[] { new TeleportConfig { _prefab = l_teleport, _originPos = new Vector2i(2, 3), _originWall = MovementDirection.Up, _targetPos = new Vector2i(5, 3), _targetWall = MovementDirection.Up } };
+	}
+
+	/// <summary>A rock on tile (1,0) that only the second paid mower goes through, destroying it.</summary>
+	static GameObject Rock(GameObject i_map, string i_name)
+	{
+		GameObject l_rock = Kit.Obj(i_name, i_map);
+		l_rock.layer = LayerMask.NameToLayer("Removable");
+		// what the twister meets it destroys
+		l_rock.tag = "Enemy";
+		l_rock.transform.localPosition = Center(1, 0);
+		l_rock.AddComponent<BoxCollider>().isTrigger = true;
+		l_rock.AddComponent<MapDestructibleTile>();
+		return l_rock;
 	}
 
 	/// <summary>A dialogue before the level, a tip on tile (1,0), one once more than three grass are

@@ -105,4 +105,13 @@ public class MapPieceTests
 		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
 		Assert.Contains("[player] tile (5, 3)", l_looks[^1]);
 	}
+
+	[Fact]
+	public void BreakingTheGhostTotemKillsEveryGhostAndNoneComesBack()
+	{
+		string l_out = Play(8, "tap Mower2\ntile 2 0\nwait 2\nlook\nwait 3\nlook");
+		Assert.Contains("TotemFallsStep: the totem falls", l_out);
+		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^2]);
+		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^1]);
+	}
 }
