@@ -109,7 +109,7 @@ public class MapPieceTests
 	[Fact]
 	public void BreakingTheGhostTotemKillsEveryGhostAndNoneComesBack()
 	{
-		string l_out = Play(8, "tap Mower2\ntile 2 0\nwait 2\nlook\nwait 3\nlook");
+		string l_out = Start.Level(2, 8, "tap Mower2\ntile 2 0\nwait 2\nlook\nwait 3\nlook", 1);
 		Assert.Contains("TotemFallsStep: the totem falls", l_out);
 		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^2]);
 		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^1]);
