@@ -254,6 +254,13 @@ public static class Host
 				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_logic.CurrentMap.World2Tile(l_monster.transform.position));
 			}
 		}
+		foreach(PowerUp l_powerUp in UnityEngine.Object.FindObjectsOfType(typeof(PowerUp)))
+		{
+			if(l_logic != null && l_logic.CurrentMap != null)
+			{
+				l_b.AppendLine("[power-up] tile " + l_logic.CurrentMap.World2Tile(l_powerUp.transform.position));
+			}
+		}
 		foreach(Onomatopeia l_word in UnityEngine.Object.FindObjectsOfType(typeof(Onomatopeia)))
 		{
 			if(l_word.enabled && l_word._config != null)

@@ -123,7 +123,7 @@ public class EnemyStealer : MonoBehaviour
 			Vector3 trans = (direction.normalized)*Time.deltaTime*p_speed;
 			// Clamp the last step to the remaining distance so it lands exactly on the target.
 			// That landing is what marks the end of the leg.
-			if(trans.sqrMagnitude >= direction.sqrMagnitude)
+			if(Time.deltaTime*p_speed >= direction.magnitude)
 			{
 				endOfTravel = true;
 				trans = direction;

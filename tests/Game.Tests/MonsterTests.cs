@@ -26,8 +26,12 @@ public class MonsterTests
 		string l_rabbit = Play(5, "wait 4\nlook");
 		Assert.Contains("[monster] Rabbit(Clone) tile (0, 3)", Start.Looks(l_rabbit)[^1]);
 		Assert.Contains("Hurt", l_rabbit);
-		// the stealer leaves its tile for the power-up that appeared
-		Assert.Contains("[monster] Stealer(Clone) tile (4, 3)", Start.Looks(Play(6, "wait 2\nlook"))[^1]);
+		// the stealer walks its route to the power-up that appeared, takes it and goes back
+		string[] l_stealer = Start.Looks(Play(6, "look\nwait 2\nlook"));
+		Assert.Contains("[monster] Stealer(Clone) tile (4, 2)", l_stealer[^2]);
+		Assert.Contains("[power-up] tile (4, 2)", l_stealer[^2]);
+		Assert.Contains("[monster] Stealer(Clone) tile (5, 3)", l_stealer[^1]);
+		Assert.DoesNotContain("[power-up]", l_stealer[^1]);
 	}
 
 	[Fact]
