@@ -31,6 +31,7 @@ public static class Hud
 		l_hud._btnPauseContinue = Kit.Button(l_hud._pPause.gameObject, "Continue");
 		l_hud._btnPauseRetry = Kit.Button(l_hud._pPause.gameObject, "Retry");
 		l_hud._btnPauseExit = Kit.Button(l_hud._pPause.gameObject, "Exit");
+		Manual.Link(l_hud._pPause.gameObject, "Info", "menu.main");
 
 		l_hud._pGameOver = Panel(l_ui, "GameOver");
 		l_hud._btnOverRetry = Kit.Button(l_hud._pGameOver.gameObject, "Retry");
@@ -85,7 +86,7 @@ public static class Hud
 			l_hn._parameter = l_notify._parameter;
 			Object.DestroyImmediate(l_notify);
 		}
-		Popups.Generic(l_ui, null).gameObject.SetActive(false);
+		Popups.Generic(l_ui, null);
 
 		ShopUi.Build(l_shopRoot, null, l_hud);
 		Manual.Build(l_ui);

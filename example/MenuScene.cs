@@ -86,7 +86,7 @@ public static class MenuScene
 		};
 
 		ShopUi.Prices(Kit.Root("GShopPriceList").AddComponent<GShopPriceList>());
-		Kit.Root("InfoManualData").AddComponent<InfoManualData>();
+		Manual.Data(Kit.Root("InfoManualData").AddComponent<InfoManualData>());
 		InAppWrapper l_inApp = Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
 		string l_check = System.Environment.GetEnvironmentVariable("GAME_PURCHASE_CHECK_URL");
 		l_inApp._checkUrl = string.IsNullOrEmpty(l_check) ? "http://127.0.0.1:9/mm.mm" : l_check;
@@ -113,6 +113,7 @@ public static class MenuScene
 		l_slide.from = new Vector3(0.0f, -400.0f, 0.0f);
 		l_slide.duration = 0.5f;
 		l_menu._shopButton = Kit.Button(l_screen, "Shop", i_logic, "ActivateShop");
+		Manual.Link(l_screen, "Info", "menu.main");
 		Kit.Button(l_screen, "Lottery", i_logic, "ActivateLottery");
 		Kit.Button(l_screen, "Credits", i_logic, "ActivateCredits");
 		Kit.Button(l_screen, "Quit", i_logic, "ExitApp");

@@ -75,6 +75,8 @@ public static class WorldScene
 		l_tack._freezeTime = 3.0f;
 		l_tack._trapEffect = Kit.Effect(l_placer._prefab, "Trap", "a monster is caught", 0.3f);
 		Kit.Wake();
+		// the popup wakes with the scene, hidden until a message needs it
+		GenericPopup.Instance.Deactivate();
 	}
 
 	static void Player()

@@ -116,3 +116,46 @@ public class MenuTests
 		Assert.Equal(1, Start.Lock("lock.level.1"));
 	}
 }
+
+[Collection("engine")]
+public class ManualTests
+{
+	const string c_open = "wait 1\ntap MainMenu/Info\nwait 1\n";
+
+	[Fact]
+	public void TheManualWalksFromMenuToMenuToPageAndBackThenCloses()
+	{
+		string[] l_looks = Start.Looks(Start.Run(c_open + "tap Entry0\nwait 1\ntap Entry1\nwait 1\nlook\ntap InfoPage(Clone)/Back\nwait 1\nlook\ntap InfoMenu(Clone)/Close\nwait 1\nlook"));
+		Assert.Contains("InfoPage(Clone)/Title: Armor", l_looks[^3]);
+		Assert.Contains("InfoMenu(Clone)/Entry2/Label: Lucky hat", l_looks[^2]);
+		Assert.DoesNotContain("InfoManual/", l_looks[^1]);
+	}
+
+	[Fact]
+	public void APagesLowerPanelBuysWithCoinsRefusesWithoutKeysAndLeadsToTheLottery()
+	{
+		string l_out = Start.Run(c_open + "tap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook\ntap InfoPage(Clone)/Back\nwait 1\ntap Entry1\nwait 1\ntap Lower\nwait 1\nlook\n"
+			+ "tap NoKeysPopup/Close\ntap InfoPage(Clone)/Back\nwait 1\ntap Entry2\nwait 1\ntap Lower\nwait 2\nlook", "coins", 500);
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("UI/Coins: 420", l_looks[^3]);
+		Assert.Contains("Lower/Buy/Cost: 160", l_looks[^3]);
+		Assert.Contains("[tap] UI/NoKeysPopup/Close", l_looks[^2]);
+		Assert.Contains("[tap] UI/Slots/Spin", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TheCollectionLightsOwnedMonstersAndTurnsItsPages()
+	{
+		string[] l_looks = Start.Looks(Start.Run(c_open + "tap CollectionLink\nwait 1\nlook\ntap Next\nwait 1\nlook", "shop.perso.zombie.1", 1));
+		Assert.Contains("Monster0/Icon [sprite] monster-zombie-on", l_looks[^2]);
+		Assert.Contains("Monster1/Frame [sprite] collection-border-base", l_looks[^2]);
+		Assert.Contains("Monster0/Icon [sprite] monster-hat-off", l_looks[^1]);
+	}
+
+	[Fact]
+	public void InALevelAMainShopItemsPageSaysSo()
+	{
+		string l_out = Start.Level(2, "tap Pause\nwait 1\ntap PausePanel/Info\nwait 1\ntap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook");
+		Assert.Contains("HUD/GenericPopup/Text: Only in the main shop", Start.Looks(l_out)[^1]);
+	}
+}
