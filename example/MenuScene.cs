@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +41,15 @@ public static class MenuScene
 		l_logic._dealPanel = Kit.Obj("DealPanel", l_ui);
 		ShopUi.Build(l_ui, l_logic, null);
 		Manual.Build(l_ui);
+
+		// the menu's monsters walk across the screen, a zombie in each costume it owns
+		MonsterShowcase l_showcase = Kit.Root("MonsterShowcase").AddComponent<MonsterShowcase>();
+		l_showcase._spawnTime = 1.0f;
+		l_showcase._numMonsters = 2;
+		l_showcase._prefabs = new MonsterShowcasePrefab[] { new MonsterShowcasePrefab { _prefab = Monsters.Zombie(), _speed = 4.0f } };
+		iTweenPath l_route = Kit.Obj("Route", l_showcase.gameObject).AddComponent<iTweenPath>();
+		l_route.nodes = new List<Vector3> { new Vector3(-6.0f, 0.0f, 0.0f), new Vector3(6.0f, 0.0f, 0.0f) };
+		l_showcase._availableRoutes = new iTweenPath[] { l_route };
 
 		LevelModes l_modes = Kit.Root("LevelModes").AddComponent<LevelModes>();
 		l_modes._worlds = new LevelModesWorldData[2];

@@ -28,10 +28,7 @@ public static class Monsters
 				l_gen._skeletonConfig = new MonsterGeneratorConfig.SkeletonConfig { _areaRadius = 5, _livingTime = 4.0f, _deadTime = 1.0f };
 				break;
 			case 2:
-				EnemyPatrolFollow l_zombie = Enemy<EnemyPatrolFollow>("Zombie", "Zombi_andar");
-				l_zombie.gameObject.AddComponent<ZombiPlugin>();
-				l_zombie._chargeSpeedFactor = 1.5f;
-				l_gen._monster = l_zombie.gameObject;
+				l_gen._monster = Zombie();
 				l_gen._tilePos = new Vector2i(5, 0);
 				l_gen._routeName = "patrol";
 				i_config._routes = new RouteConfig[] { new RouteConfig { _name = "patrol", _points = new Vector2i[] { new Vector2i(5, 0), new Vector2i(5, 3), new Vector2i(3, 3), new Vector2i(3, 0) } } };
@@ -82,6 +79,27 @@ public static class Monsters
 				return;
 		}
 		i_config._monsters = new MonsterGeneratorConfig[] { l_gen };
+	}
+
+	/// <summary>The zombie: it wears its plain clothes, or its hat once the shop's costume is bought.</summary>
+	public static GameObject Zombie()
+	{
+		EnemyPatrolFollow l_zombie = Enemy<EnemyPatrolFollow>("Zombie", "Zombi_andar");
+		l_zombie.gameObject.AddComponent<ZombiPlugin>();
+		l_zombie._chargeSpeedFactor = 1.5f;
+		Renderer l_body = Kit.Obj("Body", l_zombie.gameObject).AddComponent<Renderer>();
+		PersoConfig l_perso = l_zombie.gameObject.AddComponent<PersoConfig>();
+		l_perso._defaultList = new PersoElement[] { Costume(l_body, "plain clothes", "") };
+		l_perso._shopList = new PersoElement[] { Costume(l_body, "hat", "shop.perso.zombie.1") };
+		return l_zombie.gameObject;
+	}
+
+	static PersoElement Costume(Renderer i_body, string i_name, string i_lock)
+	{
+		Material l_material = new Material();
+		l_material.name = i_name;
+		return new PersoElement { _lockName = i_lock, _config = new RendererMaterialRelation[] { new RendererMaterialRelation { _renderer = i_body, _material = l_material } },
+			_applyEffect = Kit.Effect(i_body.gameObject, "Costume", "the zombie wears its " + i_name, 0.1f) };
 	}
 
 	static MonsterGeneratorConfig StillGhost(int i_x)

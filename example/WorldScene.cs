@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -45,7 +46,7 @@ public static class WorldScene
 		l_logic._lightConfig = new LightingConfig();
 
 		Player();
-		Levels(i_world);
+		LevelManager l_levels = Levels(i_world);
 		Hud.Build();
 
 		GameObject l_joystick = Kit.Root("Joystick");
@@ -55,7 +56,19 @@ public static class WorldScene
 		Comics(Kit.UiRoot("ComicInGame"));
 
 		GameObject l_helpers = Kit.Root("Helpers");
-		Kit.Add<PersoManager>(l_helpers, "PersoManager");
+		// the monsters that wear costumes
+		List<GameObject> l_dressed = new List<GameObject>();
+		foreach(TiledMap l_map in l_levels._levelsByName)
+		{
+			foreach(MonsterGeneratorConfig l_gen in l_map.GetComponent<LevelConfig>()._monsters)
+			{
+				if(l_gen._monster.GetComponent<PersoConfig>() != null)
+				{
+					l_dressed.Add(l_gen._monster);
+				}
+			}
+		}
+		Kit.Add<PersoManager>(l_helpers, "PersoManager")._prefabList = l_dressed.ToArray();
 		Combos(Kit.Obj("KillCombo", l_helpers));
 		OnomatoManager l_words = Kit.Add<OnomatoManager>(l_helpers, "Onomatopeia");
 		l_words._config = new OnomatoConfig[] { new OnomatoConfig { _name = "combo", _object = WordPrefab(), _size = new Vector2(500.0f, 250.0f),
@@ -105,6 +118,14 @@ public static class WorldScene
 			l_mowers._lawnMower[i]._config = new LawnMowerConfig { _time = i == 0 ? 0.0f : 5.0f, _cost = i == 0 ? 0 : 3 };
 			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
 		}
+		// The first mower looks as far as it is upgraded.
+		LockLevelDependentPerso l_looks = l_mowers._lawnMower[1].gameObject.AddComponent<LockLevelDependentPerso>();
+		l_looks._lockName = "shop.upgrades.mower.1";
+		l_looks._persoList = new PersoElement[4];
+		for(int i = 0; i < 4; ++i)
+		{
+			l_looks._persoList[i] = new PersoElement { _config = new RendererMaterialRelation[0], _applyEffect = Kit.Effect(l_looks.gameObject, "Look" + i, "mower 1 looks upgraded " + i + " times", 0.1f) };
+		}
 		// The second mower, once upgraded, leaves a mine where it starts.
 		GameObject l_mine = Kit.Prefab("Mine");
 		l_mine.AddComponent<BoxCollider>().isTrigger = true;
@@ -121,7 +142,7 @@ public static class WorldScene
 		Kit.Add<Light>(l_player, "PlayerLight");
 	}
 
-	static void Levels(int i_world)
+	static LevelManager Levels(int i_world)
 	{
 		GameObject l_manager = Kit.Root("Levels");
 		LevelManager l_levels = l_manager.AddComponent<LevelManager>();
@@ -215,6 +236,7 @@ public static class WorldScene
 				l_config._powerUpConfig._instances = new PowerUpInstanceConfig[] { new PowerUpInstanceConfig { _minGrass = 2, _maxGrass = 2, _spotIndex = 0, _type = PowerUps.EPowerUp.Death } };
 			}
 		}
+		return l_levels;
 	}
 
 	/// <summary>A door on tile (1,0) that the switch on tile (0,2) opens, and a teleport from above

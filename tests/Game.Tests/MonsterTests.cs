@@ -53,18 +53,27 @@ public class MonsterTests
 		Assert.Contains("[monster] Skeleton(Clone)", Start.Looks(l_out)[^1]);
 	}
 
-	const string c_twister = "wait 1\ntap ShopButton\nwait 1.5\ntap power.twister/Box\nwait 0.5\ntap power.twister/Side/Buy\nwait 0.2\ntilt 1 0 0\n";
+	[Fact]
+	public void ABoughtCostumeDressesTheLevelsMonstersAndTheUpgradedMowerShowsItsLevel()
+	{
+		Assert.Contains("CostumeStep: the zombie wears its hat", Play(3, "wait 1", "shop.perso.zombie.1", 1));
+		string l_plain = Play(3, "wait 1", "shop.upgrades.mower.1", 2);
+		Assert.DoesNotContain("wears its hat", l_plain);
+		Assert.Contains("Look2Step: mower 1 looks upgraded 2 times", l_plain);
+	}
+
+	const string c_twister = "wait 1\ntap ShopButton\nwait 1.5\ntap power.twister/Box\nwait 0.5\ntap power.twister/Side/Buy\nwait 0.2\n";
 
 	[Fact]
 	public void TheTiltedTwisterKillsTheMonsterAndBreaksTheRockInItsWayThenEnds()
 	{
-		string l_out = Play(1, c_twister + "wait 2.5\nlook\nwait 2\nlook");
-		Assert.Contains("[twister] tile (5, 0)", Start.Looks(l_out)[^2]);
+		string l_out = Play(1, c_twister + "tilt 0 1 0\nwait 2.5\nlook\nwait 2\nlook");
+		Assert.Contains("[twister] tile (0, 2)", Start.Looks(l_out)[^2]);
 		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^2]);
 		Assert.Contains("coins:spawn value 2", l_out);
 		Assert.DoesNotContain("[twister]", Start.Looks(l_out)[^1]);
 		// the rock on tile (1,0) is gone, so the player walks onto it
-		Assert.Contains("[player] tile (1, 0)", Start.Looks(Start.Level(9, c_twister + "wait 4\ntile 1 0\nwait 1\nlook"))[^1]);
+		Assert.Contains("[player] tile (1, 0)", Start.Looks(Start.Level(9, c_twister + "tilt 1 0 0\nwait 4\ntile 1 0\nwait 1\nlook"))[^1]);
 	}
 
 	[Fact]

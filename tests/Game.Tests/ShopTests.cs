@@ -7,6 +7,16 @@ public class ShopTests
 	const string c_buyMower = "tap mower.1/Box\nwait 0.5\ntap mower.1/Side/Buy\nwait 1\n";
 
 	[Fact]
+	public void TheMenusShowcaseWalksItsZombiesAndABoughtCostumeJoinsAtOnce()
+	{
+		string l_out = Start.Run("wait 3\ntap Shop\nwait 1.5\ntap CostumesTab\ntap costume.zombie/Box\nwait 0.5\ntap costume.zombie/Side/Buy\nwait 1\ntap costume.zombie/Side/Buy\nwait 3", "coins", 400);
+		int l_bought = l_out.IndexOf("BuyEffectStep: bought");
+		Assert.Contains("the zombie wears its plain clothes", l_out.Substring(0, l_bought));
+		Assert.DoesNotContain("wears its hat", l_out.Substring(0, l_bought));
+		Assert.Contains("the zombie wears its hat", l_out.Substring(l_bought));
+	}
+
+	[Fact]
 	public void BuyingAnUpgradeSpendsCoinsRaisesItsLockAndShowsTheNextPrice()
 	{
 		string l_look = Start.Looks(Start.Run(c_upgrades + c_buyMower + "look", "coins", 300))[^1];
@@ -78,7 +88,7 @@ public class SlotTests
 	public void ASpinWithNoPrizeSaysSoAndFreesTheScreen()
 	{
 		// This seed draws past the three lines' probabilities.
-		Start.Seed = 3;
+		Start.Seed = 1;
 		string l_out = Start.Run(c_spin);
 		string l_look = Start.Looks(l_out)[^1];
 		Assert.Contains("slots:result:3", l_out);
