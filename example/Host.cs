@@ -236,6 +236,13 @@ public static class Host
 				l_b.AppendLine("[tap] " + Path(l_t) + (l_check != null ? (l_check.isChecked ? " (on)" : " (off)") : ""));
 			}
 		}
+		foreach(AudioSource l_source in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+		{
+			if(l_source.isPlaying && l_source.played.Count > 0)
+			{
+				l_b.AppendLine("[sound] " + Path(l_source.transform) + ": " + l_source.played[l_source.played.Count - 1] + " volume " + (l_source.mute ? 0.0f : l_source.volume).ToString("0.00"));
+			}
+		}
 		foreach(string l_drawn in GUI.Drawn)
 		{
 			l_b.AppendLine("[gui] " + l_drawn);

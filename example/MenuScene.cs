@@ -51,6 +51,13 @@ public static class MenuScene
 		l_route.nodes = new List<Vector3> { new Vector3(-6.0f, 0.0f, 0.0f), new Vector3(6.0f, 0.0f, 0.0f) };
 		l_showcase._availableRoutes = new iTweenPath[] { l_route };
 
+		// the menu's music: two soundtracks cross-faded over two sources
+		MusicManager l_music = Kit.Root("Music").AddComponent<MusicManager>();
+		l_music._SoundTracks = new AudioClip[] { AudioClip.Silent("menu-theme", 4.0f), AudioClip.Silent("menu-theme-2", 4.0f) };
+		l_music._MusicSource1 = Kit.Add<AudioSource>(l_music.gameObject, "Source1").gameObject;
+		l_music._MusicSource2 = Kit.Add<AudioSource>(l_music.gameObject, "Source2").gameObject;
+		l_music._EffectsSource = Kit.Add<AudioSource>(l_music.gameObject, "Effects").gameObject;
+
 		LevelModes l_modes = Kit.Root("LevelModes").AddComponent<LevelModes>();
 		l_modes._worlds = new LevelModesWorldData[2];
 		for(int w = 0; w < 2; ++w)

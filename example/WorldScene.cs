@@ -34,14 +34,19 @@ public static class WorldScene
 		l_light.tag = "Light";
 		l_light.AddComponent<Light>();
 
-		Kit.Root("AudioManager").AddComponent<AudioManager>();
+		// each sound id the game asks for plays a clip of that name
+		AudioManager l_sounds = Kit.Root("AudioManager").AddComponent<AudioManager>();
+		string[] l_ids = { "player.hurt", "tip.show", "grass.mow", "fuel.pickup", "door.open", "door.close", "door.button", "coin.pickup", "armor.on", "armor.off" };
+		l_sounds._items = System.Array.ConvertAll(l_ids, id => new AudioManagerItem { _id = id, _audios = new AudioManagerElement[] { new AudioManagerElement { _clip = AudioClip.Silent(id, 2.0f) } } });
 
 		GameObject l_globals = Kit.Root("Globals");
 		GVars l_vars = l_globals.AddComponent<GVars>();
 		l_globals.AddComponent<GlobalsManager>()._managedScript = l_vars;
 
 		GameObject l_logicObj = Kit.Root("Logic");
-		l_logicObj.AddComponent<AudioSource>().clip = Kit.Clip("level-music");
+		AudioSource l_music = l_logicObj.AddComponent<AudioSource>();
+		l_music.clip = Kit.Clip("level-music");
+		l_music.loop = true;
 		Logic l_logic = l_logicObj.AddComponent<Logic>();
 		l_logic._lightConfig = new LightingConfig();
 

@@ -67,8 +67,9 @@ public class MonsterTests
 	[Fact]
 	public void TheTiltedTwisterKillsTheMonsterAndBreaksTheRockInItsWayThenEnds()
 	{
-		string l_out = Play(1, c_twister + "tilt 0 1 0\nwait 2.5\nlook\nwait 2\nlook");
-		Assert.Contains("[twister] tile (0, 2)", Start.Looks(l_out)[^2]);
+		// from the row of the two ghosts that keep their tiles
+		string l_out = Play(8, "tile 0 2\nwait 1.5\n" + c_twister + "tilt 1 0 0\nwait 2.5\nlook\nwait 2\nlook");
+		Assert.Contains("[twister] tile (5, 2)", Start.Looks(l_out)[^2]);
 		Assert.DoesNotContain("[monster]", Start.Looks(l_out)[^2]);
 		Assert.Contains("coins:spawn value 2", l_out);
 		Assert.DoesNotContain("[twister]", Start.Looks(l_out)[^1]);

@@ -106,4 +106,27 @@ public class StartTests
 		Assert.Contains("no object: Nowhere", l_out);
 		Assert.DoesNotContain("Exception", l_out);
 	}
+
+	[Fact]
+	public void TheIntroComicShowsItsPagesInTurnThenGoesOnIntoTheFirstLevel()
+	{
+		string[] l_looks = Start.Looks(Start.Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel1\ntap Touch\nwait 1.5\nlook\nwait 3\nlook\nwait 3\nlook"));
+		Assert.Contains("Comic/TextBox/Text: Somewhere, a lawn grows wild...", l_looks[^3]);
+		Assert.Contains("Comic/TextBox/Text: Time to mow!", l_looks[^2]);
+		Assert.StartsWith("world1", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TheMenuCrossFadesItsSoundtracksALevelFadesItsMusicAtGameOverAndSoundsPlayByTheirIds()
+	{
+		string l_menu = Start.Run("wait 3.5\nlook");
+		Assert.Contains("switching to source 2", l_menu);
+		Assert.Contains("[sound] Music/Source2: menu-theme-2 volume 0.", Start.Looks(l_menu)[^1]);
+		string[] l_level = Start.Looks(Start.Level(3, "look\nwait 30.5\nlook"));
+		Assert.Contains("[sound] Logic: level-music volume 1.00", l_level[^2]);
+		Assert.Contains("[sound] Logic: level-music volume 0.00", l_level[^1]);
+		string l_door = Start.Looks(Start.Level(2, 7, "tile 0 2\nwait 1.5\nlook", 1))[^1];
+		Assert.Contains(": door.button volume 1.00", l_door);
+		Assert.Contains("Door: door.open volume 1.00", l_door);
+	}
 }
