@@ -243,6 +243,11 @@ public static class Host
 				l_b.AppendLine("[sound] " + Path(l_source.transform) + ": " + l_source.played[l_source.played.Count - 1] + " volume " + (l_source.mute ? 0.0f : l_source.volume).ToString("0.00"));
 			}
 		}
+		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
+		if(l_effect != null && l_effect.enabled)
+		{
+			l_b.AppendLine("[camera] image effect on");
+		}
 		foreach(string l_drawn in GUI.Drawn)
 		{
 			l_b.AppendLine("[gui] " + l_drawn);

@@ -155,7 +155,9 @@ public class ManualTests
 	[Fact]
 	public void InALevelAMainShopItemsPageSaysSo()
 	{
-		string l_out = Start.Level(2, "tap Pause\nwait 1\ntap PausePanel/Info\nwait 1\ntap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook");
-		Assert.Contains("HUD/GenericPopup/Text: Only in the main shop", Start.Looks(l_out)[^1]);
+		string l_out = Start.Level(2, "tap Pause\nwait 1\ntap PausePanel/Info\nwait 1\ntap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook\ntap InfoPage(Clone)/Close\nwait 1\nlook");
+		Assert.Contains("HUD/GenericPopup/Text: Only in the main shop", Start.Looks(l_out)[^2]);
+		Assert.Contains("[camera] image effect on", Start.Looks(l_out)[^2]);
+		Assert.DoesNotContain("[camera] image effect on", Start.Looks(l_out)[^1]);
 	}
 }
