@@ -221,7 +221,7 @@ public static class Host
 			UITexture l_texture = l_go.GetComponent<UITexture>();
 			if(l_drawn && l_texture != null && l_texture.enabled)
 			{
-				l_b.AppendLine(Path(l_t) + " [texture]");
+				l_b.AppendLine(Path(l_t) + " [texture]" + (l_texture.material != null && l_texture.material.mainTexture != null ? " " + l_texture.material.mainTexture.name : ""));
 			}
 			GUIText l_text = l_go.GetComponent<GUIText>();
 			if(l_text != null && l_text.enabled)

@@ -51,6 +51,17 @@ public static class MenuScene
 		l_route.nodes = new List<Vector3> { new Vector3(-6.0f, 0.0f, 0.0f), new Vector3(6.0f, 0.0f, 0.0f) };
 		l_showcase._availableRoutes = new iTweenPath[] { l_route };
 
+		// the background's texture by the screen's width, and what shows only on Android
+		UITexture l_background = Kit.Add<UITexture>(l_ui, "Background");
+		l_background.material = new Material();
+		HighResTextureManager l_textures = Kit.Root("HighResTextures").AddComponent<HighResTextureManager>();
+		Texture2D l_normal = Kit.Texture(), l_high = new Texture2D(8, 8);
+		l_normal.name = "background";
+		l_high.name = "background-hd";
+		l_textures._items = new HighResTextureItem[] { new HighResTextureItem { _mats = new Material[] { l_background.material }, _normal = l_normal, _highRes = l_high } };
+		Kit.Label(l_ui, "AndroidOnly", "Android").gameObject.AddComponent<PlatformDepObj>()._activeOnAndroid = true;
+		Kit.Label(l_ui, "IOSOnly", "iOS").gameObject.AddComponent<PlatformDepObj>()._activeOnIOS = true;
+
 		// the menu's music: two soundtracks cross-faded over two sources
 		MusicManager l_music = Kit.Root("Music").AddComponent<MusicManager>();
 		l_music._SoundTracks = new AudioClip[] { AudioClip.Silent("menu-theme", 4.0f), AudioClip.Silent("menu-theme-2", 4.0f) };
@@ -107,7 +118,12 @@ public static class MenuScene
 		InAppWrapper l_inApp = Kit.Root("InAppWrapper").AddComponent<InAppWrapper>();
 		string l_check = System.Environment.GetEnvironmentVariable("GAME_PURCHASE_CHECK_URL");
 		l_inApp._checkUrl = string.IsNullOrEmpty(l_check) ? "http://127.0.0.1:9/mm.mm" : l_check;
-		Kit.Root("SocialWrapper").AddComponent<SocialWrapper>().enabled = false;
+		// the first and the second paid mower each complete an achievement, and both complete their parent
+		// it waits for the intro (FirstStartGame turns it on)
+		SocialWrapper l_social = Kit.Root("SocialWrapper").AddComponent<SocialWrapper>();
+		l_social.enabled = false;
+		l_social._achievements = new SocialAchievement[] {
+			new SocialAchievement { _id = "mower", _maxValue = 2 }, new SocialAchievement { _id = "mower.first", _maxValue = 1 }, new SocialAchievement { _id = "mower.second", _maxValue = 1 } };
 		Kit.Root("AudioManager").AddComponent<AudioManager>();
 
 		GameObject l_intro = Kit.Root("Intro");

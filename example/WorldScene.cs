@@ -138,6 +138,16 @@ public static class WorldScene
 		l_landMine._enableEffect = Kit.Effect(l_mine, "Arm", "the mine is armed", 0.5f);
 		l_landMine._explodeEffect = Kit.Effect(l_mine, "Explode", "boom", 0.3f);
 		((LawnMowerType2)l_mowers._lawnMower[2])._up1BombPrefab = l_mine;
+		// Turning on the first mower counts for its achievement; the second sets a condition that does.
+		l_mowers._lawnMower[1]._activateEffect.transform.GetChild(0).gameObject.AddComponent<DFXAchievementEffect>()._achievementId = "mower.first";
+		ConditionSimple l_second = Kit.Obj("SecondMowerUsed", l_player).AddComponent<ConditionSimple>();
+		l_second._id = "mower.second";
+		OnConditionAchievement l_onSecond = l_second.gameObject.AddComponent<OnConditionAchievement>();
+		l_onSecond._achievement = "mower.second";
+		l_onSecond._condition = l_second;
+		DFXConditionValueSetEffect l_set = l_mowers._lawnMower[2]._activateEffect.transform.GetChild(0).gameObject.AddComponent<DFXConditionValueSetEffect>();
+		l_set._affects = DFXModifiesObject.Specific;
+		l_set._transform = l_second.transform;
 		// The paid mowers meet what they mow down or kill with a trigger of their own.
 		for(int i = 1; i < 3; ++i)
 		{

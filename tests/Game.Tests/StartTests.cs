@@ -16,6 +16,12 @@ public static class Start
 	public static string Run(string i_commands, params object[] i_locks)
 	{
 		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
+		return Again(i_commands, i_locks);
+	}
+
+	/// <summary>Starts again on the last run's prefs file, as the next start would.</summary>
+	public static string Again(string i_commands, params object[] i_locks)
+	{
 		Environment.SetEnvironmentVariable("UNITY_PREFS", Prefs);
 		UnityEngine.Engine.Echo = true;
 		UnityEngine.Random.seed = Seed;
@@ -128,5 +134,32 @@ public class StartTests
 		string l_door = Start.Looks(Start.Level(2, 7, "tile 0 2\nwait 1.5\nlook", 1))[^1];
 		Assert.Contains(": door.button volume 1.00", l_door);
 		Assert.Contains("Door: door.open volume 1.00", l_door);
+	}
+
+	[Fact]
+	public void AchievementsReportTheirProgressCompleteTheirParentAndAreKept()
+	{
+		string l_out = Start.Level(2, "tap Mower1\nwait 6\ntap Mower2\nwait 1");
+		int l_first = l_out.IndexOf("[Social] ReportProgress mower.first 100");
+		Assert.True(l_first >= 0);
+		Assert.True(l_out.IndexOf("[Social] ReportProgress mower 50") > l_first);
+		Assert.True(l_out.IndexOf("[Social] ReportProgress mower 100") > l_out.IndexOf("[Social] ReportProgress mower.second 100"));
+		Assert.Contains("local-ach-prg-mower\t1", File.ReadAllText(Start.Prefs));
+	}
+
+	[Fact]
+	public void WhatIsEarnedIsSavedForTheNextStart()
+	{
+		Start.Run("wait 1\ntap Shop\nwait 1.5\ntap UpgradesTab\ntap mower.1/Box\nwait 0.5\ntap mower.1/Side/Buy\nwait 1", "coins", 500);
+		Assert.Contains("UI/Coins: 420", Start.Looks(Start.Again("wait 1\nlook"))[^1]);
+	}
+
+	[Fact]
+	public void TheScreenAndThePlatformChooseWhatTheMenuShows()
+	{
+		string l_look = Start.Looks(Start.Run("wait 1\nlook"))[^1];
+		Assert.Contains("UI/Background [texture] background-hd", l_look);
+		Assert.Contains("UI/AndroidOnly: Android", l_look);
+		Assert.DoesNotContain("IOSOnly", l_look);
 	}
 }
