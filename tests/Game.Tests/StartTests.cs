@@ -139,6 +139,8 @@ public class StartTests
 	[Fact]
 	public void AchievementsReportTheirProgressCompleteTheirParentAndAreKept()
 	{
+		// the sign-in follows the intro, which a new process plays
+		typeof(FirstStartGame).GetField("p_firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
 		string l_out = Start.Level(2, "tap Mower1\nwait 6\ntap Mower2\nwait 1");
 		int l_first = l_out.IndexOf("[Social] ReportProgress mower.first 100");
 		Assert.True(l_first >= 0);
