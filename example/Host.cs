@@ -11,8 +11,8 @@ public static class Host
 {
 	static TextWriter sp_out = Console.Out;
 
-	/// <summary>Loads the menu scene and runs its first frame.</summary>
-	public static void Start(TextWriter i_out)
+	/// <summary>Loads the first scene (the menu, or the samples) and runs its first frame.</summary>
+	public static void Start(TextWriter i_out, string i_scene = "menu")
 	{
 		sp_out = i_out;
 		Engine.Output = i_out;
@@ -25,7 +25,8 @@ public static class Host
 		Engine.AddScene("world1", () => WorldScene.Build(1));
 		Engine.AddScene("world2", () => WorldScene.Build(2));
 		Engine.AddScene("comic", ComicScene.Build);
-		Engine.LoadScene("menu");
+		Engine.AddScene("samples", () => WorldScene.Build(1, true));
+		Engine.LoadScene(i_scene);
 		Engine.Frame();
 	}
 

@@ -79,7 +79,7 @@ public static class MenuScene
 	}
 
 	/// <summary>The persistent objects the first scene holds (each destroys itself when it comes again).</summary>
-	static void Services()
+	public static void Services()
 	{
 		GameObject l_isc = Kit.Root("ISC");
 		ISC l_iscScript = l_isc.AddComponent<ISC>();

@@ -19,7 +19,8 @@ public static class WorldScene
 		LevelModeConfig.ELevelType.Normal
 	};
 
-	public static void Build(int i_world)
+	/// <summary>World 1 or 2; the samples scene is world 1 with its level picker and the samples.</summary>
+	public static void Build(int i_world, bool i_samples = false)
 	{
 		GameObject l_camera = Kit.Root("Camera");
 		l_camera.tag = "MainCamera";
@@ -50,7 +51,7 @@ public static class WorldScene
 		Logic l_logic = l_logicObj.AddComponent<Logic>();
 		l_logic._lightConfig = new LightingConfig();
 
-		Player();
+		GameObject l_player = Player();
 		LevelManager l_levels = Levels(i_world);
 		Hud.Build();
 
@@ -92,12 +93,21 @@ public static class WorldScene
 		Thumbstack l_tack = l_placer._prefab.AddComponent<Thumbstack>();
 		l_tack._freezeTime = 3.0f;
 		l_tack._trapEffect = Kit.Effect(l_placer._prefab, "Trap", "a monster is caught", 0.3f);
+		if(i_samples)
+		{
+			l_levels._guiSelector = true;
+			Samples.Build(l_player);
+		}
 		Kit.Wake();
 		// the popup wakes with the scene, hidden until a message needs it
 		GenericPopup.Instance.Deactivate();
+		if(i_samples)
+		{
+			Samples.Started();
+		}
 	}
 
-	static void Player()
+	static GameObject Player()
 	{
 		GameObject l_player = Kit.Root("Player");
 		l_player.tag = "Player";
@@ -155,6 +165,7 @@ public static class WorldScene
 			l_mowers._lawnMower[i].gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		}
 		Kit.Add<Light>(l_player, "PlayerLight");
+		return l_player;
 	}
 
 	static LevelManager Levels(int i_world)

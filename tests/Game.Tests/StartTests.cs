@@ -10,6 +10,8 @@ public static class Start
 	public static string Prefs;
 	/// <summary>What the next run's random numbers start from; each run starts the same way.</summary>
 	public static int Seed = 12345;
+	/// <summary>The scene the next run starts in.</summary>
+	public static string Scene = "menu";
 
 	/// <summary>Runs the commands from a first start; the given locks (id, value, ...) are set once
 	/// the menu is up, as earlier play would have left them.</summary>
@@ -27,7 +29,8 @@ public static class Start
 		UnityEngine.Random.seed = Seed;
 		Seed = 12345;
 		StringWriter l_out = new StringWriter();
-		Host.Start(l_out);
+		Host.Start(l_out, Scene);
+		Scene = "menu";
 		for(int i = 0; i + 1 < i_locks.Length; i += 2)
 		{
 			LockManager.Instance[(string)i_locks[i]] = (int)i_locks[i + 1];

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using Xunit;
+
+[Collection("engine")]
+public class SamplesTests
+{
+	static string Samples(string i_commands)
+	{
+		Start.Scene = "samples";
+		return Start.Run(i_commands);
+	}
+
+	[Fact]
+	public void TheToolsPickALevelSwitchTheMowerAndAreAnsweredUnpaid()
+	{
+		string l_out = Samples("frames 2\nlook\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("[gui] [button] Level09", l_looks[^2]);
+		Assert.Contains("[player] tile (0, 0) at screen 223 151 mower 1", l_looks[^1]);
+		Assert.Contains("powerups:", l_out);
+		Assert.Contains("PaySample: isSuccess=False", l_looks[^1]);
+		Assert.Equal(1000, Start.Lock("coins"));
+		Assert.Contains("EffectStep: the sample effect runs", l_out);
+		Assert.Equal(1, Start.Lock("samples.launched"));
+		Assert.Contains("called back", l_out);
+	}
+
+	[Fact]
+	public void AVoiceHeardShowsTalkingAndAShakeOrGestureIsSeen()
+	{
+		string l_wav = Path.Combine(Path.GetTempPath(), "game-tests-voice.wav");
+		// a second of silence, a second of a 300 Hz tone, a second of silence
+		short[] l_samples = new short[3 * 48000];
+		for(int i = 48000; i < 96000; ++i)
+		{
+			l_samples[i] = (short)(16000 * Math.Sin(2 * Math.PI * 300 * i / 48000.0));
+		}
+		using(BinaryWriter l_w = new BinaryWriter(File.Create(l_wav)))
+		{
+			l_w.Write("RIFF".ToCharArray()); l_w.Write(36 + l_samples.Length * 2); l_w.Write("WAVEfmt ".ToCharArray());
+			l_w.Write(16); l_w.Write((short)1); l_w.Write((short)1); l_w.Write(48000); l_w.Write(96000); l_w.Write((short)2); l_w.Write((short)16);
+			l_w.Write("data".ToCharArray()); l_w.Write(l_samples.Length * 2);
+			foreach(short l_s in l_samples) l_w.Write(l_s);
+		}
+		UnityEngine.Microphone.wavFile = l_wav;
+		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease");
+		UnityEngine.Microphone.wavFile = null;
+		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
+		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
+		// a slow tilt is no shake, a sharp one is
+		Assert.DoesNotContain("[Samples] shake", Start.Looks(l_out)[1]);
+		Assert.Contains("[Samples] shake", Start.Looks(l_out)[2]);
+		Assert.Contains("[Samples] tapped GestureBox", l_out);
+		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
+	}
+}
