@@ -244,6 +244,15 @@ public static class Host
 				l_b.AppendLine("[sound] " + Path(l_source.transform) + ": " + l_source.played[l_source.played.Count - 1] + " volume " + (l_source.mute ? 0.0f : l_source.volume).ToString("0.00"));
 			}
 		}
+		foreach(Condition l_condition in UnityEngine.Object.FindObjectsOfType(typeof(Condition)))
+		{
+			l_b.AppendLine("[condition] " + l_condition._id + " " + l_condition._value);
+		}
+		foreach(GameObject l_sample in GameObject.FindGameObjectsWithTag("Sample"))
+		{
+			Renderer l_renderer = l_sample.GetComponentInChildren<Renderer>();
+			l_b.AppendLine("[sample] " + l_sample.name + " scale " + l_sample.transform.localScale.x + (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
+		}
 		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
 		if(l_effect != null && l_effect.enabled)
 		{

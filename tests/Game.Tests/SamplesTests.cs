@@ -12,6 +12,19 @@ public class SamplesTests
 	}
 
 	[Fact]
+	public void ThePlayerSteppingOnTheStageLaunchesItsEffectAndItsConditionsDecide()
+	{
+		string[] l_looks = Start.Looks(Samples("gui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
+		Assert.Contains("[condition] entered.and.always False", l_looks[^2]);
+		Assert.Contains("[sample] Stage scale 1\n", l_looks[^2]);
+		Assert.Contains("EnterStep: the player steps on the stage", l_looks[^2]);
+		Assert.Contains("[condition] entered.and.always True", l_looks[^1]);
+		Assert.Contains("[condition] entered.or.never True", l_looks[^1]);
+		Assert.Contains("[sample] Stage scale 2\n", l_looks[^1]);
+		Assert.Contains("[sample] Spark(Clone) scale 1", l_looks[^1]);
+	}
+
+	[Fact]
 	public void TheToolsPickALevelSwitchTheMowerAndAreAnsweredUnpaid()
 	{
 		string l_out = Samples("frames 2\nlook\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
