@@ -51,7 +51,7 @@ public static class Host
 				case "tile": Tile(int.Parse(l_words[1]), int.Parse(l_words[2])); break;
 				case "move": Finger(true, l_words); break;
 				case "release": Input.SetMouse(0, false, Input.mousePosition); Engine.Frames(2); break;
-				case "key": Key(l_words[1]); break;
+				case "key": Key(l_words[1], l_words.Length > 2 ? F(l_words[2]) : 0.0f); break;
 				case "tilt": Input.acceleration = new Vector3(F(l_words[1]), F(l_words[2]), F(l_words[3])); Engine.Frame(); break;
 				case "mic": Microphone.wavFile = l_rest; break;
 				case "gui": GUI.Click(l_rest); Engine.Frame(); break;
@@ -113,7 +113,7 @@ public static class Host
 		Engine.Frames(2);
 	}
 
-	static void Key(string i_name)
+	static void Key(string i_name, float i_seconds)
 	{
 		KeyCode l_key;
 		if(!Enum.TryParse(i_name, true, out l_key))
@@ -122,6 +122,7 @@ public static class Host
 			return;
 		}
 		Input.SetKey(l_key, true);
+		Engine.RunSeconds(i_seconds);
 		Input.SetKey(l_key, false);
 		Engine.Frames(2);
 	}
@@ -251,7 +252,7 @@ public static class Host
 		foreach(GameObject l_sample in GameObject.FindGameObjectsWithTag("Sample"))
 		{
 			Renderer l_renderer = l_sample.GetComponentInChildren<Renderer>();
-			l_b.AppendLine("[sample] " + l_sample.name + " scale " + l_sample.transform.localScale.x + (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
+			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x);
 		}
 		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
 		if(l_effect != null && l_effect.enabled)

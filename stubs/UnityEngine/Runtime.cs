@@ -1,5 +1,6 @@
 // Part of the engine's stand-in (UnityEngine): time, coroutines and yield instructions, the
-// application and its scenes, input set by the host, screen, logging and PlayerPrefs (a text file).
+// application and its scenes, input set by the host (with the project's default axes and buttons on
+// keys), screen, logging and PlayerPrefs (a text file).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -249,10 +250,20 @@ namespace UnityEngine
 		public static float GetAxisRaw(string axisName)
 		{
 			float v;
-			return sp_axes.TryGetValue(axisName, out v) ? v : 0f;
+			if(sp_axes.TryGetValue(axisName, out v))
+				return v;
+			// the project's default axes: the arrows and WASD
+			if(axisName == "Horizontal")
+				return (Held(KeyCode.RightArrow, KeyCode.D) ? 1f : 0f) - (Held(KeyCode.LeftArrow, KeyCode.A) ? 1f : 0f);
+			if(axisName == "Vertical")
+				return (Held(KeyCode.UpArrow, KeyCode.W) ? 1f : 0f) - (Held(KeyCode.DownArrow, KeyCode.S) ? 1f : 0f);
+			return 0f;
 		}
-		public static bool GetButton(string buttonName) { return sp_buttons.Contains(buttonName); }
-		public static bool GetButtonDown(string buttonName) { return sp_buttonsDown.Contains(buttonName); }
+		// the project's default Jump button is space
+		static KeyCode ButtonKey(string buttonName) { return buttonName == "Jump" ? KeyCode.Space : KeyCode.None; }
+		static bool Held(KeyCode a, KeyCode b) { return sp_keys.Contains(a) || sp_keys.Contains(b); }
+		public static bool GetButton(string buttonName) { return sp_buttons.Contains(buttonName) || sp_keys.Contains(ButtonKey(buttonName)); }
+		public static bool GetButtonDown(string buttonName) { return sp_buttonsDown.Contains(buttonName) || sp_keysDown.Contains(ButtonKey(buttonName)); }
 		public static void ResetInputAxes() { sp_axes.Clear(); }
 
 		// ---- the host's side

@@ -16,12 +16,12 @@ public class SamplesTests
 	{
 		string[] l_looks = Start.Looks(Samples("gui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
 		Assert.Contains("[condition] entered.and.always False", l_looks[^2]);
-		Assert.Contains("[sample] Stage scale 1\n", l_looks[^2]);
+		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 1\n", l_looks[^2]);
 		Assert.Contains("EnterStep: the player steps on the stage", l_looks[^2]);
 		Assert.Contains("[condition] entered.and.always True", l_looks[^1]);
 		Assert.Contains("[condition] entered.or.never True", l_looks[^1]);
-		Assert.Contains("[sample] Stage scale 2\n", l_looks[^1]);
-		Assert.Contains("[sample] Spark(Clone) scale 1", l_looks[^1]);
+		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 2\n", l_looks[^1]);
+		Assert.Contains("[sample] Spark(Clone)", l_looks[^1]);
 	}
 
 	[Fact]
@@ -66,5 +66,15 @@ public class SamplesTests
 		Assert.Contains("[Samples] shake", Start.Looks(l_out)[2]);
 		Assert.Contains("[Samples] tapped GestureBox", l_out);
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
+	}
+
+	[Fact]
+	public void TheArrowsWalkThePlatformerAndTheHeroAndSpaceJumps()
+	{
+		string[] l_looks = Start.Looks(Samples("wait 1\nkey Space\nframes 3\nlook\nkey RightArrow 1\nwait 1\nlook"));
+		Assert.Contains("[sample] Platformer at (20.0, 1.7, 0.0)", l_looks[^2]);
+		Assert.Contains("[sample] Platformer at (23.0, 0.5, 0.0) turned 90", l_looks[^1]);
+		Assert.Contains("[sample] Hero at (41.5, 0.5, 0.0) turned 90", l_looks[^1]);
+		Assert.DoesNotContain("[sample] Turner at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
 	}
 }
