@@ -77,4 +77,16 @@ public class SamplesTests
 		Assert.Contains("[sample] Hero at (41.5, 0.5, 0.0) turned 90", l_looks[^1]);
 		Assert.DoesNotContain("[sample] Turner at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
 	}
+
+	[Fact]
+	public void TheViewsFollowLookTurnScrollAndDrag()
+	{
+		string[] l_looks = Start.Looks(Samples("wait 1\nlook\nkey RightArrow 1\nwait 1\npress 500 300\nmove 600 300\nwait 0.3\nrelease\nlook\ngui Level00\nwait 3\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 2\nlook"));
+		Assert.Contains("[sample] Follower2D at (23.0, 0.5, 0.0)", l_looks[^1]);
+		Assert.Contains("[sample] Watcher at (0.0, 0.0, 0.0) turned 90", l_looks[^1]);
+		Assert.Contains("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^3]);
+		Assert.DoesNotContain("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^1]);
+		Assert.Contains("[sample] DragView at (-15.0, 0.0, 0.0)", l_looks[^2]);
+		Assert.DoesNotContain("[sample] Rotation at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
+	}
 }
