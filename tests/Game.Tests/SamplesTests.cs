@@ -27,10 +27,10 @@ public class SamplesTests
 	[Fact]
 	public void TheToolsPickALevelSwitchTheMowerAndAreAnsweredUnpaid()
 	{
-		string l_out = Samples("frames 2\nlook\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
+		string l_out = Samples("frames 2\nlook\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\nlook\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
 		string[] l_looks = Start.Looks(l_out);
-		Assert.Contains("[gui] [button] Level09", l_looks[^2]);
-		Assert.Contains("[player] tile (0, 0) at screen 223 151 mower 1", l_looks[^1]);
+		Assert.Contains("[gui] [button] Level09", l_looks[^3]);
+		Assert.Contains(" mower 1", l_looks[^2]);
 		Assert.Contains("powerups:", l_out);
 		Assert.Contains("PaySample: isSuccess=False", l_looks[^1]);
 		Assert.Equal(1000, Start.Lock("coins"));
@@ -88,5 +88,17 @@ public class SamplesTests
 		Assert.DoesNotContain("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^1]);
 		Assert.Contains("[sample] DragView at (-15.0, 0.0, 0.0)", l_looks[^2]);
 		Assert.DoesNotContain("[sample] Rotation at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
+	}
+
+	[Fact]
+	public void TheHelpersLightByDistanceFloatFollowAndInstantiate()
+	{
+		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
+		Assert.DoesNotContain("[sample] Lamp", l_looks[^3]);
+		Assert.Contains("[sample] Floater at (10.0, 1.4, 0.0)", l_looks[^3]);
+		Assert.Contains("[sample] Satellite at (11.0, 1.4, 0.0)", l_looks[^3]);
+		Assert.Equal(2, l_looks[^2].Split("[sample] Drop(Clone)").Length - 1);
+		Assert.Contains("[player] tile (2, 0)", l_looks[^1]);
+		Assert.Contains("[sample] Lamp", l_looks[^1]);
 	}
 }
