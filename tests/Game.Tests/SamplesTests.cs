@@ -101,4 +101,16 @@ public class SamplesTests
 		Assert.Contains("[player] tile (2, 0)", l_looks[^1]);
 		Assert.Contains("[sample] Lamp", l_looks[^1]);
 	}
+
+	[Fact]
+	public void EffectsStartByThemselvesWhenSeenAndWhenATriggerTellsTheirLauncher()
+	{
+		string l_out = Samples("wait 0.5\nlook\nwait 1.5\nlook\ngui Level00\nwait 3\npress 150 150\nmove 160 250\nwait 0.3\nrelease\nwait 1\nlook");
+		string[] l_looks = Start.Looks(l_out);
+		Assert.Contains("[sample] Spinner at (0.0, 0.0, 0.0) turned 90", l_looks[0]);
+		Assert.True(l_out.IndexOf("ChimeStep: the chime rings") > l_out.IndexOf("SpinStep: the spinner turns"));
+		Assert.Contains("SeenStep: the beacon is seen", l_out);
+		Assert.Contains("EffectStep: the sample effect runs", l_looks[^2]);
+		Assert.Equal(1, Start.Lock("samples.launched"));
+	}
 }
