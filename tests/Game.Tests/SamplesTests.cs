@@ -14,14 +14,16 @@ public class SamplesTests
 	[Fact]
 	public void ThePlayerSteppingOnTheStageLaunchesItsEffectAndItsConditionsDecide()
 	{
-		string[] l_looks = Start.Looks(Samples("gui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
-		Assert.Contains("[condition] entered.and.always False", l_looks[^2]);
-		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 1\n", l_looks[^2]);
-		Assert.Contains("EnterStep: the player steps on the stage", l_looks[^2]);
+		string[] l_looks = Start.Looks(Samples("gui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 0.3\nlook\nwait 0.7\nlook"));
+		Assert.Contains("[condition] entered.and.always False", l_looks[0]);
+		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 1\n", l_looks[0]);
+		Assert.Contains("EnterStep: the player steps on the stage", l_looks[0]);
 		Assert.Contains("[condition] entered.and.always True", l_looks[^1]);
 		Assert.Contains("[condition] entered.or.never True", l_looks[^1]);
 		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 2\n", l_looks[^1]);
 		Assert.Contains("[sample] Spark(Clone)", l_looks[^1]);
+		// the prop went under the stage and plays its managed sound
+		Assert.Contains("[sound] Stage/Prop: coin.pickup", l_looks[1]);
 	}
 
 	[Fact]
