@@ -93,15 +93,17 @@ public class SamplesTests
 	}
 
 	[Fact]
-	public void TheHelpersLightByDistanceFloatFollowAndInstantiate()
+	public void TheHelpersLightByDistanceAndSightFloatFollowAndInstantiate()
 	{
-		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
-		Assert.DoesNotContain("[sample] Lamp", l_looks[^3]);
-		Assert.Contains("[sample] Floater at (10.0, 1.4, 0.0)", l_looks[^3]);
-		Assert.Contains("[sample] Satellite at (11.0, 1.4, 0.0)", l_looks[^3]);
-		Assert.Equal(2, l_looks[^2].Split("[sample] Drop(Clone)").Length - 1);
-		Assert.Contains("[player] tile (2, 0)", l_looks[^1]);
-		Assert.Contains("[sample] Lamp", l_looks[^1]);
+		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
+		Assert.DoesNotContain("[sample] Lamp", l_looks[0]);
+		Assert.Contains("[sample] Floater at (10.0, 1.4, 0.0)", l_looks[0]);
+		Assert.Contains("[sample] Satellite at (11.0, 1.4, 0.0)", l_looks[0]);
+		Assert.Equal(2, l_looks[1].Split("[sample] Drop(Clone)").Length - 1);
+		Assert.DoesNotContain("[sample] BillboardLamp", l_looks[2]);
+		Assert.Contains("[player] tile (2, 0)", l_looks[3]);
+		Assert.Contains("[sample] Lamp", l_looks[3]);
+		Assert.Contains("[sample] BillboardLamp", l_looks[3]);
 	}
 
 	[Fact]
