@@ -117,4 +117,14 @@ public class SamplesTests
 		Assert.Contains("EffectStep: the sample effect runs", l_looks[^2]);
 		Assert.Equal(1, Start.Lock("samples.launched"));
 	}
+
+	[Fact]
+	public void AListPlaysItsEffectsInTurnDestroyingTheCrateThenMovingThePlayersPlane()
+	{
+		string l_out = Samples("frames 2\nlook\nwait 1\nlook");
+		Assert.True(l_out.IndexOf("DongStep: dong") > l_out.IndexOf("DingStep: ding"));
+		Assert.DoesNotContain("[sample] Crate", l_out);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0)", Start.Looks(l_out)[0]);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0)", Start.Looks(l_out)[1]);
+	}
 }
