@@ -96,7 +96,7 @@ public static class WorldScene
 		if(i_samples)
 		{
 			l_levels._guiSelector = true;
-			Samples.Build(l_player);
+			Samples.Build(l_player, l_levels);
 		}
 		Kit.Wake();
 		// the popup wakes with the scene, hidden until a message needs it

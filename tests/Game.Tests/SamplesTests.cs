@@ -33,6 +33,7 @@ public class SamplesTests
 		string[] l_looks = Start.Looks(l_out);
 		Assert.Contains("[gui] [button] Level09", l_looks[^3]);
 		Assert.Contains(" mower 1", l_looks[^2]);
+		Assert.Contains("[sample] Flag(Clone) at (5.0, 0.0, 3.9)", l_looks[^2]);
 		Assert.Contains("powerups:", l_out);
 		Assert.Contains("PaySample: isSuccess=False", l_looks[^1]);
 		Assert.Equal(1000, Start.Lock("coins"));
