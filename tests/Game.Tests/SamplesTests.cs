@@ -69,6 +69,7 @@ public class SamplesTests
 		Assert.Contains("[Samples] shake", Start.Looks(l_out)[2]);
 		Assert.Contains("[Samples] tapped GestureBox", l_out);
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
+		Assert.Contains("[Samples] dropped at (700.0, 291.0)", l_out);
 	}
 
 	[Fact]
