@@ -29,9 +29,11 @@ public class SamplesTests
 	[Fact]
 	public void TheToolsPickALevelSwitchTheMowerAndAreAnsweredUnpaid()
 	{
-		string l_out = Samples("frames 2\nlook\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\nlook\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
+		string l_out = Samples("frames 2\nlook\ntap Unfold/Button\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\nlook\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
 		string[] l_looks = Start.Looks(l_out);
 		Assert.Contains("[gui] [button] Level09", l_looks[^3]);
+		Assert.DoesNotContain("Unfold/Grid/Item", l_looks[^3]);
+		Assert.Contains("Samples/Unfold/Grid/Item: an unfolded item", l_looks[^1]);
 		Assert.Contains(" mower 1", l_looks[^2]);
 		Assert.Contains("[sample] Flag(Clone) at (5.0, 0.0, 3.9)", l_looks[^2]);
 		Assert.Contains("powerups:", l_out);
