@@ -108,6 +108,8 @@ public class SamplesTests
 		Assert.Contains("[player] tile (2, 0)", l_looks[3]);
 		Assert.Contains("[sample] Lamp", l_looks[3]);
 		Assert.Contains("[sample] BillboardLamp", l_looks[3]);
+		Assert.Contains("InViewStep: the billboard comes into view", l_looks[2]);
+		Assert.Contains("NearStep: the player is near the lamp", l_looks[2]);
 	}
 
 	[Fact]
