@@ -252,7 +252,16 @@ public static class Host
 		foreach(GameObject l_sample in GameObject.FindGameObjectsWithTag("Sample"))
 		{
 			Renderer l_renderer = l_sample.GetComponentInChildren<Renderer>();
-			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x);
+			string l_playing = "";
+			Animation l_animation = l_sample.GetComponent<Animation>();
+			if(l_animation != null)
+			{
+				foreach(AnimationState l_state in l_animation)
+				{
+					l_playing += l_animation.IsPlaying(l_state.name) ? " playing " + l_state.name : "";
+				}
+			}
+			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x + l_playing);
 		}
 		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
 		if(l_effect != null && l_effect.enabled)

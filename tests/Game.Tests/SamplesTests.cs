@@ -78,7 +78,8 @@ public class SamplesTests
 	public void TheArrowsWalkThePlatformerAndTheHeroAndSpaceJumps()
 	{
 		string[] l_looks = Start.Looks(Samples("wait 1\nkey Space\nframes 3\nlook\nkey RightArrow 1\nwait 1\nlook"));
-		Assert.Contains("[sample] Platformer at (20.0, 1.7, 0.0)", l_looks[^2]);
+		Assert.Contains("[sample] Platformer at (20.0, 1.7, 0.0) turned 0 scale 1 playing edgeFall", l_looks[^2]);
+		Assert.Contains("[sample] Hero at (40.0, 1.0, 0.0) turned 0 scale 1 playing jump", l_looks[^2]);
 		Assert.Contains("[sample] Platformer at (23.0, 0.5, 0.0) turned 90", l_looks[^1]);
 		Assert.Contains("[sample] Hero at (41.5, 0.5, 0.0) turned 90", l_looks[^1]);
 		Assert.DoesNotContain("[sample] Turner at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
