@@ -132,6 +132,6 @@ public class SamplesTests
 		Assert.True(l_out.IndexOf("DongStep: dong") > l_out.IndexOf("DingStep: ding"));
 		Assert.DoesNotContain("[sample] Crate", l_out);
 		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0)", Start.Looks(l_out)[0]);
-		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0)", Start.Looks(l_out)[1]);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0) turned 270", Start.Looks(l_out)[1]);
 	}
 }
