@@ -42,6 +42,9 @@ public class SamplesTests
 		Assert.Contains("EffectStep: the sample effect runs", l_out);
 		Assert.Equal(1, Start.Lock("samples.launched"));
 		Assert.Contains("called back", l_out);
+		// the shorter routine waits for the one queued before it
+		int l_first = l_out.IndexOf("the first queued routine ends");
+		Assert.True(l_first >= 0 && l_out.IndexOf("the second queued routine ends") > l_first);
 	}
 
 	[Fact]
