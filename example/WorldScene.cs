@@ -116,7 +116,12 @@ public static class WorldScene
 		l_controller.radius = 0.3f;
 		l_player.AddComponent<PacManMovement>();
 		l_player.AddComponent<PlayerDecorations>();
-		l_player.AddComponent<ExpressionManager>();
+		// the gardener's faces: calm, and a smile that effects may show for a while
+		ExpressionManager l_faces = l_player.AddComponent<ExpressionManager>();
+		l_faces._default = "calm";
+		l_faces._expressions = new ExpressionItem[] {
+			new ExpressionItem { _name = "calm", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceCalm") } },
+			new ExpressionItem { _name = "smile", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceSmile") } } };
 		l_player.AddComponent<PlayerAnim>();
 		PlayerDamage l_damage = l_player.AddComponent<PlayerDamage>();
 		l_damage._flashTime = 1.5f;
