@@ -137,4 +137,12 @@ public class SamplesTests
 		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0)", Start.Looks(l_out)[0]);
 		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0) turned 270", Start.Looks(l_out)[1]);
 	}
+
+	[Fact]
+	public void AGateTheHeroWalksIntoTurnsSolidAndHoldsHim()
+	{
+		string[] l_looks = Start.Looks(Samples("wait 1\nkey RightArrow 3\nlook\nkey RightArrow 2\nlook"));
+		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^2]);
+		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^1]);
+	}
 }
