@@ -279,18 +279,19 @@ public static class Host
 				+ " grass " + l_vars._grassCount + (l_vars._time >= 0.0f ? " time " + Mathf.CeilToInt(l_vars._time) : ""));
 		}
 		Logic l_logic = UnityEngine.Object.FindObjectOfType(typeof(Logic)) as Logic;
+		TiledMap l_map = l_logic != null ? l_logic.CurrentMap : null;
 		foreach(GameObject l_monster in GameObject.FindGameObjectsWithTag("Enemy"))
 		{
-			if(l_logic != null && l_logic.CurrentMap != null && l_monster.layer == LayerMask.NameToLayer("Enemies"))
+			if(l_map != null && l_monster.layer == LayerMask.NameToLayer("Enemies"))
 			{
-				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_logic.CurrentMap.World2Tile(l_monster.transform.position));
+				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_map.World2Tile(l_monster.transform.position));
 			}
 		}
 		foreach(PowerUp l_powerUp in UnityEngine.Object.FindObjectsOfType(typeof(PowerUp)))
 		{
-			if(l_logic != null && l_logic.CurrentMap != null)
+			if(l_map != null)
 			{
-				l_b.AppendLine("[power-up] tile " + l_logic.CurrentMap.World2Tile(l_powerUp.transform.position));
+				l_b.AppendLine("[power-up] tile " + l_map.World2Tile(l_powerUp.transform.position));
 			}
 		}
 		foreach(Onomatopeia l_word in UnityEngine.Object.FindObjectsOfType(typeof(Onomatopeia)))
@@ -301,9 +302,9 @@ public static class Host
 			}
 		}
 		Twister l_twister = UnityEngine.Object.FindObjectOfType(typeof(Twister)) as Twister;
-		if(l_twister != null && l_twister.enabled && l_logic != null && l_logic.CurrentMap != null)
+		if(l_twister != null && l_twister.enabled && l_map != null)
 		{
-			l_b.AppendLine("[twister] tile " + l_logic.CurrentMap.World2Tile(l_twister.transform.position));
+			l_b.AppendLine("[twister] tile " + l_map.World2Tile(l_twister.transform.position));
 		}
 		GameObject l_player = GameObject.FindWithTag("Player");
 		if(l_player != null)
