@@ -261,7 +261,8 @@ public static class Host
 					l_playing += l_animation.IsPlaying(l_state.name) ? " playing " + l_state.name : "";
 				}
 			}
-			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x + l_playing);
+			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x + l_playing
+				+ (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
 		}
 		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
 		if(l_effect != null && l_effect.enabled)

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// World 2's levels 1 to 6 hold one kind of monster each: a random walker (ghost), a skeleton, a
 /// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer; level 8
-/// holds two ghosts that stay on their tiles, and their totem.
+/// holds two ghosts that stay on their tiles, and their totem; level 9 a rabbit that shoots only at
+/// a player in its sight.
 /// </summary>
 public static class Monsters
 {
@@ -40,23 +41,18 @@ public static class Monsters
 				i_config._routes = new RouteConfig[] { new RouteConfig { _name = "line", _points = new Vector2i[] { new Vector2i(5, 3), new Vector2i(0, 3) } } };
 				break;
 			case 4:
-				GameObject l_rabbit = Kit.Prefab("Rabbit");
-				l_rabbit.layer = LayerMask.NameToLayer("Enemies");
-				l_rabbit.tag = "Enemy";
-				l_rabbit.AddComponent<BoxCollider>().isTrigger = true;
-				EnemyRabbit l_shooter = l_rabbit.AddComponent<EnemyRabbit>();
-				GameObject l_shot = Kit.Prefab("Shot");
-				l_shot.layer = LayerMask.NameToLayer("Enemies");
-				l_shot.tag = "Enemy";
-				l_shot.AddComponent<BoxCollider>().isTrigger = true;
-				l_shot.AddComponent<Rigidbody>().isKinematic = true;
-				l_shot.AddComponent<RabbitShot>();
-				l_shooter._projectile = l_shot;
-				l_shooter._burrow = Kit.Obj("Burrow", l_rabbit).transform;
-				l_gen._monster = l_rabbit;
+			case 8:
+				l_gen._monster = Rabbit();
 				l_gen._tilePos = new Vector2i(0, 3);
 				l_gen._monsterRotation = EEnemyRotation.Rotation180;
 				l_gen._rabbitConfig = new MonsterGeneratorConfig.RabbitConfig { _hitDistance = 3.0f };
+				if(i_level == 8)
+				{
+					// this one shoots only at a player that its vision sees
+					l_gen._rabbitConfig._type = MonsterGeneratorConfig.RabbitConfig.ERabbitType.Vision;
+					l_gen._rabbitConfig._continuousFire = false;
+					l_gen._rabbitConfig._vision = ERabbitVision.Vision2_90;
+				}
 				break;
 			case 5:
 				GameObject l_stealer = Kit.Prefab("Stealer");
@@ -79,6 +75,36 @@ public static class Monsters
 				return;
 		}
 		i_config._monsters = new MonsterGeneratorConfig[] { l_gen };
+	}
+
+	/// <summary>The rabbit, with its shot, its burrow, and a vision two tiles ahead of it that tells it
+	/// when the player is in sight.</summary>
+	static GameObject Rabbit()
+	{
+		GameObject l_rabbit = Kit.Prefab("Rabbit");
+		l_rabbit.layer = LayerMask.NameToLayer("Enemies");
+		l_rabbit.tag = "Enemy";
+		l_rabbit.AddComponent<BoxCollider>().isTrigger = true;
+		EnemyRabbit l_shooter = l_rabbit.AddComponent<EnemyRabbit>();
+		GameObject l_shot = Kit.Prefab("Shot");
+		l_shot.layer = LayerMask.NameToLayer("Enemies");
+		l_shot.tag = "Enemy";
+		l_shot.AddComponent<BoxCollider>().isTrigger = true;
+		l_shot.AddComponent<Rigidbody>().isKinematic = true;
+		l_shot.AddComponent<RabbitShot>();
+		l_shooter._projectile = l_shot;
+		l_shooter._burrow = Kit.Obj("Burrow", l_rabbit).transform;
+		// the vision is no enemy: it only sees
+		GameObject l_vision = Kit.Obj("Vision", l_rabbit);
+		l_vision.layer = 0;
+		MeshCollider l_sight = l_vision.AddComponent<MeshCollider>();
+		l_sight.isTrigger = true;
+		l_vision.AddComponent<MeshFilter>();
+		l_vision.AddComponent<Renderer>();
+		l_vision.AddComponent<TriggerParent>();
+		Mesh l_mesh = new Mesh { bounds = new Bounds(new Vector3(0.0f, 0.0f, 1.65f), new Vector3(0.9f, 1.0f, 2.1f)) };
+		l_shooter._visionConfig = new EnemyRabbitVisionMesh[] { new EnemyRabbitVisionMesh { _vision = ERabbitVision.Vision2_90, _mesh = l_mesh } };
+		return l_rabbit;
 	}
 
 	/// <summary>The zombie: it wears its plain clothes, or its hat once the shop's costume is bought.</summary>

@@ -497,6 +497,12 @@ namespace UnityEngine
 			}
 		}
 
+		static bool Takes(MethodInfo m, object value)
+		{
+			Type t = m.GetParameters()[0].ParameterType;
+			return value == null ? !t.IsValueType : t.IsInstanceOfType(value);
+		}
+
 		/// <summary>Returns whether a receiver was found. Inactive objects get nothing.</summary>
 		internal static bool Send(GameObject go, string name, object value)
 		{
@@ -510,6 +516,10 @@ namespace UnityEngine
 				MethodInfo m = Find(c.GetType(), name);
 				if(m == null)
 					continue;
+				// of overloads, the engine calls the one that takes the value, else the one that takes none
+				if(m.GetParameters().Length == 1 && !Takes(m, value))
+					m = Array.Find(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+						o => o.Name == name && (o.GetParameters().Length == 0 || o.GetParameters().Length == 1 && Takes(o, value))) ?? m;
 				any = true;
 				object r = Call(c, m, value);
 				if(r is IEnumerator)

@@ -26,6 +26,10 @@ public class MonsterTests
 		string l_rabbit = Play(5, "wait 4\nlook");
 		Assert.Contains("[monster] Rabbit(Clone) tile (0, 3)", Start.Looks(l_rabbit)[^1]);
 		Assert.Contains("Hurt", l_rabbit);
+		// the rabbit of level 9 shoots only once the player is in its sight
+		string l_seen = Play(9, "wait 3\nlook\ntile 0 1\nwait 2\nlook");
+		Assert.DoesNotContain("[monster] Shot(Clone)", Start.Looks(l_seen)[0]);
+		Assert.Contains("hit-by:Shot(Clone)", l_seen);
 		// the stealer walks its route to the power-up that appeared, takes it and goes back
 		string[] l_stealer = Start.Looks(Play(6, "look\nwait 2\nlook"));
 		Assert.Contains("[monster] Stealer(Clone) tile (4, 2)", l_stealer[^2]);

@@ -65,7 +65,7 @@ public class SamplesTests
 			foreach(short l_s in l_samples) l_w.Write(l_s);
 		}
 		UnityEngine.Microphone.wavFile = l_wav;
-		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease");
+		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease\npress 387 372\nmove 372 200\nrelease");
 		UnityEngine.Microphone.wavFile = null;
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
@@ -75,16 +75,19 @@ public class SamplesTests
 		Assert.Contains("[Samples] tapped GestureBox", l_out);
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
 		Assert.Contains("[Samples] dropped at (700.0, 291.0)", l_out);
+		Assert.Contains("[Samples] the parcel is in the bin at (372.0, 200.0)", l_out);
 	}
 
 	[Fact]
-	public void TheArrowsWalkThePlatformerAndTheHeroAndSpaceJumps()
+	public void TheArrowsWalkThePlatformerAndTheHeroesAndSpaceJumps()
 	{
 		string[] l_looks = Start.Looks(Samples("wait 1\nkey Space\nframes 3\nlook\nkey RightArrow 1\nwait 1\nlook"));
 		Assert.Contains("[sample] Platformer at (20.0, 1.7, 0.0) turned 0 scale 1 playing edgeFall", l_looks[^2]);
 		Assert.Contains("[sample] Hero at (40.0, 1.0, 0.0) turned 0 scale 1 playing jump", l_looks[^2]);
 		Assert.Contains("[sample] Platformer at (23.0, 0.5, 0.0) turned 90", l_looks[^1]);
 		Assert.Contains("[sample] Hero at (41.5, 0.5, 0.0) turned 90", l_looks[^1]);
+		Assert.Contains("[sample] Walker at (40.0, 1.0, 10.0) turned 0 scale 1 playing jump", l_looks[^2]);
+		Assert.Contains("[sample] Walker at (41.5, 0.5, 10.0) turned 90", l_looks[^1]);
 		Assert.DoesNotContain("[sample] Turner at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
 	}
 
@@ -129,13 +132,21 @@ public class SamplesTests
 	}
 
 	[Fact]
-	public void AListPlaysItsEffectsInTurnDestroyingTheCrateThenMovingThePlayersPlane()
+	public void AListPlaysItsEffectsInTurnFlashingABeeperThenMovingThePlayersPlaneThatAnExitButtonTakesBack()
 	{
-		string l_out = Samples("frames 2\nlook\nwait 1\nlook");
+		string l_out = Samples("frames 2\nlook\nwait 1.5\nlook\npress 644 291\nrelease\nwait 0.5\nlook");
+		string[] l_looks = Start.Looks(l_out);
 		Assert.True(l_out.IndexOf("DongStep: dong") > l_out.IndexOf("DingStep: ding"));
 		Assert.DoesNotContain("[sample] Crate", l_out);
-		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0)", Start.Looks(l_out)[0]);
-		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0) turned 270", Start.Looks(l_out)[1]);
+		Assert.Contains("[sample] Beeper at (0.0, 0.0, 0.0) turned 0 scale 1 hidden", l_looks[0]);
+		Assert.Contains("[sample] Beeper at (0.0, 0.0, 0.0) turned 0 scale 1\n", l_looks[1]);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0)", l_looks[0]);
+		Assert.DoesNotContain("[sample] ExitPanel", l_looks[0]);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 5.0) turned 270", l_looks[1]);
+		Assert.Contains("[sample] ExitPanel", l_looks[1]);
+		Assert.Contains("LeaveStep: the rider leaves plane 5", l_looks[1]);
+		Assert.Contains("[sample] PlaneRider at (0.0, 0.0, 0.0) turned 270", l_looks[2]);
+		Assert.DoesNotContain("[sample] ExitPanel", l_looks[2]);
 	}
 
 	[Fact]
