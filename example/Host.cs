@@ -252,15 +252,7 @@ public static class Host
 		foreach(GameObject l_sample in GameObject.FindGameObjectsWithTag("Sample"))
 		{
 			Renderer l_renderer = l_sample.GetComponentInChildren<Renderer>();
-			string l_playing = "";
-			Animation l_animation = l_sample.GetComponent<Animation>();
-			if(l_animation != null)
-			{
-				foreach(AnimationState l_state in l_animation)
-				{
-					l_playing += l_animation.IsPlaying(l_state.name) ? " playing " + l_state.name : "";
-				}
-			}
+			string l_playing = Playing(l_sample.GetComponents<Animation>());
 			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x + l_playing
 				+ (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
 		}
@@ -315,9 +307,22 @@ public static class Host
 			{
 				Vector3 l_screen = Camera.main.WorldToScreenPoint(l_player.transform.position);
 				l_b.AppendLine("[player] tile " + l_move.TileCoord + " at screen " + Mathf.RoundToInt(l_screen.x) + " " + Mathf.RoundToInt(l_screen.y)
-					+ " mower " + l_player.GetComponent<LawnMowerController>()._current + (l_move.IsGod ? " god" : "") + (l_move.IsInvisible ? " invisible" : ""));
+					+ " mower " + l_player.GetComponent<LawnMowerController>()._current + (l_move.IsGod ? " god" : "") + (l_move.IsInvisible ? " invisible" : "") + Playing(l_player.GetComponentsInChildren<Animation>()));
 			}
 		}
 		return l_b.ToString();
+	}
+
+	static string Playing(Animation[] i_animations)
+	{
+		string l_playing = "";
+		foreach(Animation l_animation in i_animations)
+		{
+			foreach(AnimationState l_state in l_animation)
+			{
+				l_playing += l_animation.IsPlaying(l_state.name) ? " playing " + l_state.name : "";
+			}
+		}
+		return l_playing;
 	}
 }

@@ -76,6 +76,14 @@ public static class Hud
 		l_hud._potionButton = Kit.Button(l_ui, "BuyPotion", l_hudObj, "OnBuyPotionClick").gameObject;
 		Kit.Button(l_ui, "ShopButton", l_hudObj, "OnShopClick");
 		l_hud._buttonEnabledControlledObjects = new GameObject[] { l_hud._fuelButton, l_hud._potionButton };
+		// the mini shop counts the fuel tanks and potions held, and offers a potion when none is left
+		GameObject l_mini = Kit.Obj("MiniShop", l_ui);
+		HudMiniShop l_miniShop = l_mini.AddComponent<HudMiniShop>();
+		l_miniShop._fuelButton = l_hud._fuelButton;
+		l_miniShop._potionButton = l_hud._potionButton;
+		l_miniShop._fuelValueLabel = Kit.Label(l_mini, "Tanks", "");
+		l_miniShop._potionValueLabel = Kit.Label(l_mini, "Potions", "");
+		l_miniShop._potionBuyObject = Kit.Label(l_mini, "NoPotion", "Buy a potion").gameObject;
 
 		l_hud._noCoinsPopup = Popups.NoCoins(l_ui, null);
 		l_hud._noKeysPopup = Popups.NoKeys(l_ui, null);

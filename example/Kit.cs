@@ -102,6 +102,20 @@ public static class Kit
 		return l_tween;
 	}
 
+	/// <summary>An animation with the given looping clips, and the manager that plays them by name.</summary>
+	public static AnimationManager Moves(GameObject i_go, params string[] i_clips)
+	{
+		Animation l_animation = i_go.AddComponent<Animation>();
+		AnimationManager l_manager = i_go.AddComponent<AnimationManager>();
+		l_manager._animations = new AnimationItem[i_clips.Length];
+		for(int i = 0; i < i_clips.Length; ++i)
+		{
+			l_animation.AddClip(new AnimationClip { length = 1.0f, name = i_clips[i] }, i_clips[i]);
+			l_manager._animations[i] = new AnimationItem { _clipName = i_clips[i], _wrapMode = WrapMode.Loop };
+		}
+		return l_manager;
+	}
+
 	/// <summary>An effect: a sequence with one step that logs its message and lasts the duration.</summary>
 	public static DFXSequence Effect(GameObject i_parent, string i_name, string i_message, float i_duration)
 	{

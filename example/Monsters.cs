@@ -150,14 +150,7 @@ public static class Monsters
 		l_go.tag = "Enemy";
 		l_go.AddComponent<BoxCollider>().isTrigger = true;
 		l_go.AddComponent<Rigidbody>().isKinematic = true;
-		Animation l_animation = l_go.AddComponent<Animation>();
-		AnimationManager l_manager = l_go.AddComponent<AnimationManager>();
-		l_manager._animations = new AnimationItem[i_clips.Length];
-		for(int i = 0; i < i_clips.Length; ++i)
-		{
-			l_animation.AddClip(new AnimationClip { length = 1.0f }, i_clips[i]);
-			l_manager._animations[i] = new AnimationItem { _clipName = i_clips[i], _wrapMode = WrapMode.Loop };
-		}
+		Kit.Moves(l_go, i_clips);
 		return l_go.AddComponent<T>();
 	}
 }

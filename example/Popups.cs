@@ -22,7 +22,10 @@ public static class Popups
 		GameObject l_go = Kit.Obj("NoKeysPopup", i_ui);
 		NoKeysPopup l_popup = l_go.AddComponent<NoKeysPopup>();
 		Kit.Tween<TweenScale>(l_go, 0.3f).from = new Vector3(0.1f, 0.1f, 1.0f);
-		Kit.Notify(l_go, "Buy", i_target, 1);
+		// the option says how many keys it buys, and for how much
+		NoKeysPopupElement l_option = Kit.Notify(l_go, "Buy", i_target, 1).gameObject.AddComponent<NoKeysPopupElement>();
+		l_option._inAppIndex = 1;
+		l_option._label = Kit.Label(l_option.gameObject, "Pack", "");
 		Kit.Notify(l_go, "Close", i_target, 0);
 		return l_popup;
 	}

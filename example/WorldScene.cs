@@ -101,6 +101,8 @@ public static class WorldScene
 		Kit.Wake();
 		// the popup wakes with the scene, hidden until a message needs it
 		GenericPopup.Instance.Deactivate();
+		// so does the key purchase panel, hidden until a level opens it
+		GameObject.Find("KeyPurchase").SetActive(false);
 		if(i_samples)
 		{
 			Samples.Started();
@@ -122,7 +124,10 @@ public static class WorldScene
 		l_faces._expressions = new ExpressionItem[] {
 			new ExpressionItem { _name = "calm", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceCalm") } },
 			new ExpressionItem { _name = "smile", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceSmile") } } };
-		l_player.AddComponent<PlayerAnim>();
+		// the gardener idles or runs with each mower's pair of clips
+		Kit.Moves(l_player, "idle", "run", "idle.mower1", "run.mower1", "idle.mower2", "run.mower2");
+		l_player.AddComponent<PlayerAnim>()._animations = new PlayerAnimItem[] { new PlayerAnimItem { _idleAnimation = "idle", _runAnimation = "run" },
+			new PlayerAnimItem { _idleAnimation = "idle.mower1", _runAnimation = "run.mower1" }, new PlayerAnimItem { _idleAnimation = "idle.mower2", _runAnimation = "run.mower2" } };
 		PlayerDamage l_damage = l_player.AddComponent<PlayerDamage>();
 		l_damage._flashTime = 1.5f;
 		l_damage._hurtEffect = Kit.Effect(l_player, "Hurt", "ouch", 0.3f);
@@ -138,6 +143,10 @@ public static class WorldScene
 			l_mowers._lawnMower[i]._config = new LawnMowerConfig { _time = i == 0 ? 0.0f : 5.0f, _cost = i == 0 ? 0 : 3 };
 			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
 		}
+		// the free mower's blades spin while the gardener runs
+		LawnMowerAnim l_blades = Kit.Moves(l_mowers._lawnMower[0].gameObject, "blades.still", "blades.spin").gameObject.AddComponent<LawnMowerAnim>();
+		l_blades._idleAnimation = "blades.still";
+		l_blades._runAnimation = "blades.spin";
 		// The first mower looks as far as it is upgraded.
 		LockLevelDependentPerso l_looks = l_mowers._lawnMower[1].gameObject.AddComponent<LockLevelDependentPerso>();
 		l_looks._lockName = "shop.upgrades.mower.1";
@@ -249,6 +258,8 @@ public static class WorldScene
 				// breaking the totem kills every ghost and stops their generators
 				Rock(l_mapObj, "Totem").AddComponent<GhostTotem>()._destroyEffect = Kit.Effect(l_mapObj, "TotemFalls", "the totem falls", 0.3f);
 			}
+			// the last level of world 2 first offers what keys buy
+			l_config._keysPanelEnable = i_world == 2 && l == 9;
 			if(i_world == 2)
 			{
 				Monsters.Add(l, l_config);
@@ -411,6 +422,56 @@ public static class WorldScene
 		BlockingTipEffect l_blocking = Kit.Obj("BlockingTip", i_root).AddComponent<BlockingTipEffect>();
 		l_blocking._id = "tip-blocking";
 		l_blocking._steps = new BlockingTipStep[] { new BlockingTipStep() };
+		KeyPurchase(i_root);
+	}
+
+	/// <summary>What a level that enables it shows first to a player short of keys: a potion, fuel and
+	/// the grass compass for keys, and three packs of keys; a tap elsewhere closes it.</summary>
+	static void KeyPurchase(GameObject i_root)
+	{
+		GameObject l_panel = Kit.Obj("KeyPurchase", i_root);
+		OfferPanel l_offers = Kit.Obj("Offers", l_panel).AddComponent<OfferPanel>();
+		l_offers._items = Offers(l_offers.gameObject);
+		l_offers._potionConfig = new OfferElementConfig { _iconName = "potion", _varToUpdate = GVars._nPotions_str, _nElements = 1, _priceInKeys = 2 };
+		l_offers._fuelConfig = new OfferElementConfig { _iconName = "fuel", _varToUpdate = GVars._fuel_str, _nElements = 5, _priceInKeys = 1 };
+		l_offers._compassConfig = new OfferElementConfig { _iconName = "compass", _varToUpdate = GVars._grassCompass_str, _priceInKeys = 3, _isBoolean = true };
+		KeysPanel l_packs = Kit.Obj("Packs", l_panel).AddComponent<KeysPanel>();
+		l_packs._items = Offers(l_packs.gameObject);
+		l_packs._keysConfig1 = new KeyElementConfig { _index = 0 };
+		l_packs._keysConfig2 = new KeyElementConfig { _index = 1 };
+		l_packs._keysConfig3 = new KeyElementConfig { _index = 2 };
+		BlockingTipEffect l_tip = Kit.Obj("KeyPurchaseTip", i_root).AddComponent<BlockingTipEffect>();
+		l_tip._id = MoneyPrice.c_keyPurchasePanel;
+		BlockingTipStep l_step = new BlockingTipStep { _preClickEffect = Kit.Effect(l_tip.gameObject, "Open", "the key purchase panel opens", 0.1f),
+			_postClickEffect = Kit.Effect(l_tip.gameObject, "Close", "the key purchase panel closes", 0.1f) };
+		foreach(DFXSequence l_effect in new DFXSequence[] { l_step._preClickEffect, l_step._postClickEffect })
+		{
+			DFXObjectEnableEffect l_switch = l_effect.transform.GetChild(0).gameObject.AddComponent<DFXObjectEnableEffect>();
+			l_switch._affects = DFXModifiesObject.Specific;
+			l_switch._transform = l_panel.transform;
+			// the panel alone: it hides the slots it does not fill
+			l_switch._recursive = false;
+			l_switch._activeValue = l_effect == l_step._preClickEffect;
+			// they play while the tip pauses the game
+			l_effect._ignoreTimeScale = true;
+		}
+		l_tip._steps = new BlockingTipStep[] { l_step };
+	}
+
+	/// <summary>Three slots of offers, each with its icon, number, price and buy button.</summary>
+	static OfferPanelElement[] Offers(GameObject i_panel)
+	{
+		OfferPanelElement[] l_slots = new OfferPanelElement[3];
+		for(int i = 0; i < 3; ++i)
+		{
+			GameObject l_slot = Kit.Obj("Slot" + (i + 1), i_panel);
+			l_slots[i] = l_slot.AddComponent<OfferPanelElement>();
+			l_slots[i]._icon = Kit.Sprite(l_slot, "Icon");
+			l_slots[i]._numberLabel = Kit.Label(l_slot, "Number", "");
+			l_slots[i]._priceLabel = Kit.Label(l_slot, "Price", "");
+			Kit.Button(l_slot, "Buy", l_slot, "OnBuyClicked");
+		}
+		return l_slots;
 	}
 
 	static UIPanel ComicPanel(GameObject i_root, string i_name)

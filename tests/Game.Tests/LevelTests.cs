@@ -19,8 +19,10 @@ public class LevelTests
 	[Fact]
 	public void TapToGoWalksTheAllowedRouteAndNeverThroughAWall()
 	{
-		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nwait 2\nlook\ntile 5 0\nwait 3\nlook\ntile 5 3\nwait 4\nlook"));
-		Assert.Contains("[player] tile (2, 0)", l_looks[^3]);
+		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nframes 5\nlook\nwait 2\nlook\ntile 5 0\nwait 3\nlook\ntile 5 3\nwait 4\nlook"));
+		// the gardener runs, and the free mower's blades spin, while he goes
+		Assert.Contains(" mower -1 playing run playing blades.spin", l_looks[^4]);
+		Assert.Contains(" mower -1 playing idle playing blades.still", l_looks[^3]);
 		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
 		Assert.Contains("[player] tile (5, 3)", l_looks[^1]);
 	}

@@ -35,6 +35,7 @@ public class ShopTests
 		string[] l_looks = Start.Looks(l_out);
 		Assert.Contains("UI/NoCoinsPopup/Price: 1", l_looks[^3]);
 		Assert.Contains("[tap] UI/NoKeysPopup/Buy", l_looks[^2]);
+		Assert.Contains("UI/NoKeysPopup/Buy/Pack: 8 keys", l_looks[^2]);
 		Assert.Contains("Checking ", l_out);
 		Assert.DoesNotContain("[Java] com.belderenstudio.grumpyreaper.mm.UnisocialPlugin.Unity_purchase", l_out);
 		Assert.DoesNotContain("NoKeysPopup", l_looks[^1]);
@@ -51,10 +52,25 @@ public class ShopTests
 		string l_out = Start.Level(2, "tap BuyFuel\nlook\ntap ShopButton\nwait 1.5\nlook\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 2\nlook", 1, "coins", 100, "keys", 3);
 		string[] l_looks = Start.Looks(l_out);
 		Assert.Contains("[level] running True health 3 coins 80 fuel 11", l_looks[^3]);
+		Assert.Contains("HUD/MiniShop/Tanks: 11", l_looks[^3]);
 		Assert.Contains("HUDShop/Shop/Panel/Grid/Items/Grid/potion/Box/Price/Label: 30", l_looks[^2]);
 		Assert.Contains("shop:show", l_out);
 		Assert.Contains(" god", l_looks[^1]);
 		Assert.Equal(2, Start.Lock("keys"));
+	}
+
+	[Fact]
+	public void ALevelFirstOffersWhatKeysBuyToAPlayerShortOfKeysAndItsPacksAreRefusedUnpaid()
+	{
+		string[] l_looks = Start.Looks(Start.Level(2, 10, "look\ntap Offers/Slot1/Buy\ntap Packs/Slot2/Buy\nwait 0.5\nlook\npress 10 10\nrelease\nwait 1\nlook", 1, "keys", 3));
+		Assert.Contains("ComicInGame/KeyPurchase/Offers/Slot1/Number: 1X", l_looks[^3]);
+		Assert.Contains("ComicInGame/KeyPurchase/Packs/Slot2/Number: 8X", l_looks[^3]);
+		Assert.Contains("HUD/MiniShop/Potions: 1", l_looks[^2]);
+		Assert.DoesNotContain("Offers/Slot1", l_looks[^2]);
+		Assert.Contains("[level] running False", l_looks[^2]);
+		Assert.Equal(1, Start.Lock("keys"));
+		Assert.DoesNotContain("KeyPurchase", l_looks[^1]);
+		Assert.Contains("[level] running True", l_looks[^1]);
 	}
 
 	[Fact]
