@@ -85,6 +85,10 @@ public static class Hud
 		l_miniShop._potionValueLabel = Kit.Label(l_mini, "Potions", "");
 		l_miniShop._potionBuyObject = Kit.Label(l_mini, "NoPotion", "Buy a potion").gameObject;
 
+		// once bought, the compasses point the way to the nearest grass and power-up
+		Compass(l_ui, "GrassCompass").AddComponent<GrassCompass>();
+		Compass(l_ui, "PowerUpCompass").AddComponent<PowerUpCompass>();
+
 		l_hud._noCoinsPopup = Popups.NoCoins(l_ui, null);
 		l_hud._noKeysPopup = Popups.NoKeys(l_ui, null);
 		foreach(GuiNotify l_notify in l_ui.GetComponentsInChildren<GuiNotify>(true))
@@ -99,6 +103,20 @@ public static class Hud
 		ShopUi.Build(l_shopRoot, null, l_hud);
 		Manual.Build(l_ui);
 		return l_hud;
+	}
+
+	/// <summary>A compass on the edge of the view, with its arrow.</summary>
+	static GameObject Compass(GameObject i_ui, string i_name)
+	{
+		UISprite l_dial = Kit.Sprite(i_ui, i_name);
+		l_dial.spriteName = "compass";
+		GUICompass l_compass = l_dial.gameObject.AddComponent<GUICompass>();
+		l_compass._distanceFromCamera = 5.0f;
+		l_compass._viewportRect = new Rect(0.1f, 0.1f, 0.8f, 0.8f);
+		UISprite l_arrow = Kit.Sprite(l_dial.gameObject, "Arrow");
+		l_arrow.spriteName = "arrow";
+		l_compass._arrow = l_arrow.transform;
+		return l_dial.gameObject;
 	}
 
 	static UILabel Tweened(UILabel i_label)

@@ -84,6 +84,16 @@ public class LevelPlayTests
 		string l_upgraded = Start.Looks(Start.Level(6, "tile 2 0\nwait 2\ntile 2 2\nwait 2\ntile 4 2\nwait 6.5\nlook", 1, "shop.upgrades.death", 5))[^1];
 		Assert.Contains(" god", l_upgraded);
 	}
+
+	[Fact]
+	public void OwnedCompassesShowTheWayToTheGrassAndToAPowerUpOnceOneIsOut()
+	{
+		string[] l_looks = Start.Looks(Start.Level(6, "look\ntile 2 0\nwait 2\nlook", 1, "shop.upgrades.compass.power", 1, "shop.upgrades.compass.grass", 1));
+		Assert.Contains("HUD/GrassCompass/Arrow [sprite] arrow", l_looks[^2]);
+		Assert.DoesNotContain("HUD/PowerUpCompass", l_looks[^2]);
+		Assert.Contains("HUD/PowerUpCompass/Arrow [sprite] arrow", l_looks[^1]);
+		Assert.DoesNotContain("HUD/GrassCompass", Start.Looks(Start.Level(6, "look"))[^1]);
+	}
 }
 
 [Collection("engine")]
