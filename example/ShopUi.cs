@@ -76,20 +76,36 @@ public static class ShopUi
 			l_section.AddComponent<UIPanel>();
 			l_shop._sectionScreens[s] = l_section.AddComponent<UIDraggablePanel>();
 			GameObject l_grid = Kit.Add<UIGrid>(l_section, "Grid").gameObject;
+			// a section keeps where it was scrolled to only while it is shown
+			l_section.AddComponent<GuiShopDragPanel>();
 			if(i_hud == null)
 			{
 				foreach(object[] l_item in sp_menuItems[s])
 				{
-					Item(l_grid, (string)l_item[0], (EShopItemType)l_item[1], (int)l_item[2]);
+					GuiShopItemBox l_box = Item(l_grid, (string)l_item[0], (EShopItemType)l_item[1], (int)l_item[2]);
+					if((string)l_item[0] == "mower.1")
+					{
+						Upgrades(l_shop, l_box);
+					}
 				}
 			}
 			else
 			{
+				// a header over the compass, shown while it is offered
+				GameObject l_header = Kit.Label(l_grid, "Compasses", "Compasses").gameObject;
+				l_header.AddComponent<GuiShopSectionBox>();
 				foreach(object[] l_item in sp_levelItems)
 				{
 					GuiShopItemBox l_box = Item(l_grid, (string)l_item[0], EShopItemType.InGame, 0);
-					l_box.transform.parent.gameObject.AddComponent<HudShopAvailCheck>()._levelFlag = (string)l_item[2];
+					HudShopAvailCheck l_offered = l_box.transform.parent.gameObject.AddComponent<HudShopAvailCheck>();
+					l_offered._levelFlag = (string)l_item[2];
 					l_box.gameObject.AddComponent<HudShopItemBox>()._type = (HudShopItemBox.EType)l_item[1];
+					if((HudShopItemBox.EType)l_item[1] == HudShopItemBox.EType.GrassCompass)
+					{
+						// an owned compass is no longer offered
+						l_offered._optionalGVarsFlag = GVars._grassCompass_str;
+						l_header.AddComponent<HudShopSectionHeader>()._items = new HudShopAvailCheck[] { l_offered };
+					}
 				}
 			}
 			UICheckbox l_check = Kit.Button(l_go, l_names[s] + "Tab").gameObject.AddComponent<UICheckbox>();
@@ -108,6 +124,22 @@ public static class ShopUi
 			Kit.Button(l_go, "Back", i_hud.gameObject, "OnShopExitClick");
 		}
 		return l_shop;
+	}
+
+	/// <summary>The mower's box shows a picture of each upgrade level, and a purchase shows the level
+	/// reached in the shop's deal panel.</summary>
+	static void Upgrades(GuiScreenShop i_shop, GuiShopItemBox i_box)
+	{
+		Kit.Add<UISlicedSprite>(i_box.gameObject, "LevelPic").gameObject.AddComponent<GuiShopUpgradePics>()._names = new string[] { "mower.1.0", "mower.1.1", "mower.1.2", "mower.1.3" };
+		i_shop._dealPanel = Kit.Obj("Deal", i_shop.gameObject);
+		GuiShopItemDealPicture l_deal = i_box.gameObject.AddComponent<GuiShopItemDealPicture>();
+		l_deal._sprite = Kit.Sprite(i_shop._dealPanel, "Pic");
+		l_deal._spriteNames = new string[] { "mower.1.1", "mower.1.2", "mower.1.3" };
+		l_deal._label = Kit.Label(i_shop._dealPanel, "Text", "");
+		l_deal._textTag = "slots-prize-upgrade";
+		DFXObjectEnableEffect l_show = i_shop._defaultBuyEffect.transform.GetChild(0).gameObject.AddComponent<DFXObjectEnableEffect>();
+		l_show._affects = DFXModifiesObject.Specific;
+		l_show._transform = i_shop._dealPanel.transform;
 	}
 
 	/// <summary>An item: its box (picture, price, upgrade level) and the side panel with the buy button.</summary>

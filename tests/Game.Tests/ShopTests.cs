@@ -22,6 +22,8 @@ public class ShopTests
 		string l_look = Start.Looks(Start.Run(c_upgrades + c_buyMower + "look", "coins", 300))[^1];
 		Assert.Contains("UI/Coins: 220", l_look);
 		Assert.Contains("mower.1/Box/Price/Label: 160", l_look);
+		Assert.Contains("mower.1/Box/LevelPic [sprite] mower.1.1", l_look);
+		Assert.Contains("UI/Shop/Deal/Text: Mower level 1", l_look);
 		Assert.Equal(1, Start.Lock("shop.upgrades.mower.1"));
 		string l_costume = Start.Looks(Start.Run("wait 1\ntap Shop\nwait 1.5\ntap CostumesTab\ntap costume.zombie/Box\nwait 0.5\ntap costume.zombie/Side/Buy\nwait 1\ntap costume.zombie/Side/Buy\nwait 1\nlook", "coins", 400))[^1];
 		Assert.Contains("UI/Coins: 250", l_costume);
@@ -57,6 +59,15 @@ public class ShopTests
 		Assert.Contains("shop:show", l_out);
 		Assert.Contains(" god", l_looks[^1]);
 		Assert.Equal(2, Start.Lock("keys"));
+	}
+
+	[Fact]
+	public void AnOwnedCompassIsNoLongerOfferedAndItsHeaderGoes()
+	{
+		string[] l_looks = Start.Looks(Start.Level(2, "tap ShopButton\nwait 1.5\nlook\ntap compass.grass/Box\nwait 0.5\ntap compass.grass/Side/Buy\nwait 2\ntap ShopButton\nwait 1.5\nlook", 1, "coins", 100));
+		Assert.Contains("Items/Grid/Compasses: Compasses", l_looks[^2]);
+		Assert.DoesNotContain("Compasses", l_looks[^1]);
+		Assert.DoesNotContain("compass.grass/Box", l_looks[^1]);
 	}
 
 	[Fact]
