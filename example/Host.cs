@@ -277,7 +277,8 @@ public static class Host
 		{
 			if(l_map != null && l_monster.layer == LayerMask.NameToLayer("Enemies"))
 			{
-				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_map.World2Tile(l_monster.transform.position));
+				Renderer l_body = l_monster.GetComponentInChildren<Renderer>();
+				l_b.AppendLine("[monster] " + l_monster.name + " tile " + l_map.World2Tile(l_monster.transform.position) + (l_body != null && !l_body.enabled ? " hidden" : ""));
 			}
 		}
 		foreach(PowerUp l_powerUp in UnityEngine.Object.FindObjectsOfType(typeof(PowerUp)))

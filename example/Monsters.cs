@@ -4,7 +4,7 @@ using UnityEngine;
 /// World 2's levels 1 to 6 hold one kind of monster each: a random walker (ghost), a skeleton, a
 /// patrol that follows (zombie), a patrol that turns, a rabbit that shoots, and a stealer; level 8
 /// holds two ghosts that stay on their tiles, and their totem; level 9 a rabbit that shoots only at
-/// a player in its sight.
+/// a player in its sight, and level 10 a bat that flies straight and hides from a player near it.
 /// </summary>
 public static class Monsters
 {
@@ -71,6 +71,15 @@ public static class Monsters
 				// two ghosts held on their tiles, in the way of a paid mower
 				i_config._monsters = new MonsterGeneratorConfig[] { StillGhost(1), StillGhost(2) };
 				return;
+			case 9:
+				// a bat flies along its row, back and forth, and hides for a while when the player comes near
+				l_gen._monster = Enemy<EnemyLinear>("Bat", "Murcielago_volar").gameObject;
+				l_gen._monster.AddComponent<EnemyFright>();
+				Kit.Obj("Body", l_gen._monster).AddComponent<Renderer>();
+				l_gen._tilePos = new Vector2i(0, 1);
+				l_gen._monsterRotation = EEnemyRotation.Rotation90;
+				l_gen._frightConfig = new MonsterGeneratorConfig.FrightConfig { _actionRadius = 2, _minTime = 1.0f, _avgTime = 1.0f, _maxTime = 1.0f, _hideTime = 2.0f };
+				break;
 			default:
 				return;
 		}

@@ -30,6 +30,10 @@ public class MonsterTests
 		string l_seen = Play(9, "wait 3\nlook\ntile 0 1\nwait 2\nlook");
 		Assert.DoesNotContain("[monster] Shot(Clone)", Start.Looks(l_seen)[0]);
 		Assert.Contains("hit-by:Shot(Clone)", l_seen);
+		// the bat of level 10 hides from the player near it, then flies its row on
+		string[] l_bat = Start.Looks(Start.Level(2, 10, "wait 0.5\nlook\nwait 2\nlook", 1, "keys", 10));
+		Assert.Contains("[monster] Bat(Clone) tile (1, 1) hidden", l_bat[^2]);
+		Assert.Contains("[monster] Bat(Clone) tile (0, 1)\n", l_bat[^1]);
 		// the stealer walks its route to the power-up that appeared, takes it and goes back
 		string[] l_stealer = Start.Looks(Play(6, "look\nwait 2\nlook"));
 		Assert.Contains("[monster] Stealer(Clone) tile (4, 2)", l_stealer[^2]);
