@@ -382,14 +382,14 @@ public class DragAndDropStatic : Singleton<DragAndDropStatic, SingletonAutoCreat
 	}
 	
 	/// <summary>
-	/// Both rectangles use the size of i_from's renderer; only the target position comes from i_to.
+	/// The source rectangle uses i_from's renderer and the target rectangle i_to's.
 	/// </summary>
 	public DragAndDropStaticElem Add( GameObject i_from, GameObject i_to, DropEventHandler i_handler )
 	{
 		Vector2 position = CommonUtils.Vector3To2( Camera.main.WorldToScreenPoint( i_from.transform.position ) );
         Vector2 position1 = CommonUtils.Vector3To2(Camera.main.WorldToScreenPoint(i_to.transform.position));
         Vector2 pixelSize = (Vector2)CommonUtils.RendererPixelsSizeGet(i_from.GetComponent<Renderer>(), Camera.main);
-        Vector2 pixelSize1 = (Vector2)CommonUtils.RendererPixelsSizeGet(i_from.GetComponent<Renderer>(), Camera.main);
+        Vector2 pixelSize1 = (Vector2)CommonUtils.RendererPixelsSizeGet(i_to.GetComponent<Renderer>(), Camera.main);
 		position -= pixelSize / 2;
         position1 -= pixelSize1 / 2;
 

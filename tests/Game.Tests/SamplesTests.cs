@@ -65,7 +65,7 @@ public class SamplesTests
 			foreach(short l_s in l_samples) l_w.Write(l_s);
 		}
 		UnityEngine.Microphone.wavFile = l_wav;
-		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease\npress 387 372\nmove 372 200\nrelease");
+		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease\npress 387 372\nmove 372 270\nrelease");
 		UnityEngine.Microphone.wavFile = null;
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
@@ -75,7 +75,7 @@ public class SamplesTests
 		Assert.Contains("[Samples] tapped GestureBox", l_out);
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
 		Assert.Contains("[Samples] dropped at (700.0, 291.0)", l_out);
-		Assert.Contains("[Samples] the parcel is in the bin at (372.0, 200.0)", l_out);
+		Assert.Contains("[Samples] the parcel is in the bin at (372.0, 270.0)", l_out);
 	}
 
 	[Fact]
