@@ -211,6 +211,8 @@ public static class Host
 			UIPanel l_panel = NGUITools.FindInParents<UIPanel>(l_go);
 			bool l_drawn = l_panel == null || l_panel.enabled;
 			UILabel l_label = l_go.GetComponent<UILabel>();
+			// nor is a widget faded out
+			l_drawn = l_drawn && (l_go.GetComponent<UIWidget>() == null || l_go.GetComponent<UIWidget>().color.a > 0.0f);
 			if(l_drawn && l_label != null && l_label.enabled)
 			{
 				l_b.AppendLine(Path(l_t) + ": " + l_label.text);

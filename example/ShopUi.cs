@@ -87,6 +87,14 @@ public static class ShopUi
 					{
 						Upgrades(l_shop, l_box);
 					}
+					if((string)l_item[0] == "armor")
+					{
+						// the armor slides its side panel out and fades it in
+						l_box._animType = false;
+						GameObject l_side = l_box.transform.parent.Find("Side").gameObject;
+						Kit.Label(l_side, "Offer", "Three hits before the first hurts");
+						l_side.AddComponent<GuiFadePanel>();
+					}
 				}
 			}
 			else

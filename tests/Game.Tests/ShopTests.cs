@@ -62,6 +62,14 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheArmorsSidePanelFadesInAndOut()
+	{
+		string[] l_looks = Start.Looks(Start.Run(c_upgrades + "tap armor/Box\nwait 0.5\nlook\ntap armor/Box\nwait 0.5\nlook"));
+		Assert.Contains("armor/Side/Offer: Three hits before the first hurts", l_looks[^2]);
+		Assert.DoesNotContain("armor/Side/Offer", l_looks[^1]);
+	}
+
+	[Fact]
 	public void AnOwnedCompassIsNoLongerOfferedAndItsHeaderGoes()
 	{
 		string[] l_looks = Start.Looks(Start.Level(2, "tap ShopButton\nwait 1.5\nlook\ntap compass.grass/Box\nwait 0.5\ntap compass.grass/Side/Buy\nwait 2\ntap ShopButton\nwait 1.5\nlook", 1, "coins", 100));
