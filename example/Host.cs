@@ -212,7 +212,8 @@ public static class Host
 			bool l_drawn = l_panel == null || l_panel.enabled;
 			UILabel l_label = l_go.GetComponent<UILabel>();
 			// nor is a widget faded out
-			l_drawn = l_drawn && (l_go.GetComponent<UIWidget>() == null || l_go.GetComponent<UIWidget>().color.a > 0.0f);
+			UIWidget l_widget = l_go.GetComponent<UIWidget>();
+			l_drawn = l_drawn && (l_widget == null || l_widget.color.a > 0.0f);
 			if(l_drawn && l_label != null && l_label.enabled)
 			{
 				l_b.AppendLine(Path(l_t) + ": " + l_label.text);

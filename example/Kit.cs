@@ -103,10 +103,10 @@ public static class Kit
 	}
 
 	/// <summary>An animation with the given looping clips, and the manager that plays them by name.</summary>
-	public static AnimationManager Moves(GameObject i_go, params string[] i_clips)
+	public static T Moves<T>(GameObject i_go, params string[] i_clips) where T : AnimationManager
 	{
 		Animation l_animation = i_go.AddComponent<Animation>();
-		AnimationManager l_manager = i_go.AddComponent<AnimationManager>();
+		T l_manager = i_go.AddComponent<T>();
 		l_manager._animations = new AnimationItem[i_clips.Length];
 		for(int i = 0; i < i_clips.Length; ++i)
 		{
@@ -114,6 +114,16 @@ public static class Kit
 			l_manager._animations[i] = new AnimationItem { _clipName = i_clips[i], _wrapMode = WrapMode.Loop };
 		}
 		return l_manager;
+	}
+
+	/// <summary>The effect's step switches the target on or off (its children with it).</summary>
+	public static DFXObjectEnableEffect Switch(DFXSequence i_effect, GameObject i_target, bool i_active)
+	{
+		DFXObjectEnableEffect l_switch = i_effect.transform.GetChild(0).gameObject.AddComponent<DFXObjectEnableEffect>();
+		l_switch._affects = DFXModifiesObject.Specific;
+		l_switch._transform = i_target.transform;
+		l_switch._activeValue = i_active;
+		return l_switch;
 	}
 
 	/// <summary>An effect: a sequence with one step that logs its message and lasts the duration.</summary>

@@ -159,7 +159,7 @@ public static class Monsters
 		l_go.tag = "Enemy";
 		l_go.AddComponent<BoxCollider>().isTrigger = true;
 		l_go.AddComponent<Rigidbody>().isKinematic = true;
-		Kit.Moves(l_go, i_clips);
+		Kit.Moves<AnimationManager>(l_go, i_clips);
 		return l_go.AddComponent<T>();
 	}
 }

@@ -145,9 +145,7 @@ public static class ShopUi
 		l_deal._spriteNames = new string[] { "mower.1.1", "mower.1.2", "mower.1.3" };
 		l_deal._label = Kit.Label(i_shop._dealPanel, "Text", "");
 		l_deal._textTag = "slots-prize-upgrade";
-		DFXObjectEnableEffect l_show = i_shop._defaultBuyEffect.transform.GetChild(0).gameObject.AddComponent<DFXObjectEnableEffect>();
-		l_show._affects = DFXModifiesObject.Specific;
-		l_show._transform = i_shop._dealPanel.transform;
+		Kit.Switch(i_shop._defaultBuyEffect, i_shop._dealPanel, true);
 	}
 
 	/// <summary>An item: its box (picture, price, upgrade level) and the side panel with the buy button.</summary>

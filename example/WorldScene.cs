@@ -125,7 +125,7 @@ public static class WorldScene
 			new ExpressionItem { _name = "calm", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceCalm") } },
 			new ExpressionItem { _name = "smile", _renderers = new Renderer[] { Kit.Add<Renderer>(l_player, "FaceSmile") } } };
 		// the gardener idles or runs with each mower's pair of clips
-		Kit.Moves(l_player, "idle", "run", "idle.mower1", "run.mower1", "idle.mower2", "run.mower2");
+		Kit.Moves<AnimationManager>(l_player, "idle", "run", "idle.mower1", "run.mower1", "idle.mower2", "run.mower2");
 		l_player.AddComponent<PlayerAnim>()._animations = new PlayerAnimItem[] { new PlayerAnimItem { _idleAnimation = "idle", _runAnimation = "run" },
 			new PlayerAnimItem { _idleAnimation = "idle.mower1", _runAnimation = "run.mower1" }, new PlayerAnimItem { _idleAnimation = "idle.mower2", _runAnimation = "run.mower2" } };
 		PlayerDamage l_damage = l_player.AddComponent<PlayerDamage>();
@@ -144,7 +144,7 @@ public static class WorldScene
 			l_mowers._lawnMower[i]._activateEffect = Kit.Effect(l_mowers._lawnMower[i].gameObject, "On", "mower " + i + " on", 0.1f);
 		}
 		// the free mower's blades spin while the gardener runs
-		LawnMowerAnim l_blades = Kit.Moves(l_mowers._lawnMower[0].gameObject, "blades.still", "blades.spin").gameObject.AddComponent<LawnMowerAnim>();
+		LawnMowerAnim l_blades = Kit.Moves<AnimationManager>(l_mowers._lawnMower[0].gameObject, "blades.still", "blades.spin").gameObject.AddComponent<LawnMowerAnim>();
 		l_blades._idleAnimation = "blades.still";
 		l_blades._runAnimation = "blades.spin";
 		// The first mower looks as far as it is upgraded.
@@ -446,12 +446,8 @@ public static class WorldScene
 			_postClickEffect = Kit.Effect(l_tip.gameObject, "Close", "the key purchase panel closes", 0.1f) };
 		foreach(DFXSequence l_effect in new DFXSequence[] { l_step._preClickEffect, l_step._postClickEffect })
 		{
-			DFXObjectEnableEffect l_switch = l_effect.transform.GetChild(0).gameObject.AddComponent<DFXObjectEnableEffect>();
-			l_switch._affects = DFXModifiesObject.Specific;
-			l_switch._transform = l_panel.transform;
 			// the panel alone: it hides the slots it does not fill
-			l_switch._recursive = false;
-			l_switch._activeValue = l_effect == l_step._preClickEffect;
+			Kit.Switch(l_effect, l_panel, l_effect == l_step._preClickEffect)._recursive = false;
 			// they play while the tip pauses the game
 			l_effect._ignoreTimeScale = true;
 		}
