@@ -348,6 +348,11 @@ public class EnemyBase : MonoBehaviour
 
 	private void Move(float i_delta)
 	{
+		if(p_movement.Equals(Vector2i.zero))
+		{
+			// At rest it stands where it was put (a skeleton rises near the player): its tile is there.
+			Vector2i dbg = TileCoord; UpdateTileCoord(); if(!dbg.Equals(TileCoord)) Debug.Log("DBG " + name + " " + dbg.x + "," + dbg.y + " -> " + TileCoord.x + "," + TileCoord.y + " pos " + transform.position);
+		}
 		Vector3 l_center = p_map.Tile2World(TileCoord);
 		Vector3 l_pos = transform.position;
 		if(p_movement.Equals(Vector2i.zero))

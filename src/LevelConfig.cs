@@ -208,6 +208,8 @@ public class LevelConfig : MonoBehaviour
 					{
 						go.layer = LayerMask.NameToLayer("Interactuable");
 						go.AddComponent<BoxCollider>();
+						// Off until the fields are set: OnEnable reads _show and _lockId.
+						go.SetActiveRecursively(false);
 						OnTriggerShowTip script;
 						if(tip._isBlocking)
 						{
@@ -225,6 +227,7 @@ public class LevelConfig : MonoBehaviour
 						script._lockId = tip._lockId;
             script._shopButtonEffect = tip._shopButtonEffect ? "ShopButton" : tip._tagToBeTweened;
             script._trigger = tip._trigger;
+						go.SetActiveRecursively(true);
 					}
 				}
 			}
@@ -239,12 +242,6 @@ public class LevelConfig : MonoBehaviour
         GameObject spawn = Instantiate(spotPrefab) as GameObject;
         i_map.PlaceLevelObject(spawn, spot);
       }
-    }
-
-    LockManager locks = Singleton<LockManager, SingletonPersistentPolicy>.Instance;
-    if(locks[MoneyPrice.c_keysLockName] < MoneyPrice.GetNumKeys(1))
-    {
-      yield return StartCoroutine(Co_KeyPurchasePanelShow());
     }
 
 		Singleton<Logic>.Instance.LevelLoaded(this, i_map);
@@ -269,6 +266,12 @@ public class LevelConfig : MonoBehaviour
     Singleton<ComicInGame>.Instance.HideTip(tipId);
 
 		Singleton<Logic>.Instance.LevelStart(this, i_map);
+    // After LevelStart, which sets the level's fuel, so that what the panel sells is held.
+    LockManager locks = Singleton<LockManager, SingletonPersistentPolicy>.Instance;
+    if(locks[MoneyPrice.c_keysLockName] < MoneyPrice.GetNumKeys(1))
+    {
+      yield return StartCoroutine(Co_KeyPurchasePanelShow());
+    }
     Singleton<PacManMovement>.Instance.LevelStart(i_map, this);
 
 		if(_postLoadEffect != null)

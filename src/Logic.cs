@@ -382,7 +382,6 @@ public class Logic : Singleton<Logic> {
 	public void LevelRestart () {
 		LevelStats.Instance.NewEvent ("restart", false);
 		PlayerDisable();
-		p_grassList.Clear ();
 		_levelManager.ReloadLevel ();
 		SetPause (false, FPauseSource.GameOver);
 	}

@@ -130,11 +130,13 @@ public class LevelModeTests
 	[Fact]
 	public void PauseFromTheButtonOrTheAppLeavingOpensThePausePanel()
 	{
-		string[] l_looks = Start.Looks(Start.Level(2, "tile 2 0\nwait 2\ntap Pause\nwait 1.1\nlook\ntap PausePanel/Continue\nwait 1.1\nlook\npause\nresume\nwait 1.1\nlook\ntap PausePanel/Retry\nwait 3\nlook\ntap Pause\nwait 1.1\ntap PausePanel/Exit\nwait 2\nlook"));
-		Assert.Contains("[tap] HUD/PausePanel/Continue", l_looks[^5]);
-		Assert.DoesNotContain("PausePanel", l_looks[^4]);
-		Assert.Contains("[tap] HUD/PausePanel/Retry", l_looks[^3]);
-		Assert.Contains("[player] tile (0, 0)", l_looks[^2]);
+		string[] l_looks = Start.Looks(Start.Level(2, "tile 2 0\nwait 2\ntap Pause\nwait 1.1\nlook\ntap PausePanel/Continue\nwait 1.1\nlook\npause\nresume\nwait 1.1\nlook\ntap PausePanel/Retry\nwait 3\nlook\ntile 2 0\nwait 2\nlook\ntap Pause\nwait 1.1\ntap PausePanel/Exit\nwait 2\nlook"));
+		Assert.Contains("[tap] HUD/PausePanel/Continue", l_looks[^6]);
+		Assert.DoesNotContain("PausePanel", l_looks[^5]);
+		Assert.Contains("[tap] HUD/PausePanel/Retry", l_looks[^4]);
+		Assert.Contains("[player] tile (0, 0)", l_looks[^3]);
+		// after Retry the grass still standing counts too: mowing the same tiles again ends nothing
+		Assert.Contains("[level] running True", l_looks[^2]);
 		Assert.StartsWith("menu", l_looks[^1]);
 	}
 
@@ -190,5 +192,7 @@ public class LevelTipTests
 		// paused until the tap
 		Assert.True(l_out.IndexOf("Unpause Before BlockTip") > l_out.IndexOf("Text: Tap to go on"));
 		Assert.DoesNotContain("TipBox", l_looks[^1]);
+		// once in a lifetime: the next start does not show it again
+		Assert.DoesNotContain("Keep going", Start.Again("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel8\nwait 3\ntap ComicInGame/Skip\nwait 1\ntile 1 0\nwait 3\ntile 0 0\nwait 2\ntile 2 0\nwait 2\ntile 2 1\nwait 1\nlook"));
 	}
 }

@@ -35,28 +35,32 @@ public class MonsterTests
 		Assert.Contains("[monster] Bat(Clone) tile (1, 1) hidden", l_bat[^2]);
 		Assert.Contains("[monster] Bat(Clone) tile (0, 1)\n", l_bat[^1]);
 		// the stealer walks its route to the power-up that appeared, takes it and goes back
-		string[] l_stealer = Start.Looks(Play(6, "look\nwait 2\nlook"));
+		string l_steal = Play(6, "look\nwait 2\nlook");
+		string[] l_stealer = Start.Looks(l_steal);
+		Assert.Contains("powerups:Armor", l_steal);
 		Assert.Contains("[monster] Stealer(Clone) tile (4, 2)", l_stealer[^2]);
-		Assert.Contains("[power-up] tile (4, 2)", l_stealer[^2]);
 		Assert.Contains("[monster] Stealer(Clone) tile (5, 3)", l_stealer[^1]);
 		Assert.DoesNotContain("[power-up]", l_stealer[^1]);
+		// the buried skeleton of level 2 rises two tiles from the player
+		Assert.Contains("[monster] Skeleton(Clone) tile (0, 2)\n", Start.Looks(Play(2, "wait 1.4\nlook"))[^1]);
 	}
 
 	[Fact]
 	public void AMonsterHurtsThePlayerWhoThenFlashesAndArmorAbsorbsAHit()
 	{
-		string l_out = Play(2, "wait 6\nlook");
+		string l_out = Play(2, "wait 1\nlook");
 		Assert.Contains("HurtStep: ouch", l_out);
 		Assert.Contains("health 2", Start.Looks(l_out)[^1]);
-		string l_armored = Play(2, "tap ShopButton\nwait 1.5\ntap power.armor/Box\nwait 0.5\ntap power.armor/Side/Buy\nwait 6\nlook\ntap BuyPotion\nwait 1\nlook");
+		string l_armored = Play(2, "tap ShopButton\nwait 1.5\ntap power.armor/Box\nwait 0.5\ntap power.armor/Side/Buy\nwait 1.5\nlook");
+		Assert.Contains("hit-by:Skeleton", l_armored);
 		Assert.DoesNotContain("HurtStep: ouch", l_armored);
-		Assert.Contains("health 3", Start.Looks(l_armored)[^2]);
+		Assert.Contains("health 3", Start.Looks(l_armored)[^1]);
 	}
 
 	[Fact]
 	public void AKilledMonsterPaysItsKillerAndAnotherOneComesFromTheStock()
 	{
-		string l_out = Play(2, "tap Mower1\nwait 4\nlook\nwait 3\nlook");
+		string l_out = Play(2, "tap Mower1\nwait 0.5\nlook");
 		Assert.Contains("coins:spawn value 2", l_out);
 		Assert.Contains("[monster] Skeleton(Clone)", Start.Looks(l_out)[^1]);
 	}

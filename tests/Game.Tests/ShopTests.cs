@@ -81,15 +81,15 @@ public class ShopTests
 	[Fact]
 	public void ALevelFirstOffersWhatKeysBuyToAPlayerShortOfKeysAndItsPacksAreRefusedUnpaid()
 	{
-		string[] l_looks = Start.Looks(Start.Level(2, 10, "look\ntap Offers/Slot1/Buy\ntap Packs/Slot2/Buy\nwait 0.5\nlook\npress 10 10\nrelease\nwait 1\nlook", 1, "keys", 3));
+		string[] l_looks = Start.Looks(Start.Level(2, 10, "look\ntap Offers/Slot1/Buy\ntap Offers/Slot2/Buy\ntap Packs/Slot2/Buy\nwait 0.5\nlook\npress 10 10\nrelease\nwait 1\nlook", 1, "keys", 3));
 		Assert.Contains("ComicInGame/KeyPurchase/Offers/Slot1/Number: 1X", l_looks[^3]);
 		Assert.Contains("ComicInGame/KeyPurchase/Packs/Slot2/Number: 8X", l_looks[^3]);
-		Assert.Contains("HUD/MiniShop/Potions: 1", l_looks[^2]);
 		Assert.DoesNotContain("Offers/Slot1", l_looks[^2]);
-		Assert.Contains("[level] running False", l_looks[^2]);
-		Assert.Equal(1, Start.Lock("keys"));
+		Assert.Equal(0, Start.Lock("keys"));
+		// what the panel sold is held once the level starts
 		Assert.DoesNotContain("KeyPurchase", l_looks[^1]);
-		Assert.Contains("[level] running True", l_looks[^1]);
+		Assert.Contains("HUD/MiniShop/Potions: 1", l_looks[^1]);
+		Assert.Contains("[level] running True health 3 coins 100 fuel 15", l_looks[^1]);
 	}
 
 	[Fact]
