@@ -69,6 +69,8 @@ public class GuiLogic : GuiNotifyTarget
     {
         if (Singleton<GuiLogic, SingletonStandardPolicy>.InstanceDestroyed(this))
         {
+            Singleton<LockManager, SingletonPersistentPolicy>.Instance
+                .Unlisten("settings.tapToGo", TapControlAnalytics);
         }
     }
 

@@ -237,7 +237,7 @@ public class GuiScreenSlotMachine : GuiScreen
         {
             p_probs[i] = _lines[i].GetProbability();
         }
-        // A negative result is treated as no prize in OnFinishPlayingSlots.
+        // A negative result, or one past the lines, is treated as no prize in OnFinishPlayingSlots.
         p_prize = CommonUtils.ProbabilitiesSelect(p_probs);
 
         AnalyticsWrapper.DesignEvent("slots:play", 1);

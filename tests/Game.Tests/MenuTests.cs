@@ -36,6 +36,9 @@ public class MenuTests
 		Assert.Contains("UI/Coins: 250", l_looks[0]);
 		Assert.Contains("[tap] UI/MainMenu/TapToGo (off)", l_looks[1]);
 		Assert.Equal(0, Start.Lock("settings.tapToGo"));
+		// back from a level, one tap is one control event
+		l_out = Start.Level(2, "tap Pause\nwait 1.1\ntap PausePanel/Exit\nwait 2\ntap TapToGo\nframes 1");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(l_out, "design control:pad"));
 	}
 
 	[Fact]
