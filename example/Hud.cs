@@ -8,8 +8,9 @@ public static class Hud
 {
 	public static HUDLogic Build()
 	{
-		// The shop wakes before the HUD, which hides it in its own Awake.
+		// The shop and the popups wake before the HUD, which hides them in its own Awake.
 		GameObject l_shopRoot = Kit.UiRoot("HUDShop");
+		GameObject l_popups = Kit.UiRoot("HUDPopups");
 		GameObject l_ui = Kit.UiRoot("HUD");
 		HUDLogic l_hud = l_ui.AddComponent<HUDLogic>();
 		GameObject l_hudObj = l_ui;
@@ -89,16 +90,16 @@ public static class Hud
 		Compass(l_ui, "GrassCompass").AddComponent<GrassCompass>();
 		Compass(l_ui, "PowerUpCompass").AddComponent<PowerUpCompass>();
 
-		l_hud._noCoinsPopup = Popups.NoCoins(l_ui, null);
-		l_hud._noKeysPopup = Popups.NoKeys(l_ui, null);
-		foreach(GuiNotify l_notify in l_ui.GetComponentsInChildren<GuiNotify>(true))
+		l_hud._noCoinsPopup = Popups.NoCoins(l_popups, null);
+		l_hud._noKeysPopup = Popups.NoKeys(l_popups, null);
+		foreach(GuiNotify l_notify in l_popups.GetComponentsInChildren<GuiNotify>(true))
 		{
 			HudNotify l_hn = l_notify.gameObject.AddComponent<HudNotify>();
 			l_hn._type = l_notify.transform.parent.name == "NoCoinsPopup" ? HudNotify.EHudType.NoCashPopup : HudNotify.EHudType.NoKeysPopup;
 			l_hn._parameter = l_notify._parameter;
 			Object.DestroyImmediate(l_notify);
 		}
-		Popups.Generic(l_ui, null);
+		Popups.Generic(l_popups, null);
 
 		ShopUi.Build(l_shopRoot, null, l_hud);
 		Manual.Build(l_ui);

@@ -21,6 +21,8 @@ public static class Popups
 	{
 		GameObject l_go = Kit.Obj("NoKeysPopup", i_ui);
 		NoKeysPopup l_popup = l_go.AddComponent<NoKeysPopup>();
+		l_popup._keysLabel = Kit.Label(l_go, "Keys", "");
+		l_popup._itemPic = Kit.Sprite(l_go, "Item");
 		Kit.Tween<TweenScale>(l_go, 0.3f).from = new Vector3(0.1f, 0.1f, 1.0f);
 		// the option says how many keys it buys, and for how much
 		NoKeysPopupElement l_option = Kit.Notify(l_go, "Buy", i_target, 1).gameObject.AddComponent<NoKeysPopupElement>();
@@ -35,7 +37,15 @@ public static class Popups
 		GameObject l_go = Kit.Obj("GenericPopup", i_ui);
 		GenericPopup l_popup = l_go.AddComponent<GenericPopup>();
 		l_popup._label = Kit.Label(l_go, "Text", "");
-		Kit.Notify(l_go, "Close", i_target, 0);
+		if(i_target != null)
+		{
+			Kit.Notify(l_go, "Close", i_target, 0);
+		}
+		else
+		{
+			// in a level nothing takes the popup's notices: its Close hides it
+			Kit.Button(l_go, "Close", l_go, "Deactivate");
+		}
 		return l_popup;
 	}
 }

@@ -12,7 +12,10 @@ public static class ShopUi
 	{
 		new object[][] { new object[] { "continue", EShopItemType.DeathCoins, 1 }, new object[] { "keys.pack.1", EShopItemType.Keys, 2 } },
 		new object[][] { new object[] { "costume.zombie", EShopItemType.SimpleLock, 0 } },
-		new object[][] { new object[] { "mower.1", EShopItemType.SimpleLock, 0 }, new object[] { "armor", EShopItemType.SimpleLock, 0 } },
+		new object[][] { new object[] { "mower.1", EShopItemType.SimpleLock, 0 }, new object[] { "armor", EShopItemType.SimpleLock, 0 }, new object[] { "mower.2", EShopItemType.SimpleLock, 0 },
+			new object[] { "fuel", EShopItemType.SimpleLock, 0 }, new object[] { "lamp", EShopItemType.SimpleLock, 0 }, new object[] { "compass.grass", EShopItemType.SimpleLock, 0 },
+			new object[] { "compass.power", EShopItemType.SimpleLock, 0 }, new object[] { "zombie", EShopItemType.SimpleLock, 0 }, new object[] { "death", EShopItemType.SimpleLock, 0 },
+			new object[] { "trap", EShopItemType.SimpleLock, 0 }, new object[] { "twister", EShopItemType.SimpleLock, 0 } },
 		new object[][] { new object[] { "lucky.hat", EShopItemType.SimpleLock, 0 } }
 	};
 
@@ -38,6 +41,15 @@ public static class ShopUi
 			new GShopPriceElement { _id = "costume.zombie", _currency = ECurrencyType.Standard, _cost = new int[] { 150 }, _lock = "shop.perso.zombie.1" },
 			new GShopPriceElement { _id = "mower.1", _currency = ECurrencyType.Standard, _cost = new int[] { 80, 160, 320 }, _lock = "shop.upgrades.mower.1" },
 			new GShopPriceElement { _id = "armor", _currency = ECurrencyType.Premium, _cost = new int[] { 2, 4 }, _lock = "shop.upgrades.armor" },
+			new GShopPriceElement { _id = "mower.2", _currency = ECurrencyType.Standard, _cost = new int[] { 100, 200 }, _lock = "shop.upgrades.mower.2" },
+			new GShopPriceElement { _id = "fuel", _currency = ECurrencyType.Standard, _cost = new int[] { 50, 100, 150, 200, 250 }, _lock = "shop.upgrades.fuel" },
+			new GShopPriceElement { _id = "lamp", _currency = ECurrencyType.Standard, _cost = new int[] { 40, 80, 120 }, _lock = "shop.upgrades.lamp" },
+			new GShopPriceElement { _id = "compass.grass", _currency = ECurrencyType.Standard, _cost = new int[] { 60 }, _lock = "shop.upgrades.compass.grass" },
+			new GShopPriceElement { _id = "compass.power", _currency = ECurrencyType.Standard, _cost = new int[] { 60 }, _lock = "shop.upgrades.compass.power" },
+			new GShopPriceElement { _id = "zombie", _currency = ECurrencyType.Standard, _cost = new int[] { 40, 80, 120 }, _lock = "shop.upgrades.zombie" },
+			new GShopPriceElement { _id = "death", _currency = ECurrencyType.Standard, _cost = new int[] { 40, 80, 120 }, _lock = "shop.upgrades.death" },
+			new GShopPriceElement { _id = "trap", _currency = ECurrencyType.Standard, _cost = new int[] { 40, 80, 120 }, _lock = "shop.upgrades.trap" },
+			new GShopPriceElement { _id = "twister", _currency = ECurrencyType.Standard, _cost = new int[] { 40, 80, 120 }, _lock = "shop.upgrades.twister" },
 			new GShopPriceElement { _id = "lucky.hat", _currency = ECurrencyType.Lottery, _cost = new int[] { 1 }, _lock = "shop.perso.hat.1" }
 		};
 		i_list._inGamePrices = new GShopPriceElement[]

@@ -99,8 +99,8 @@ public static class WorldScene
 			Samples.Build(l_player, l_levels);
 		}
 		Kit.Wake();
-		// the popup wakes with the scene, hidden until a message needs it
-		GenericPopup.Instance.Deactivate();
+		// the popup starts with the scene, then hides until a message needs it
+		GenericPopup.Instance.Invoke("Deactivate", 0.0f);
 		// so does the key purchase panel, hidden until a level opens it
 		GameObject.Find("KeyPurchase").SetActive(false);
 		if(i_samples)

@@ -158,8 +158,11 @@ public class ManualTests
 	[Fact]
 	public void InALevelAMainShopItemsPageSaysSo()
 	{
-		string l_out = Start.Level(2, "tap Pause\nwait 1\ntap PausePanel/Info\nwait 1\ntap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook\ntap InfoPage(Clone)/Close\nwait 1\nlook");
-		Assert.Contains("HUD/GenericPopup/Text: Only in the main shop", Start.Looks(l_out)[^2]);
+		string l_out = Start.Level(2, "tap Pause\nwait 1\ntap PausePanel/Info\nwait 1\ntap Entry0\nwait 1\ntap Entry0\nwait 1\ntap Lower\nwait 1\nlook\nwait 3\nlook\ntap Lower\ntap GenericPopup/Close\nlook\ntap InfoPage(Clone)/Close\nwait 1\nlook");
+		Assert.Contains("HUDPopups/GenericPopup/Text: Only in the main shop", Start.Looks(l_out)[^4]);
+		// it goes after its time, or at once by its Close
+		Assert.DoesNotContain("GenericPopup", Start.Looks(l_out)[^3]);
+		Assert.DoesNotContain("GenericPopup", Start.Looks(l_out)[^2]);
 		Assert.Contains("[camera] image effect on", Start.Looks(l_out)[^2]);
 		Assert.DoesNotContain("[camera] image effect on", Start.Looks(l_out)[^1]);
 	}

@@ -31,6 +31,17 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheUpgradesThatLevelsReadAreSoldInTheMenuShop()
+	{
+		string l_buy = "tap mower.2/Box\nwait 0.5\ntap mower.2/Side/Buy\nwait 1\n";
+		string l_out = Start.Run(c_upgrades + l_buy + l_buy + "tap Shop/Back\nwait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nwait 3\ntap Mower2\nwait 0.5\nlook",
+			"coins", 300, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1);
+		// the second mower's first level leaves mines, its second costs 2 fuel, not 3
+		Assert.Contains("ArmStep: the mine is armed", l_out);
+		Assert.Contains("fuel 8", Start.Looks(l_out)[^1]);
+	}
+
+	[Fact]
 	public void ShortCoinsOfferKeysAndShortKeysOfferAPackThatIsRefusedUnpaid()
 	{
 		string l_out = Start.Run(c_upgrades + c_buyMower + "look\ntap NoCoinsPopup/Buy\nwait 0.5\nlook\ntap NoKeysPopup/Buy\nwait 5\nlook", "coins", 20, "keys", 0);
@@ -95,7 +106,12 @@ public class ShopTests
 	[Fact]
 	public void ClosingTheKeysPopupKeepsTheGamePausedUnderTheOpenShop()
 	{
-		Start.Level(2, "tap ShopButton\nwait 1.5\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 0.5\ntap NoKeysPopup/Close\nwait 0.5", 1, "keys", 0);
+		string l_out = Start.Level(2, "tap ShopButton\nwait 1.5\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 0.5\nlook\ntap NoKeysPopup/Buy\nwait 0.5\n"
+			+ "tap power.death/Side/Buy\nwait 0.5\ntap NoKeysPopup/Close\nwait 0.5", 1, "keys", 0);
+		// the first popup of a level already says what is missing and offers a pack, which is refused unpaid
+		Assert.Contains("HUDPopups/NoKeysPopup/Keys: You need 1 keys", Start.Looks(l_out)[^1]);
+		Assert.Contains("Checking ", l_out);
+		Assert.Equal(0, Start.Lock("keys"));
 		Assert.Equal(0f, UnityEngine.Time.timeScale);
 		Start.Level(2, "tap ShopButton\nwait 1.5\ntap HUDShop/Shop/Back\nwait 1");
 		Assert.Equal(1f, UnityEngine.Time.timeScale);
