@@ -52,8 +52,16 @@ public static class Hud
 		l_complete._grassTrophy = Kit.Label(l_hud._pSuccess.gameObject, "GrassTrophy", "Level complete").gameObject;
 		l_complete._timeTrophy = Kit.Label(l_hud._pSuccess.gameObject, "TimeTrophy", "Time trophy").gameObject;
 		l_complete._killsTrophy = Kit.Label(l_hud._pSuccess.gameObject, "KillsTrophy", "Kills trophy").gameObject;
+		l_complete._newGrass = Kit.Label(l_hud._pSuccess.gameObject, "NewGrass", "New!").gameObject;
+		l_complete._newTime = Kit.Label(l_hud._pSuccess.gameObject, "NewTime", "New!").gameObject;
+		l_complete._newKills = Kit.Label(l_hud._pSuccess.gameObject, "NewKills", "New!").gameObject;
+		l_complete._grassCoins = Kit.Label(l_hud._pSuccess.gameObject, "GrassCoins", "");
+		l_complete._timeCoins = Kit.Label(l_hud._pSuccess.gameObject, "TimeCoins", "");
+		l_complete._killsCoins = Kit.Label(l_hud._pSuccess.gameObject, "KillsCoins", "");
 		l_complete._coins = Kit.Label(l_hud._pSuccess.gameObject, "LevelCoins", "");
 		l_complete._time = Kit.Label(l_hud._pSuccess.gameObject, "LevelTime", "");
+		l_complete._initialCoins = Kit.Label(l_hud._pSuccess.gameObject, "CoinsBefore", "");
+		l_complete._initialKeys = Kit.Label(l_hud._pSuccess.gameObject, "KeysBefore", "");
 
 		l_hud._pPopup = Panel(l_ui, "Popup");
 		Kit.Label(l_hud._pPopup.gameObject, "Text", "");

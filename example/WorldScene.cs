@@ -27,9 +27,10 @@ public static class WorldScene
 		Camera l_cam = l_camera.AddComponent<Camera>();
 		l_camera.AddComponent<UICamera>().eventReceiverMask = 0;
 		l_camera.AddComponent<ImageEffectBase>().enabled = false;
-		l_camera.transform.position = new Vector3(c_width * 0.55f, 8.0f, c_height * 0.55f - 3.0f);
+		// framed at the game's field of view (the one the twister returns to), from far enough to see the map
+		l_camera.transform.position = new Vector3(c_width * 0.55f, 20.0f, c_height * 0.55f - 8.6f);
 		l_camera.transform.rotation = Quaternion.Euler(65.0f, 0.0f, 0.0f);
-		l_cam.fieldOfView = 60.0f;
+		l_cam.fieldOfView = 26.0f;
 
 		GameObject l_light = Kit.Root("Light");
 		l_light.tag = "Light";
@@ -84,7 +85,10 @@ public static class WorldScene
 		CoinSpawner l_coins = Kit.Add<CoinSpawner>(l_helpers, "CoinSpawner");
 		l_coins._coins = new CoinSpawnItem[] { new CoinSpawnItem { _prefab = CoinPrefab(), _nCoins = 1 } };
 		GameObject l_twister = Kit.Obj("Twister", l_helpers);
-		l_twister.AddComponent<BoxCollider>().isTrigger = true;
+		BoxCollider l_funnel = l_twister.AddComponent<BoxCollider>();
+		l_funnel.isTrigger = true;
+		// off until the twister starts (its OnEnable turns it on)
+		l_funnel.enabled = false;
 		l_twister.AddComponent<Rigidbody>().isKinematic = true;
 		l_twister.AddComponent<Twister>().enabled = false;
 		ThumbstackPlacer l_placer = Kit.Add<ThumbstackPlacer>(l_helpers, "ThumbstackPlacer");
@@ -96,7 +100,7 @@ public static class WorldScene
 		if(i_samples)
 		{
 			l_levels._guiSelector = true;
-			Samples.Build(l_player, l_levels);
+			Samples.Build(l_player, l_levels, l_camera);
 		}
 		Kit.Wake();
 		// the popup starts with the scene, then hides until a message needs it
@@ -294,7 +298,10 @@ public static class WorldScene
 		l_switch.AddComponent<LevelDoorSwitch>();
 		i_config._switches = new DoorSwitchConfig[] { new DoorSwitchConfig { _tilePos = new Vector2i(0, 2), _doorId = 1, _action = DoorSwitchAction.Open, _prefab = l_switch } };
 		GameObject l_teleport = Kit.Prefab("Teleport");
-		Kit.Obj("End", l_teleport).AddComponent<BoxCollider>().isTrigger = true;
+		// a thin gate in the wall: the player who arrives on the tile's centre stands clear of it
+		BoxCollider l_gate = Kit.Obj("End", l_teleport).AddComponent<BoxCollider>();
+		l_gate.isTrigger = true;
+		l_gate.size = new Vector3(1.0f, 1.0f, 0.2f);
 		l_teleport.transform.GetChild(0).gameObject.AddComponent<LevelTeleport>();
 		i_config._teleports = new TeleportConfig[] { new TeleportConfig { _prefab = l_teleport, _originPos = new Vector2i(2, 3), _originWall = MovementDirection.Up, _targetPos = new Vector2i(5, 3), _targetWall = MovementDirection.Up } };
 	}

@@ -40,6 +40,9 @@ public class LevelTests
 	{
 		string[] l_looks = Start.Looks(Start.Level(1, Start.MowAll + "look\ntap Success/Next\nwait 3\nlook"));
 		Assert.Contains("HUD/Success/GrassTrophy: Level complete", l_looks[^2]);
+		Assert.Contains("HUD/Success/NewTime: New!", l_looks[^2]);
+		Assert.Contains("HUD/Success/KillsCoins: 66", l_looks[^2]);
+		Assert.Contains("HUD/Success/CoinsBefore: 100", l_looks[^2]);
 		Assert.Contains("[level] running False", l_looks[^2]);
 		Assert.Equal(1, Start.Lock("lock.level.0.0.completed"));
 		Assert.Equal(10, Start.Lock("lock.level.0"));

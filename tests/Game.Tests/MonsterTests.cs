@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
@@ -42,7 +43,7 @@ public class MonsterTests
 		Assert.Contains("[monster] Stealer(Clone) tile (5, 3)", l_stealer[^1]);
 		Assert.DoesNotContain("[power-up]", l_stealer[^1]);
 		// the buried skeleton of level 2 rises two tiles from the player
-		Assert.Contains("[monster] Skeleton(Clone) tile (0, 2)\n", Start.Looks(Play(2, "wait 1.4\nlook"))[^1]);
+		Assert.Contains("[monster] Skeleton(Clone) tile (0, 2)\n", Start.Looks(Start.Run("wait 1\ntap Play\ntap World2\nwait 1\ntap BtnLevel2\nwait 2.3\nlook", "lock.level.1", 2))[^1]);
 	}
 
 	[Fact]
@@ -79,6 +80,9 @@ public class MonsterTests
 	[Fact]
 	public void TheTiltedTwisterKillsTheMonsterAndBreaksTheRockInItsWayThenEnds()
 	{
+		// idle, the twister touches nothing
+		Start.Level(2, 1, "wait 1", 1);
+		Assert.False(GameObject.Find("Twister").collider.enabled);
 		// from the row of the two ghosts that keep their tiles
 		string l_out = Play(8, "tile 0 2\nwait 1.5\n" + c_twister + "tilt 1 0 0\nwait 2.5\nlook\nwait 2\nlook");
 		Assert.Contains("[twister] tile (5, 2)", Start.Looks(l_out)[^2]);
@@ -86,7 +90,8 @@ public class MonsterTests
 		Assert.Contains("coins:spawn value 2", l_out);
 		Assert.DoesNotContain("[twister]", Start.Looks(l_out)[^1]);
 		// the rock on tile (1,0) is gone, so the player walks onto it
-		Assert.Contains("[player] tile (1, 0)", Start.Looks(Start.Level(9, c_twister + "tilt 1 0 0\nwait 4\ntile 1 0\nwait 1\nlook"))[^1]);
+		// the player stays on screen once the camera's view is set back
+		Assert.Matches(@"\[player\] tile \(1, 0\) at screen \d+ \d+ ", Start.Looks(Start.Level(9, c_twister + "tilt 1 0 0\nwait 4\ntile 1 0\nwait 1\nlook"))[^1]);
 	}
 
 	[Fact]
@@ -113,10 +118,11 @@ public class MonsterTests
 	[Fact]
 	public void AThumbtackLeftOnTheWayHoldsTheMonsterThatReachesIt()
 	{
-		string l_out = Play(4, "tile 0 3\nwait 3\ntap ShopButton\nwait 1.5\ntap power.thumbtack/Box\nwait 0.5\ntap power.thumbtack/Side/Buy\nwait 0.5\ntile 0 1\nwait 3\nlook\nwait 1.5\nlook");
+		// the tacks laid on the way to (2,0) catch the monster that follows
+		string l_out = Play(4, "tap ShopButton\nwait 1.5\ntap power.thumbtack/Box\nwait 0.5\ntap power.thumbtack/Side/Buy\nwait 0.5\ntile 2 0\nwait 3.5\nlook\nwait 1.5\nlook");
 		Assert.Contains("TrapStep: a monster is caught", l_out);
-		Assert.Contains("[monster] Turner(Clone) tile (0, 3)", Start.Looks(l_out)[^2]);
-		Assert.Contains("[monster] Turner(Clone) tile (0, 3)", Start.Looks(l_out)[^1]);
+		Assert.Contains("[monster] Turner(Clone) tile (2, 0)", Start.Looks(l_out)[^2]);
+		Assert.Contains("[monster] Turner(Clone) tile (2, 0)", Start.Looks(l_out)[^1]);
 	}
 }
 
@@ -126,10 +132,12 @@ public class MapPieceTests
 	[Fact]
 	public void AClosedDoorBlocksUntilItsSwitchOpensItAndATeleportCarriesThePlayer()
 	{
-		string[] l_looks = Start.Looks(Start.Level(2, 7, "tile 2 0\nwait 2\nlook\ntile 0 2\nwait 2\ntile 2 0\nwait 3\nlook\ntile 2 3\nwait 3\ntile 2 4\nwait 3\nlook", 1));
-		Assert.Contains("[player] tile (0, 0)", l_looks[^3]);
-		Assert.Contains("[player] tile (2, 0)", l_looks[^2]);
-		Assert.Contains("[player] tile (5, 3)", l_looks[^1]);
+		string[] l_looks = Start.Looks(Start.Level(2, 7, "tile 2 0\nwait 2\nlook\ntile 0 2\nwait 2\ntile 2 0\nwait 3\nlook\ntile 2 3\nwait 3\ntile 2 4\nwait 3\nlook\ntile 3 3\nwait 2\nlook", 1));
+		Assert.Contains("[player] tile (0, 0)", l_looks[^4]);
+		Assert.Contains("[player] tile (2, 0)", l_looks[^3]);
+		Assert.Contains("[player] tile (5, 3)", l_looks[^2]);
+		// carried once: he stays and goes on where he is sent
+		Assert.Contains("[player] tile (3, 3)", l_looks[^1]);
 	}
 
 	[Fact]

@@ -65,7 +65,7 @@ public class SamplesTests
 			foreach(short l_s in l_samples) l_w.Write(l_s);
 		}
 		UnityEngine.Microphone.wavFile = l_wav;
-		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 468 291\nrelease\npress 468 291\nmove 700 291\nrelease\npress 387 372\nmove 372 270\nrelease");
+		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 512 334\nrelease\npress 512 334\nmove 700 334\nrelease\npress 387 372\nmove 372 270\nrelease");
 		UnityEngine.Microphone.wavFile = null;
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
@@ -74,7 +74,7 @@ public class SamplesTests
 		Assert.Contains("[Samples] shake", Start.Looks(l_out)[2]);
 		Assert.Contains("[Samples] tapped GestureBox", l_out);
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
-		Assert.Contains("[Samples] dropped at (700.0, 291.0)", l_out);
+		Assert.Contains("[Samples] dropped at (700.0, 334.0)", l_out);
 		Assert.Contains("[Samples] the parcel is in the bin at (372.0, 270.0)", l_out);
 	}
 
@@ -99,24 +99,27 @@ public class SamplesTests
 		Assert.Contains("[sample] Watcher at (0.0, 0.0, 0.0) turned 90", l_looks[^1]);
 		Assert.Contains("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^3]);
 		Assert.DoesNotContain("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^1]);
-		Assert.Contains("[sample] DragView at (-15.0, 0.0, 0.0)", l_looks[^2]);
 		Assert.DoesNotContain("[sample] Rotation at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
+		// the main camera is dragged: a finger 100 px to the right moves it left, however long it is held
+		Samples("wait 1\npress 500 300\nmove 600 300\nwait 1\nrelease");
+		Assert.InRange(UnityEngine.Camera.main.transform.position.x, 1.9f, 2.1f);
 	}
 
 	[Fact]
 	public void TheHelpersLightByDistanceAndSightFloatFollowAndInstantiate()
 	{
-		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook"));
+		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook\npress 700 300\nmove 200 300\nrelease\nwait 1\nlook"));
 		Assert.DoesNotContain("[sample] Lamp", l_looks[0]);
 		Assert.Contains("[sample] Floater at (10.0, 1.4, 0.0)", l_looks[0]);
 		Assert.Contains("[sample] Satellite at (11.0, 1.4, 0.0)", l_looks[0]);
 		Assert.Equal(2, l_looks[1].Split("[sample] Drop(Clone)").Length - 1);
-		Assert.DoesNotContain("[sample] BillboardLamp", l_looks[2]);
+		Assert.DoesNotContain("[sample] BillboardLamp", l_looks[3]);
 		Assert.Contains("[player] tile (2, 0)", l_looks[3]);
 		Assert.Contains("[sample] Lamp", l_looks[3]);
-		Assert.Contains("[sample] BillboardLamp", l_looks[3]);
-		Assert.Contains("InViewStep: the billboard comes into view", l_looks[2]);
 		Assert.Contains("NearStep: the player is near the lamp", l_looks[2]);
+		// the camera dragged to the right of the map sees the billboard
+		Assert.Contains("[sample] BillboardLamp", l_looks[4]);
+		Assert.Contains("InViewStep: the billboard comes into view", l_looks[3]);
 	}
 
 	[Fact]
