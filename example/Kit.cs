@@ -9,6 +9,7 @@ public static class Kit
 {
 	static readonly List<GameObject> sp_roots = new List<GameObject>();
 	static GameObject sp_prefabs;
+	static GameObject sp_assets;
 
 	public const int c_uiLayer = 5;
 
@@ -41,6 +42,18 @@ public static class Kit
 	public static T Add<T>(GameObject i_parent, string i_name) where T : Component
 	{
 		return Obj(i_name, i_parent).AddComponent<T>();
+	}
+
+	/// <summary>An asset (a font): under an inactive holder that lasts across scenes.</summary>
+	public static GameObject Asset(string i_name)
+	{
+		if(sp_assets == null)
+		{
+			sp_assets = new GameObject("Assets");
+			sp_assets.SetActive(false);
+			Object.DontDestroyOnLoad(sp_assets);
+		}
+		return Obj(i_name, sp_assets);
 	}
 
 	/// <summary>A template object: under an inactive holder, copied by Instantiate.</summary>
@@ -144,7 +157,7 @@ public static class Kit
 		{
 			if(sp_font == null)
 			{
-				sp_font = Prefab("Font").AddComponent<UIFont>();
+				sp_font = Asset("Font").AddComponent<UIFont>();
 			}
 			return sp_font;
 		}
@@ -173,7 +186,6 @@ public static class Kit
 		{
 			sp_prefabs = null;
 		}
-		sp_font = null;
 		Engine.ActivateRoots(sp_roots);
 		sp_roots.Clear();
 	}

@@ -107,7 +107,7 @@ public static class MenuScene
 		}
 		// Spanish texts print with their own font, a little lower.
 		FontChanger l_fonts = Kit.Root("FontChanger").AddComponent<FontChanger>();
-		UIFont l_spanishFont = Kit.Prefab("SpanishFont").AddComponent<UIFont>();
+		UIFont l_spanishFont = Kit.Asset("SpanishFont").AddComponent<UIFont>();
 		l_fonts._fontReplacers = new FontChangerItem[]
 		{
 			new FontChangerItem { _language = SystemLanguage.Spanish, _fontReplacements = new UIFontPair[] { new UIFontPair { _originalFont = Kit.Font, _targetFont = l_spanishFont, _labelOffset = new Vector3(0.0f, -2.0f, 0.0f) } } }
@@ -128,10 +128,8 @@ public static class MenuScene
 
 		GameObject l_intro = Kit.Root("Intro");
 		FirstStartGame l_first = l_intro.AddComponent<FirstStartGame>();
+		// no music of its own: the menu's MusicManager plays the one menu music
 		l_first._videoFile = "intro.mp4";
-		l_first._mainAudio = l_intro.AddComponent<AudioSource>();
-		l_first._mainAudio.clip = Kit.Clip("menu-music");
-		l_first._mainAudio.playOnAwake = false;
 	}
 
 	static GuiScreen MainMenu(GameObject i_ui, GameObject i_logic)

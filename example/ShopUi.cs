@@ -130,6 +130,7 @@ public static class ShopUi
 			}
 			UICheckbox l_check = Kit.Button(l_go, l_names[s] + "Tab").gameObject.AddComponent<UICheckbox>();
 			l_check.startsChecked = s == 0;
+			l_check.radioButtonRoot = l_go.transform;
 			l_check.eventReceiver = l_go;
 			l_check.functionName = l_handlers[s];
 			l_shop._sectionsCheckboxes[s] = l_check;
@@ -157,7 +158,9 @@ public static class ShopUi
 		l_deal._spriteNames = new string[] { "mower.1.1", "mower.1.2", "mower.1.3" };
 		l_deal._label = Kit.Label(i_shop._dealPanel, "Text", "");
 		l_deal._textTag = "slots-prize-upgrade";
-		Kit.Switch(i_shop._defaultBuyEffect, i_shop._dealPanel, true);
+		// only this item's purchase shows the deal
+		i_box._buyEffect = Kit.Effect(i_shop.transform.parent.gameObject, "DealEffect", "bought", 0.2f);
+		Kit.Switch(i_box._buyEffect, i_shop._dealPanel, true);
 	}
 
 	/// <summary>An item: its box (picture, price, upgrade level) and the side panel with the buy button.</summary>

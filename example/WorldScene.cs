@@ -135,6 +135,7 @@ public static class WorldScene
 		PlayerDamage l_damage = l_player.AddComponent<PlayerDamage>();
 		l_damage._flashTime = 1.5f;
 		l_damage._hurtEffect = Kit.Effect(l_player, "Hurt", "ouch", 0.3f);
+		l_player.GetComponent<PacManMovement>()._spinesHurtEffect = Kit.Effect(l_player, "Spines", "the bad grass pricks", 0.3f);
 		LawnMowerController l_mowers = l_player.AddComponent<LawnMowerController>();
 		l_mowers._lawnMower = new LawnMowerBase[]
 		{

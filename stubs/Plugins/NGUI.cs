@@ -175,6 +175,8 @@ public class UICheckbox : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	public OnStateChange onStateChange;
+	/// <summary>The checkboxes under it are a radio group: checking one clears the others.</summary>
+	public Transform radioButtonRoot;
 
 	bool mChecked = true;
 	bool mStarted;
@@ -190,7 +192,8 @@ public class UICheckbox : MonoBehaviour
 
 	void OnClick()
 	{
-		if(enabled)
+		// a checked box of a radio group stays checked
+		if(enabled && (radioButtonRoot == null || !mChecked))
 			isChecked = !isChecked;
 	}
 
@@ -207,6 +210,10 @@ public class UICheckbox : MonoBehaviour
 			return;
 		mChecked = state;
 		Show();
+		if(state && radioButtonRoot != null)
+			foreach(UICheckbox l_other in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+				if(l_other != this)
+					l_other.Set(false);
 		if(eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 		if(onStateChange != null)

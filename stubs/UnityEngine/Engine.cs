@@ -348,9 +348,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Loads a scene at once (the host's first scene).</summary>
-		public static void LoadScene(string name) { DoLoad(SceneIndex(name)); }
+		public static void LoadScene(string name) { DoLoad(SceneIndex(name), false); }
 
-		static void DoLoad(int index)
+		/// <summary>OnLevelWasLoaded goes to a scene loaded by the game, not to the first one.</summary>
+		static void DoLoad(int index, bool loaded = true)
 		{
 			foreach(GameObject go in sp_objects.ToArray())
 				if(go.transform.p_parent == null && !go.p_keepOnLoad && !go.p_destroyed)
@@ -360,7 +361,7 @@ namespace UnityEngine
 			Application.p_loadedLevelName = sp_scenes[index].Key;
 			sp_scenes[index].Value();
 			foreach(MonoBehaviour b in sp_behaviours.ToArray())
-				if(!b.p_destroyed && b.gameObject.activeInHierarchy)
+				if(loaded && !b.p_destroyed && b.gameObject.activeInHierarchy)
 				{
 					MethodInfo m = Messages.Find(b.GetType(), "OnLevelWasLoaded");
 					if(m != null && m.GetParameters().Length == 1)

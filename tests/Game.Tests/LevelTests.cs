@@ -59,7 +59,10 @@ public class LevelPlayTests
 	{
 		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nwait 2\nlook"));
 		Assert.Matches(@"\[level\] running True health 3 coins 1(0[3-9]|1[0-9]) fuel 11", l_looks[^1]);
-		Assert.Contains("[level] running True health 2", Start.Looks(Start.Level(7, "tile 0 3\nwait 2\nlook"))[^1]);
+		string l_bad = Start.Level(7, "tile 0 3\nwait 2\nlook");
+		Assert.Contains("[level] running True health 2", Start.Looks(l_bad)[^1]);
+		Assert.Contains("SpinesStep: the bad grass pricks", l_bad);
+		Assert.Contains(": player.hurt volume", l_bad);
 	}
 
 	[Fact]

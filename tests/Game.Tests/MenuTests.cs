@@ -1,3 +1,4 @@
+using UnityEngine;
 using System;
 using System.Reflection;
 using Xunit;
@@ -88,6 +89,12 @@ public class MenuTests
 			l_texts.SetValue(null, null);
 			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Spanish");
 			Assert.Contains("UI/Title: Cortacésped", Start.Run("look"));
+			// its font stands in for the game's, and the labels move down once, in the menu and in each scene after
+			Assert.Equal(-2.0f, GameObject.Find("UI/Title").transform.localPosition.y);
+			Start.Run("wait 1\ntap Play\ntap World2\nwait 1\ntap BtnLevel1\nwait 3", "lock.level.1", 1);
+			UILabel l_health = GameObject.Find("HUD/Health").GetComponent<UILabel>();
+			Assert.Equal(-2.0f, l_health.transform.localPosition.y);
+			Assert.Equal("SpanishFont", l_health.font.replacement.name);
 			l_texts.SetValue(null, null);
 			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "French");
 			Assert.Contains("UI/Title: Lawn Mower", Start.Run("look"));

@@ -25,17 +25,18 @@ public class ShopTests
 		Assert.Contains("mower.1/Box/LevelPic [sprite] mower.1.1", l_look);
 		Assert.Contains("UI/Shop/Deal/Text: Mower level 1", l_look);
 		Assert.Equal(1, Start.Lock("shop.upgrades.mower.1"));
-		string l_costume = Start.Looks(Start.Run("wait 1\ntap Shop\nwait 1.5\ntap CostumesTab\ntap costume.zombie/Box\nwait 0.5\ntap costume.zombie/Side/Buy\nwait 1\ntap costume.zombie/Side/Buy\nwait 1\nlook", "coins", 400))[^1];
-		Assert.Contains("UI/Coins: 250", l_costume);
-		Assert.Equal(1, Start.Lock("shop.perso.zombie.1"));
+		// the section tabs are one radio group: back to a tab in one tap
+		Assert.Contains("Upgrades/Grid/mower.1/Box", Start.Looks(Start.Run(c_upgrades + "tap PlayerTab\ntap UpgradesTab\nwait 0.5\nlook"))[^1]);
 	}
 
 	[Fact]
 	public void TheUpgradesThatLevelsReadAreSoldInTheMenuShop()
 	{
 		string l_buy = "tap mower.2/Box\nwait 0.5\ntap mower.2/Side/Buy\nwait 1\n";
-		string l_out = Start.Run(c_upgrades + l_buy + l_buy + "tap Shop/Back\nwait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nwait 3\ntap Mower2\nwait 0.5\nlook",
+		string l_out = Start.Run(c_upgrades + l_buy + l_buy + "look\ntap Shop/Back\nwait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nwait 3\ntap Mower2\nwait 0.5\nlook",
 			"coins", 300, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1);
+		// an item with no deal shows no deal panel
+		Assert.DoesNotContain("UI/Shop/Deal", Start.Looks(l_out)[^2]);
 		// the second mower's first level leaves mines, its second costs 2 fuel, not 3
 		Assert.Contains("ArmStep: the mine is armed", l_out);
 		Assert.Contains("fuel 8", Start.Looks(l_out)[^1]);

@@ -128,7 +128,10 @@ public class StartTests
 	[Fact]
 	public void TheMenuCrossFadesItsSoundtracksALevelFadesItsMusicAtGameOverAndSoundsPlayByTheirIds()
 	{
-		string l_menu = Start.Run("wait 3.5\nlook");
+		// the intro already seen, as on a return to the menu: one menu music
+		typeof(FirstStartGame).GetField("p_firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		string l_menu = Start.Run("wait 0.5\nlook\nwait 3\nlook");
+		Assert.DoesNotContain("Intro: ", Start.Looks(l_menu)[^2]);
 		Assert.Contains("switching to source 2", l_menu);
 		Assert.Contains("[sound] Music/Source2: menu-theme-2 volume 0.", Start.Looks(l_menu)[^1]);
 		string[] l_level = Start.Looks(Start.Level(3, "look\nwait 30.5\nlook"));
