@@ -120,7 +120,8 @@ public static class WorldScene
 		CharacterController l_controller = l_player.AddComponent<CharacterController>();
 		l_controller.height = 0.8f;
 		l_controller.radius = 0.3f;
-		l_player.AddComponent<PacManMovement>();
+		// off until a level loads (LevelManager turns the player's control on)
+		l_player.AddComponent<PacManMovement>().enabled = false;
 		l_player.AddComponent<PlayerDecorations>();
 		// the gardener's faces: calm, and a smile that effects may show for a while
 		ExpressionManager l_faces = l_player.AddComponent<ExpressionManager>();

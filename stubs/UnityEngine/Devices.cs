@@ -13,8 +13,20 @@ namespace UnityEngine
 {
 	public sealed class Microphone
 	{
-		/// <summary>Host setting: a 16-bit PCM WAV file whose samples the microphone hears (UNITY_MIC_WAV).</summary>
-		public static string wavFile = Environment.GetEnvironmentVariable("UNITY_MIC_WAV");
+		static string sp_wavFile = Environment.GetEnvironmentVariable("UNITY_MIC_WAV");
+
+		/// <summary>Host setting: a 16-bit PCM WAV file whose samples the microphone hears (UNITY_MIC_WAV);
+		/// a recording already running hears the new file from then on.</summary>
+		public static string wavFile
+		{
+			get { return sp_wavFile; }
+			set
+			{
+				sp_wavFile = value;
+				foreach(KeyValuePair<AudioClip, float> r in sp_recording.Values)
+					Fill(r.Key.p_samples, r.Key.frequency);
+			}
+		}
 
 		static readonly Dictionary<string, KeyValuePair<AudioClip, float>> sp_recording = new Dictionary<string, KeyValuePair<AudioClip, float>>();
 		static readonly Dictionary<string, bool> sp_loop = new Dictionary<string, bool>();
@@ -26,14 +38,19 @@ namespace UnityEngine
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
 		{
 			float[] data = new float[lengthSec * frequency];
-			float[] wav = ReadWav(wavFile, frequency);
-			if(wav != null)
-				for(int i = 0; i < data.Length && wav.Length > 0; ++i)
-					data[i] = wav[i % wav.Length];
+			Fill(data, frequency);
 			AudioClip clip = AudioClip.Create("Microphone", data, 1, frequency);
 			sp_recording[Key(deviceName)] = new KeyValuePair<AudioClip, float>(clip, Time.realtimeSinceStartup);
 			sp_loop[Key(deviceName)] = loop;
 			return clip;
+		}
+
+		/// <summary>The WAV's samples over and over, else silence.</summary>
+		static void Fill(float[] data, int frequency)
+		{
+			float[] wav = ReadWav(sp_wavFile, frequency);
+			for(int i = 0; i < data.Length; ++i)
+				data[i] = wav != null && wav.Length > 0 ? wav[i % wav.Length] : 0f;
 		}
 
 		public static void End(string deviceName) { sp_recording.Remove(Key(deviceName)); }

@@ -122,13 +122,23 @@ namespace UnityEngine
 					continue;
 				Vector3 step = Vector3.zero;
 				step[axis] = motion[axis];
+				Collider touched = Physics.Blocking(this, null);
 				transform.position += step;
-				Collider blocker = Physics.Blocking(this);
-				if(blocker == null)
-					continue;
-				Bounds me = bounds, other = blocker.bounds;
+				Collider blocker = Physics.Blocking(this, touched);
 				Vector3 fix = Vector3.zero;
-				fix[axis] = motion[axis] > 0f ? other.min[axis] - me.max[axis] - 1e-4f : other.max[axis] - me.min[axis] + 1e-4f;
+				if(blocker != null)
+				{
+					Bounds me = bounds, other = blocker.bounds;
+					fix[axis] = motion[axis] > 0f ? other.min[axis] - me.max[axis] - 1e-4f : other.max[axis] - me.min[axis] + 1e-4f;
+				}
+				// a collider touched before the step (one that turned solid around it) lets it move away, not in
+				else if(touched != null && (touched.bounds.center[axis] - bounds.center[axis]) * motion[axis] > 0f)
+				{
+					blocker = touched;
+					fix = -step;
+				}
+				else
+					continue;
 				transform.position += fix;
 				Vector3 normal = Vector3.zero;
 				normal[axis] = motion[axis] > 0f ? -1f : 1f;
@@ -177,11 +187,11 @@ namespace UnityEngine
 			return l;
 		}
 
-		internal static Collider Blocking(Collider mover)
+		internal static Collider Blocking(Collider mover, Collider except)
 		{
 			Bounds me = mover.bounds;
 			foreach(Collider c in Live())
-				if(c != mover && !c.isTrigger && !c.transform.IsChildOf(mover.transform) && c.bounds.Intersects(me))
+				if(c != mover && c != except && !c.isTrigger && !c.transform.IsChildOf(mover.transform) && c.bounds.Intersects(me))
 					return c;
 			return null;
 		}

@@ -21,19 +21,29 @@ public class SamplesTests
 		Assert.Contains("[condition] entered.and.always True", l_looks[^1]);
 		Assert.Contains("[condition] entered.or.never True", l_looks[^1]);
 		Assert.Contains("[sample] Stage at (2.8, 0.0, 0.6) turned 0 scale 2\n", l_looks[^1]);
-		Assert.Contains("[sample] Spark(Clone)", l_looks[^1]);
+		Assert.Contains("[sample] Spark(Clone) at (2.8, 0.0, 0.6)", l_looks[^1]);
 		// the prop went under the stage and plays its managed sound
 		Assert.Contains("[sound] Stage/Prop: coin.pickup", l_looks[1]);
+		// and each value effect left its value on the prop's material
+		UnityEngine.Material l_material = ((DFXMaterialSetColorEffect)UnityEngine.Object.FindObjectOfType(typeof(DFXMaterialSetColorEffect)))._material;
+		Assert.Equal(UnityEngine.Color.red, l_material.GetColor("_Color"));
+		Assert.Equal(1.0f, l_material.GetFloat("_Progress"));
+		Assert.Equal(UnityEngine.Vector2.one, l_material.GetTextureOffset("_MainTex"));
+		Assert.Equal(1.0f, l_material.GetMatrix("_Matrix")[0, 0]);
 	}
 
 	[Fact]
 	public void TheToolsPickALevelSwitchTheMowerAndAreAnsweredUnpaid()
 	{
-		string l_out = Samples("frames 2\nlook\ntap Unfold/Button\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\nlook\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
+		string l_out = Samples("wait 1\nlook\ntap Unfold/Button\ngui Level00\nwait 3\ngui TIPO 2\nwait 0.5\nlook\ntap GeneratePowerUp\ngui 100个元宝\nframes 3\ntap Launch\nwait 1\nlook");
 		string[] l_looks = Start.Looks(l_out);
+		// no player control, and so no error, before a level is picked
+		Assert.DoesNotContain("Exception", l_out);
 		Assert.Contains("[gui] [button] Level09", l_looks[^3]);
 		Assert.DoesNotContain("Unfold/Grid/Item", l_looks[^3]);
 		Assert.Contains("Samples/Unfold/Grid/Item: an unfolded item", l_looks[^1]);
+		// the long label is shrunk across to its width: 100 of its 460
+		Assert.InRange(UnityEngine.GameObject.Find("LongLabel").transform.localScale.x, 4.3f, 4.4f);
 		Assert.Contains(" mower 1", l_looks[^2]);
 		Assert.Contains("[sample] Flag(Clone) at (5.0, 0.0, 3.9)", l_looks[^2]);
 		Assert.Contains("powerups:", l_out);
@@ -64,8 +74,7 @@ public class SamplesTests
 			l_w.Write("data".ToCharArray()); l_w.Write(l_samples.Length * 2);
 			foreach(short l_s in l_samples) l_w.Write(l_s);
 		}
-		UnityEngine.Microphone.wavFile = l_wav;
-		string l_out = Samples("wait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 512 334\nrelease\npress 512 334\nmove 700 334\nrelease\npress 387 372\nmove 372 270\nrelease");
+		string l_out = Samples("mic " + l_wav + "\nwait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 512 334\nrelease\npress 512 334\nmove 700 334\nrelease\npress 387 372\nmove 372 270\nrelease");
 		UnityEngine.Microphone.wavFile = null;
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
@@ -97,8 +106,9 @@ public class SamplesTests
 		string[] l_looks = Start.Looks(Samples("wait 1\nlook\nkey RightArrow 1\nwait 1\npress 500 300\nmove 600 300\nwait 0.3\nrelease\nlook\ngui Level00\nwait 3\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 2\nlook"));
 		Assert.Contains("[sample] Follower2D at (23.0, 0.5, 0.0)", l_looks[^1]);
 		Assert.Contains("[sample] Watcher at (0.0, 0.0, 0.0) turned 90", l_looks[^1]);
-		Assert.Contains("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^3]);
-		Assert.DoesNotContain("[sample] ScrollView at (0.0, 0.0, -15.0)", l_looks[^1]);
+		// the scrolling view follows the player at its offset band's height, and stops at the bounds
+		Assert.Contains("[sample] ScrollView at (0.0, 1.0, -15.0)", l_looks[^3]);
+		Assert.Contains("[sample] ScrollView at (1.5, 1.0, -14.5)", l_looks[^1]);
 		Assert.DoesNotContain("[sample] Rotation at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
 		// the main camera is dragged: a finger 100 px to the right moves it left, however long it is held
 		Samples("wait 1\npress 500 300\nmove 600 300\nwait 1\nrelease");
@@ -108,7 +118,12 @@ public class SamplesTests
 	[Fact]
 	public void TheHelpersLightByDistanceAndSightFloatFollowAndInstantiate()
 	{
+		// the post's collider is off while the player is far
+		Samples("wait 1");
+		Assert.False(UnityEngine.GameObject.Find("Post").collider.enabled);
 		string[] l_looks = Start.Looks(Samples("wait 1.5\nlook\nwait 3\nlook\ngui Level00\nwait 3\nlook\npress 150 150\nmove 300 170\nwait 0.6\nrelease\nwait 1\nlook\npress 700 300\nmove 200 300\nrelease\nwait 1\nlook"));
+		// the post's collider came on with the player near
+		Assert.True(UnityEngine.GameObject.Find("Post").collider.enabled);
 		Assert.DoesNotContain("[sample] Lamp", l_looks[0]);
 		Assert.Contains("[sample] Floater at (10.0, 1.4, 0.0)", l_looks[0]);
 		Assert.Contains("[sample] Satellite at (11.0, 1.4, 0.0)", l_looks[0]);
@@ -155,8 +170,10 @@ public class SamplesTests
 	[Fact]
 	public void AGateTheHeroWalksIntoTurnsSolidAndHoldsHim()
 	{
-		string[] l_looks = Start.Looks(Samples("wait 1\nkey RightArrow 3\nlook\nkey RightArrow 2\nlook"));
+		string[] l_looks = Start.Looks(Samples("wait 1\nkey RightArrow 3\nlook\nkey RightArrow 2\nlook\nkey LeftArrow 0.3\nlook"));
+		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^3]);
 		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^2]);
-		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^1]);
+		// turning back at the solid gate does not throw him back along his way
+		Assert.Matches(@"\[sample\] Hero at \(4[34]\.\d", l_looks[^1]);
 	}
 }
