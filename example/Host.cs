@@ -17,6 +17,11 @@ public static class Host
 		sp_out = i_out;
 		Engine.Output = i_out;
 		Engine.Reset();
+		// the samples keep their own prefs file (their cheater's coins stay out of the game's)
+		if(i_scene == "samples" && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PREFS")))
+		{
+			Environment.SetEnvironmentVariable("UNITY_PREFS", System.IO.Path.Combine(Directory.GetCurrentDirectory(), "samples-playerprefs.txt"));
+		}
 		PlayerPrefs.Load();
 		// The project's layer collision matrix: monsters do not touch the map's grass and tiles.
 		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Enemies"), LayerMask.NameToLayer("Ground"));
