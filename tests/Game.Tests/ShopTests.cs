@@ -51,7 +51,7 @@ public class ShopTests
 		Assert.Contains("[tap] UI/NoKeysPopup/Buy", l_looks[^2]);
 		Assert.Contains("UI/NoKeysPopup/Buy/Pack: 8 keys", l_looks[^2]);
 		Assert.Contains("Checking ", l_out);
-		Assert.DoesNotContain("[Java] com.belderenstudio.grumpyreaper.mm.UnisocialPlugin.Unity_purchase", l_out);
+		Assert.DoesNotContain(".Unity_purchase(", l_out);
 		Assert.DoesNotContain("NoKeysPopup", l_looks[^1]);
 		Assert.Equal(0, Start.Lock("keys"));
 		Assert.Equal(0, Start.Lock("shop.upgrades.mower.1"));
