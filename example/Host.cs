@@ -77,21 +77,6 @@ public static class Host
 		return true;
 	}
 
-	/// <summary>Runs the commands, one a line, and returns what was printed (the tests' start).</summary>
-	public static string Run(string i_commands)
-	{
-		StringWriter l_out = new StringWriter();
-		Start(l_out);
-		foreach(string l_line in i_commands.Split('\n'))
-		{
-			if(!Execute(l_line))
-			{
-				break;
-			}
-		}
-		return l_out.ToString();
-	}
-
 	static float F(string i_text)
 	{
 		return float.Parse(i_text, System.Globalization.CultureInfo.InvariantCulture);

@@ -40,12 +40,7 @@ public class EnemyFright : MonoBehaviour
 			return;
 		}
 		p_timeLeft = CommonUtils.RandomNormal(_minTime, _avgTime, _maxTime);
-		PacManMovement l_player = PacManMovement.Instance;
-		if(p_enemy == null || l_player == null)
-		{
-			return;
-		}
-		Vector2i l_me = p_enemy.TileCoord, l_him = l_player.TileCoord;
+		Vector2i l_me = p_enemy.TileCoord, l_him = PacManMovement.Instance.TileCoord;
 		if(Mathf.Abs(l_me.x - l_him.x) + Mathf.Abs(l_me.y - l_him.y) <= _actionRadius)
 		{
 			p_hideLeft = _hideTime;

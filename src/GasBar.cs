@@ -14,10 +14,7 @@ public class GasBar : MonoBehaviour
 
 	public void SetGas(int i_value)
 	{
-		if(_gasSlider != null)
-		{
-			_gasSlider.sliderValue = (float)i_value / _maxGas;
-		}
+		_gasSlider.sliderValue = (float)i_value / _maxGas;
 	}
 
 	/// <summary>
@@ -27,16 +24,13 @@ public class GasBar : MonoBehaviour
 	{
 		p_progressTime = i_time;
 		p_progressLeft = i_active ? i_time : 0f;
-		if(_progressSlider != null)
-		{
-			NGUITools.SetActive(_progressSlider.gameObject, i_active);
-			_progressSlider.sliderValue = i_active ? 1f : 0f;
-		}
+		NGUITools.SetActive(_progressSlider.gameObject, i_active);
+		_progressSlider.sliderValue = i_active ? 1f : 0f;
 	}
 
 	private void Update()
 	{
-		if(p_progressLeft <= 0f || _progressSlider == null)
+		if(p_progressLeft <= 0f)
 		{
 			return;
 		}

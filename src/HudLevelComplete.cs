@@ -29,13 +29,13 @@ public class HudLevelComplete : MonoBehaviour
 		NGUITools.SetActive(_newGrass, i_newGrass);
 		NGUITools.SetActive(_newTime, i_newTime);
 		NGUITools.SetActive(_newKills, i_newKills);
-		SetText(_grassCoins, i_grassCoins.ToString());
-		SetText(_timeCoins, i_timeCoins.ToString());
-		SetText(_killsCoins, i_killsCoins.ToString());
-		SetText(_coins, i_coins.ToString());
-		SetText(_time, Clock(i_seconds) + " / " + Clock(i_requiredSeconds));
-		SetText(_initialCoins, i_initialCoins.ToString());
-		SetText(_initialKeys, i_initialKeys.ToString());
+		_grassCoins.text = i_grassCoins.ToString();
+		_timeCoins.text = i_timeCoins.ToString();
+		_killsCoins.text = i_killsCoins.ToString();
+		_coins.text = i_coins.ToString();
+		_time.text = Clock(i_seconds) + " / " + Clock(i_requiredSeconds);
+		_initialCoins.text = i_initialCoins.ToString();
+		_initialKeys.text = i_initialKeys.ToString();
 	}
 
 	/// <summary>
@@ -52,13 +52,5 @@ public class HudLevelComplete : MonoBehaviour
 	private static string Clock(int i_seconds)
 	{
 		return (i_seconds / 60) + ":" + (i_seconds % 60).ToString("D2");
-	}
-
-	private static void SetText(UILabel i_label, string i_text)
-	{
-		if(i_label != null)
-		{
-			i_label.text = i_text;
-		}
 	}
 }

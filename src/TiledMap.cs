@@ -289,8 +289,8 @@ public class TiledMap : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Whether the tile allows a move in any of the directions; i_checkBlocking false ignores the
-	/// tile's own blocking state (its walls still count).
+	/// Whether the tile allows a move in any of the directions (its own blocking state counts: every
+	/// caller asks for that).
 	/// </summary>
 	public bool MovementAllowed(int i_x, int i_y, MovementDirection i_dir, bool i_checkBlocking)
 	{
@@ -298,17 +298,7 @@ public class TiledMap : MonoBehaviour
 		{
 			return false;
 		}
-		MovementDirection l_allowed = i_checkBlocking ? p_allowed[i_x, i_y] : AllowedIgnoringSelf(i_x, i_y);
-		return (l_allowed & i_dir) != MovementDirection.None;
-	}
-
-	private MovementDirection AllowedIgnoringSelf(int i_x, int i_y)
-	{
-		MapTile l_self = p_mapTiles[i_x, i_y];
-		p_mapTiles[i_x, i_y] = null;
-		MovementDirection l_allowed = AllowedCalc(i_x, i_y);
-		p_mapTiles[i_x, i_y] = l_self;
-		return l_allowed;
+		return (p_allowed[i_x, i_y] & i_dir) != MovementDirection.None;
 	}
 
 	/// <summary>

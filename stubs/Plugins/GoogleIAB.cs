@@ -2,7 +2,6 @@
 // Nothing here answers a purchase.
 public class GooglePurchase
 {
-	public string productId { get; set; }
 }
 
 public class GoogleSkuInfo

@@ -4,5 +4,4 @@ using UnityEngine;
 
 public class ImageEffectBase : MonoBehaviour
 {
-	public Shader shader;
 }

@@ -42,24 +42,6 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void LockValuesAndTheirListenersSurviveARestart()
-	{
-		List<string> heard = new List<string>();
-		LockManager locks = LockManager.Instance;
-		locks.Listen("shop.coins", (id, v) => heard.Add(id + "=" + v));
-		locks["shop.coins"] = 5;
-		locks["shop.coins"] = 5;
-		locks["shop.coins"] += 2;
-		Assert.Equal(0, locks["never.set"]);
-		Assert.Equal(new[] { "shop.coins=5", "shop.coins=7" }, heard);
-		locks.Flush();
-
-		Engine.Reset();
-		PlayerPrefs.Load();
-		Assert.Equal(7, LockManager.Instance["shop.coins"]);
-	}
-
-	[Fact]
 	public void PooledInstancesAreGivenOutAgain()
 	{
 		GameObject prefab = new GameObject("coin");

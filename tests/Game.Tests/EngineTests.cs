@@ -4,7 +4,20 @@ using Xunit;
 
 // The engine's state is static: tests that run frames go one at a time.
 [CollectionDefinition("engine", DisableParallelization = true)]
-public class EngineCollection { }
+public class EngineCollection : ICollectionFixture<TestFiles> { }
+
+/// <summary>Deletes the files the tests left once they have all run.</summary>
+public class TestFiles : System.IDisposable
+{
+	public void Dispose()
+	{
+		System.IO.File.Delete(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "core-tests-prefs.txt"));
+		if(Start.Prefs != null)
+		{
+			System.IO.File.Delete(Start.Prefs);
+		}
+	}
+}
 
 [Collection("engine")]
 public class EngineTests

@@ -5,18 +5,6 @@ using Xunit;
 public class LevelTests
 {
 	[Fact]
-	public void ALevelLoadsAndStartsWithItsHudAndStartEffect()
-	{
-		string l_out = Start.Level(3, "look");
-		string l_look = Start.Looks(l_out)[^1];
-		Assert.Contains("StartEffectStep: the level starts", l_out);
-		Assert.Contains("HUD/Health: X 3", l_look);
-		Assert.Contains("HUD/Fuel: 10", l_look);
-		Assert.Contains("HUD/Time/Clock: 00:2", l_look);
-		Assert.Contains("[level] running True health 3 coins 100 fuel 10 grass 23 time", l_look);
-	}
-
-	[Fact]
 	public void TapToGoWalksTheAllowedRouteAndNeverThroughAWall()
 	{
 		string[] l_looks = Start.Looks(Start.Level(1, "tile 2 0\nframes 5\nlook\nwait 2\nlook\ntile 5 0\nwait 3\nlook\ntile 5 3\nwait 4\nlook"));

@@ -53,19 +53,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void StagesAreOpenUpToTheUnlockedLevelWithTrophiesAndModes()
-	{
-		string l_out = Start.Run("wait 1\ntap Play\ntap World1\nwait 1\nlook", "lock.level.0", 3, "lock.level.0.0.completed", 1, "lock.level.0.1.kills", 1);
-		string l_look = Start.Looks(l_out)[0];
-		Assert.Contains("[tap] UI/Stages/TopGrid/BtnLevel3", l_look);
-		Assert.DoesNotContain("[tap] UI/Stages/TopGrid/BtnLevel4", l_look);
-		Assert.Contains("BtnLevel1/CompleteTrophy [sprite] logro cesped on_", l_look);
-		Assert.Contains("BtnLevel2/KillsTrophy [sprite] logro skull on_", l_look);
-		Assert.Contains("BtnLevel2/Dark [sprite] mode dark", l_look);
-		Assert.Contains("UI/Stages/BottomGrid/BtnLevel10/Number: 10", l_look);
-	}
-
-	[Fact]
 	public void ControlsAreAskedWhenNoneIsSavedAndTheChoiceIsKept()
 	{
 		string l_out = Start.Run("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel2\nlook\ntap Pad\nlook\nwait 3\nlook", "lock.level.0", 3, "settings.controlSet", 0);

@@ -81,6 +81,7 @@ public class SamplesTests
 		}
 		string l_out = Samples("mic " + l_wav + "\nwait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 512 334\nrelease\npress 512 334\nmove 700 334\nrelease\npress 387 372\nmove 372 270\nrelease");
 		UnityEngine.Microphone.wavFile = null;
+		File.Delete(l_wav);
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
 		// a slow tilt is no shake, a sharp one is

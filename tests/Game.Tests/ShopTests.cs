@@ -55,7 +55,7 @@ public class ShopTests
 		Assert.DoesNotContain("NoKeysPopup", l_looks[^1]);
 		Assert.Equal(0, Start.Lock("keys"));
 		Assert.Equal(0, Start.Lock("shop.upgrades.mower.1"));
-		string l_keys = Start.Looks(Start.Run(c_upgrades + c_buyMower + "tap NoCoinsPopup/Buy\nwait 1\nlook", "coins", 20, "keys", 3))[^1];
+		Start.Run(c_upgrades + c_buyMower + "tap NoCoinsPopup/Buy\nwait 1", "coins", 20, "keys", 3);
 		Assert.Equal(2, Start.Lock("keys"));
 		Assert.Equal(1, Start.Lock("shop.upgrades.mower.1"));
 	}

@@ -17,6 +17,11 @@ public static class Start
 	/// the menu is up, as earlier play would have left them.</summary>
 	public static string Run(string i_commands, params object[] i_locks)
 	{
+		// the last run's file goes (the collection's fixture deletes the last one)
+		if(Prefs != null)
+		{
+			File.Delete(Prefs);
+		}
 		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
 		return Again(i_commands, i_locks);
 	}
@@ -111,6 +116,7 @@ public class StartTests
 		Assert.Contains("HUD/Health: X 3", l_looks[6]);
 		Assert.Contains("HUD/Fuel: 10", l_looks[6]);
 		Assert.Contains("[player] tile (0, 0)", l_looks[6]);
+		Assert.Contains("StartEffectStep: the level starts", l_out);
 		Assert.Contains("unknown command: bogus", l_out);
 		Assert.Contains("no object: Nowhere", l_out);
 		Assert.DoesNotContain("Exception", l_out);

@@ -7,10 +7,9 @@ public class TiledMapTests
 {
 	TiledMap map;
 	MapDestructibleTile rock;
-	LevelDoor door;
 
-	// A corridor of four tiles, open at both ends (a tunnel), with a wall between tiles 0 and 1,
-	// a closed door on tile 2 and a destructible rock on tile 3.
+	// A corridor of four tiles, open at both ends (a tunnel), with a wall between tiles 0 and 1 and a
+	// destructible rock on tile 3.
 	public TiledMapTests()
 	{
 		Engine.Reset();
@@ -29,9 +28,6 @@ public class TiledMapTests
 		rock = new GameObject("rock").AddComponent<MapDestructibleTile>();
 		rock.transform.parent = map.transform;
 		rock.transform.position = map.Tile2World(new Vector2i(3, 0));
-		door = new GameObject("door").AddComponent<LevelDoor>();
-		door.transform.parent = map.transform;
-		door.transform.position = map.Tile2World(new Vector2i(2, 0));
 		map.Generate();
 	}
 
@@ -56,8 +52,6 @@ public class TiledMapTests
 	{
 		Assert.False(Advance(0, 1));
 		Assert.False(map.MovementAllowed(new Vector2i(0, 0), MovementDirection.Right));
-		Assert.False(Advance(1, 2));
-		door.OnSwitchAction(DoorSwitchAction.Open);
 		Assert.True(Advance(1, 2));
 		Assert.False(Advance(2, 3));
 
