@@ -348,21 +348,19 @@ public class EnemyBase : MonoBehaviour
 
 	private void Move(float i_delta)
 	{
-		if(p_movement.Equals(Vector2i.zero))
-		{
-			// At rest it stands where it was put (a skeleton rises near the player): its tile is there.
-			Vector2i dbg = TileCoord; UpdateTileCoord(); if(!dbg.Equals(TileCoord)) Debug.Log("DBG " + name + " " + dbg.x + "," + dbg.y + " -> " + TileCoord.x + "," + TileCoord.y + " pos " + transform.position);
-		}
-		Vector3 l_center = p_map.Tile2World(TileCoord);
 		Vector3 l_pos = transform.position;
 		if(p_movement.Equals(Vector2i.zero))
 		{
-			transform.position = new Vector3(l_center.x, l_pos.y, l_center.z);
+			// At rest it stands where it was put (a skeleton rises near the player): its tile is there.
+			UpdateTileCoord();
+			Vector3 l_rest = p_map.Tile2World(TileCoord);
+			transform.position = new Vector3(l_rest.x, l_pos.y, l_rest.z);
 			p_lastCenter = TileCoord;
 			Decide();
 			// From rest it stands on the centre for this frame too.
 			return;
 		}
+		Vector3 l_center = p_map.Tile2World(TileCoord);
 
 		// A request against the current step turns back at once.
 		Vector2i l_req = Request();
