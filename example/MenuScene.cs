@@ -100,10 +100,11 @@ public static class MenuScene
 			new LangItem { _lang = SystemLanguage.English, _textFile = Kit.Text("english.txt"), _additionalFiles = new TextAsset[0] },
 			new LangItem { _lang = SystemLanguage.Spanish, _textFile = Kit.Text("spanish.txt"), _additionalFiles = new TextAsset[0] }
 		};
-		string l_forced = System.Environment.GetEnvironmentVariable("GAME_LANGUAGE");
-		if(!string.IsNullOrEmpty(l_forced))
+		// a name that is no SystemLanguage is ignored, as if unset
+		SystemLanguage l_forced;
+		if(System.Enum.TryParse(System.Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out l_forced))
 		{
-			l_lang._forcedLanguage = (SystemLanguage)System.Enum.Parse(typeof(SystemLanguage), l_forced, true);
+			l_lang._forcedLanguage = l_forced;
 		}
 		// Spanish texts print with their own font, a little lower.
 		FontChanger l_fonts = Kit.Root("FontChanger").AddComponent<FontChanger>();

@@ -27,8 +27,9 @@ public static class WorldScene
 		Camera l_cam = l_camera.AddComponent<Camera>();
 		l_camera.AddComponent<UICamera>().eventReceiverMask = 0;
 		l_camera.AddComponent<ImageEffectBase>().enabled = false;
-		// framed at the game's field of view (the one the twister returns to), from far enough to see the map
-		l_camera.transform.position = new Vector3(c_width * 0.55f, 20.0f, c_height * 0.55f - 8.6f);
+		// framed at the game's field of view (the one the twister returns to), aimed at the player's start (the
+		// origin, where he wakes: the camera keeps that offset from him), from far enough to see round him
+		l_camera.transform.position = new Vector3(0.0f, 20.0f, -20.0f / Mathf.Tan(65.0f * Mathf.Deg2Rad));
 		l_camera.transform.rotation = Quaternion.Euler(65.0f, 0.0f, 0.0f);
 		l_cam.fieldOfView = 26.0f;
 

@@ -112,7 +112,7 @@ namespace UnityEngine
 				return b * len;
 			Vector3 axis = Cross(a, b);
 			if(axis.sqrMagnitude < 1e-10f)
-				axis = Math.Abs(a.x) < 0.9f ? Cross(a, right) : Cross(a, up);
+				axis = Math.Abs(a.y) < 0.9f ? up : Cross(a, right);
 			return (Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis.normalized) * a) * len;
 		}
 
@@ -319,7 +319,8 @@ namespace UnityEngine
 		// row-major: m[row * 4 + column]
 		float[] p_m;
 
-		float[] M { get { if(p_m == null) { p_m = new float[16]; p_m[0] = p_m[5] = p_m[10] = p_m[15] = 1f; } return p_m; } }
+		// the default is the zero matrix, as the engine's
+		float[] M { get { return p_m ?? (p_m = new float[16]); } }
 
 		public float this[int row, int column]
 		{
@@ -327,7 +328,7 @@ namespace UnityEngine
 			set { float[] m = (float[])M.Clone(); m[row * 4 + column] = value; p_m = m; }
 		}
 
-		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
+		public static Matrix4x4 identity { get { Matrix4x4 r = new Matrix4x4(); r.M[0] = r.M[5] = r.M[10] = r.M[15] = 1f; return r; } }
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{

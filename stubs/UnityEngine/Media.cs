@@ -346,7 +346,8 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
-		public float volume = 1f;
+		float p_volume = 1f;
+		public float volume { get { return p_volume; } set { p_volume = Mathf.Clamp01(value); } }
 		public float pitch = 1f;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;

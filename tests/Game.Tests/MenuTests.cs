@@ -85,6 +85,10 @@ public class MenuTests
 			l_texts.SetValue(null, null);
 			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "French");
 			Assert.Contains("UI/Title: Lawn Mower", Start.Run("look"));
+			// a name that is no language is ignored: the system's shows
+			l_texts.SetValue(null, null);
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Klingon");
+			Assert.Contains("UI/Title: Lawn Mower", Start.Run("look"));
 		}
 		finally
 		{

@@ -29,6 +29,7 @@ public class SamplesTests
 		Assert.Equal(UnityEngine.Color.red, l_material.GetColor("_Color"));
 		Assert.Equal(1.0f, l_material.GetFloat("_Progress"));
 		Assert.Equal(UnityEngine.Vector2.one, l_material.GetTextureOffset("_MainTex"));
+		Assert.Equal(new UnityEngine.Vector2(2.0f, 2.0f), l_material.GetTextureScale("_MainTex"));
 		Assert.Equal(1.0f, l_material.GetMatrix("_Matrix")[0, 0]);
 	}
 
@@ -79,18 +80,21 @@ public class SamplesTests
 			l_w.Write("data".ToCharArray()); l_w.Write(l_samples.Length * 2);
 			foreach(short l_s in l_samples) l_w.Write(l_s);
 		}
-		string l_out = Samples("mic " + l_wav + "\nwait 1.7\nlook\nwait 1.3\nlook\ngui Level00\nwait 3\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 512 334\nrelease\npress 512 334\nmove 700 334\nrelease\npress 387 372\nmove 372 270\nrelease");
+		string l_out = Samples("mic " + l_wav + "\nwait 1.7\nlook\nwait 1.3\nlook\nwait 1.7\nlook\ntilt 0 0 -1\nframes 5\ntilt 0.1 0 -1\nframes 5\nlook\ntilt 3 0 -1\nframes 2\npress 751 528\nrelease\npress 751 528\nmove 939 528\nrelease\npress 630 562\nmove 635 421\nrelease");
 		UnityEngine.Microphone.wavFile = null;
 		File.Delete(l_wav);
 		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[0]);
 		Assert.Contains("Microphone/Talk: Not talking", Start.Looks(l_out)[1]);
+		// the recording loops: the voice is heard again
+		Assert.Contains("Microphone/Talk: Talking", Start.Looks(l_out)[2]);
 		// a slow tilt is no shake, a sharp one is
-		Assert.DoesNotContain("[Samples] shake", Start.Looks(l_out)[1]);
-		Assert.Contains("[Samples] shake", Start.Looks(l_out)[2]);
-		Assert.Contains("[Samples] tapped GestureBox", l_out);
+		Assert.DoesNotContain("[Samples] shake", Start.Looks(l_out)[2]);
+		Assert.Contains("[Samples] shake", Start.Looks(l_out)[3]);
+		// the tap is a tap, the throw is not
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(l_out, @"\[Samples\] tapped GestureBox"));
 		Assert.Contains("[Samples] thrown towards (1024.0", l_out);
-		Assert.Contains("[Samples] dropped at (700.0, 334.0)", l_out);
-		Assert.Contains("[Samples] the parcel is in the bin at (372.0, 270.0)", l_out);
+		Assert.Contains("[Samples] dropped at (939.0, 528.0)", l_out);
+		Assert.Contains("[Samples] the parcel is in the bin at (635.0, 421.0)", l_out);
 	}
 
 	[Fact]
@@ -118,7 +122,7 @@ public class SamplesTests
 		Assert.DoesNotContain("[sample] Rotation at (0.0, 0.0, 0.0) turned 0 ", l_looks[^1]);
 		// the main camera is dragged: a finger 100 px to the right moves it left, however long it is held
 		Samples("wait 1\npress 500 300\nmove 600 300\nwait 1\nrelease");
-		Assert.InRange(UnityEngine.Camera.main.transform.position.x, 1.9f, 2.1f);
+		Assert.InRange(UnityEngine.Camera.main.transform.position.x, -1.4f, -1.2f);
 	}
 
 	[Fact]
@@ -158,7 +162,7 @@ public class SamplesTests
 	[Fact]
 	public void AListPlaysItsEffectsInTurnFlashingABeeperThenMovingThePlayersPlaneThatAnExitButtonTakesBack()
 	{
-		string l_out = Samples("frames 2\nlook\nwait 1.5\nlook\npress 644 291\nrelease\nwait 0.5\nlook");
+		string l_out = Samples("frames 2\nlook\nwait 1.5\nlook\npress 874 493\nrelease\nwait 0.5\nlook");
 		string[] l_looks = Start.Looks(l_out);
 		Assert.True(l_out.IndexOf("DongStep: dong") > l_out.IndexOf("DingStep: ding"));
 		Assert.DoesNotContain("[sample] Crate", l_out);
@@ -176,10 +180,10 @@ public class SamplesTests
 	[Fact]
 	public void AGateTheHeroWalksIntoTurnsSolidAndHoldsHim()
 	{
-		string[] l_looks = Start.Looks(Samples("wait 1\nkey RightArrow 3\nlook\nkey RightArrow 2\nlook\nkey LeftArrow 0.3\nlook"));
+		string[] l_looks = Start.Looks(Samples("wait 1\nkey RightArrow 3\nlook\nkey RightArrow 2\nlook\nkey LeftArrow 1.3\nlook"));
 		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^3]);
 		Assert.Contains("[sample] Hero at (44.0, 0.5, 0.0)", l_looks[^2]);
-		// turning back at the solid gate does not throw him back along his way
-		Assert.Matches(@"\[sample\] Hero at \(4[34]\.\d", l_looks[^1]);
+		// he turns round on the ground and walks back
+		Assert.Matches(@"\[sample\] Hero at \(4[01]\.\d, 0\.5, -?\d\.\d\) turned 270", l_looks[^1]);
 	}
 }

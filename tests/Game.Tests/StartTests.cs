@@ -115,7 +115,8 @@ public class StartTests
 		Assert.StartsWith("world1", l_looks[6]);
 		Assert.Contains("HUD/Health: X 3", l_looks[6]);
 		Assert.Contains("HUD/Fuel: 10", l_looks[6]);
-		Assert.Contains("[player] tile (0, 0)", l_looks[6]);
+		// he stands mid-screen
+		Assert.Contains("[player] tile (0, 0) at screen 512 384", l_looks[6]);
 		Assert.Contains("StartEffectStep: the level starts", l_out);
 		Assert.Contains("unknown command: bogus", l_out);
 		Assert.Contains("no object: Nowhere", l_out);
@@ -134,6 +135,9 @@ public class StartTests
 	[Fact]
 	public void TheMenuCrossFadesItsSoundtracksALevelFadesItsMusicAtGameOverAndSoundsPlayByTheirIds()
 	{
+		// after the intro, the first fade tops out at the music's volume, not above it
+		typeof(FirstStartGame).GetField("p_firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		Assert.Contains("[sound] Music/Source1: menu-theme volume 1.00", Start.Looks(Start.Run("frames 182\nlook"))[^1]);
 		// the intro already seen, as on a return to the menu: one menu music
 		typeof(FirstStartGame).GetField("p_firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		string l_menu = Start.Run("wait 0.5\nlook\nwait 3\nlook");
