@@ -246,8 +246,9 @@ public static class Host
 		{
 			Renderer l_renderer = l_sample.GetComponentInChildren<Renderer>();
 			string l_playing = Playing(l_sample.GetComponents<Animation>());
+			Material l_material = l_renderer != null ? l_renderer.sharedMaterial : null;
 			l_b.AppendLine("[sample] " + l_sample.name + " at " + l_sample.transform.position + " turned " + Mathf.RoundToInt(l_sample.transform.eulerAngles.y) + " scale " + l_sample.transform.localScale.x + l_playing
-				+ (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
+				+ (l_material != null && l_material.name != "" ? " material " + l_material.name : "") + (l_renderer != null && !l_renderer.enabled ? " hidden" : ""));
 		}
 		ImageEffectBase l_effect = Camera.main != null ? Camera.main.GetComponent<ImageEffectBase>() : null;
 		if(l_effect != null && l_effect.enabled)

@@ -279,6 +279,10 @@ public static class WorldScene
 			{
 				Tips(l_config);
 			}
+			if(i_world == 1 && l == 3)
+			{
+				SeeThroughTiles(l_map._tiles);
+			}
 			if(i_world == 1 && l == 5)
 			{
 				// a power-up appears after two grass
@@ -307,6 +311,47 @@ public static class WorldScene
 		l_gate.size = new Vector3(1.0f, 1.0f, 0.2f);
 		l_teleport.transform.GetChild(0).gameObject.AddComponent<LevelTeleport>();
 		i_config._teleports = new TeleportConfig[] { new TeleportConfig { _prefab = l_teleport, _originPos = new Vector2i(2, 3), _originWall = MovementDirection.Up, _targetPos = new Vector2i(5, 3), _targetWall = MovementDirection.Up } };
+	}
+
+	/// <summary>Tiles that turn see-through while the player stands on them: (1,0) hides, (2,0) swaps its
+	/// material, (0,1) plays an effect, and (1,1) makes its right neighbour (2,1), which hides, see-through;
+	/// a hedge on (0,2) blocks the way, and the tuft on (1,2) is thinned when the map locks.</summary>
+	static void SeeThroughTiles(TileConfigMatrix i_tiles)
+	{
+		Tile(i_tiles, 1, 0, "HidingTile").AddComponent<MapTileTransparencyBasic>();
+		i_tiles[2, 1] = i_tiles[1, 0];
+		GameObject l_glass = Tile(i_tiles, 2, 0, "GlassTile");
+		MapTileTransparencyMaterialChange l_materials = l_glass.AddComponent<MapTileTransparencyMaterialChange>();
+		l_materials._normalMaterial = new Material { name = "solid" };
+		l_materials._transparentMaterial = new Material { name = "see-through" };
+		l_glass.renderer.sharedMaterial = l_materials._normalMaterial;
+		GameObject l_fading = Tile(i_tiles, 0, 1, "FadingTile");
+		MapTileTransparencyEffects l_effects = l_fading.AddComponent<MapTileTransparencyEffects>();
+		l_effects._setTransparentEffect = Kit.Effect(l_fading, "FadeOut", "the tile fades out", 0.1f);
+		l_effects._setSolidEffect = Kit.Effect(l_fading, "FadeIn", "the tile fades in", 0.1f);
+		Tile(i_tiles, 1, 1, "ProxyTile").AddComponent<MapTileTransparencyProxy>();
+		Tile(i_tiles, 0, 2, "Hedge").AddComponent<MapBlockingTile>();
+		GameObject l_tuft = Tile(i_tiles, 1, 2, "Tuft");
+		MapLockedActionGrass l_grass = l_tuft.AddComponent<MapLockedActionGrass>();
+		l_grass._grassRoot = Kit.Obj("Leaves", l_tuft).transform;
+		for(int i = 0; i < 8; ++i)
+		{
+			Kit.Obj("Leaf", l_grass._grassRoot.gameObject).tag = "Sample";
+		}
+		l_grass._minLeaves = 3;
+		l_grass._maxLeaves = 5;
+		// the tuft as drawn before the leaves are thinned
+		l_grass._toDisable = Kit.Obj("FullTuft", l_tuft);
+		l_grass._toDisable.tag = "Sample";
+	}
+
+	static GameObject Tile(TileConfigMatrix i_tiles, int i_x, int i_y, string i_name)
+	{
+		GameObject l_tile = Kit.Prefab(i_name);
+		l_tile.tag = "Sample";
+		l_tile.AddComponent<Renderer>();
+		i_tiles[i_x, i_y] = new TileConfig { _prefab = l_tile };
+		return l_tile;
 	}
 
 	/// <summary>A rock on tile (1,0) that only the second paid mower goes through, destroying it.</summary>

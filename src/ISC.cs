@@ -148,6 +148,8 @@ public class ISC : Singleton<ISC, SingletonPersistentPolicy>
 
 			t_lockManager["lock.initialized"] = 1;
 		}
+		// The demo build keeps the next world shut (Logic); set on every start, so the full game opens it.
+		t_lockManager["demo"] = _demoBuild ? 1 : 0;
 		// Any change to tap-to-go resets the control set to 1.
 		t_lockManager.Listen("settings.tapToGo", (s,i) => {
 			Singleton<LockManager, SingletonPersistentPolicy>.Instance["settings.controlSet"] = 1;

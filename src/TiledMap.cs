@@ -423,8 +423,23 @@ public class TiledMap : MonoBehaviour
 		PlaceObject((GameObject)Instantiate(i_prefab), i_tile);
 	}
 
+	/// <summary>
+	/// The tile the player left turns solid again, and the one he entered see-through.
+	/// </summary>
 	public void PlayerChangedPos(int i_x, int i_y)
 	{
+		TransparencySet(p_playerTile, false);
 		p_playerTile = new Vector2i(i_x, i_y);
+		TransparencySet(p_playerTile, true);
+	}
+
+	private void TransparencySet(Vector2i i_tile, bool i_value)
+	{
+		GameObject l_tile = TileInstanceGet(i_tile);
+		MapTileTransparencyHandler l_handler = l_tile != null ? l_tile.GetComponentInChildren<MapTileTransparencyHandler>() : null;
+		if(l_handler != null)
+		{
+			l_handler.TransparencySet(i_value);
+		}
 	}
 }

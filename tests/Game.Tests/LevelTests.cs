@@ -54,6 +54,26 @@ public class LevelPlayTests
 	}
 
 	[Fact]
+	public void TheTileThePlayerStandsOnTurnsSeeThroughAndTheOneHeLeftSolidAgain()
+	{
+		string l_out = Start.Level(4, "look\ntile 1 0\nwait 1\nlook\ntile 2 0\nwait 1\nlook\ntile 2 1\nwait 1\ntile 1 1\nwait 1\nlook\ntile 0 1\nwait 1\ntile 0 2\nwait 1\nlook\ntile 0 0\nwait 1");
+		string[] l_looks = Start.Looks(l_out);
+		// the tuft is thinned to 3 or 4 of its 8 leaves, and its full drawing is gone
+		Assert.InRange(l_looks[0].Split("[sample] Leaf ").Length - 1, 3, 4);
+		Assert.DoesNotContain("FullTuft", l_looks[0]);
+		Assert.Contains("HidingTile(Clone) at (1.7, 0.0, 0.6) turned 0 scale 1 hidden", l_looks[1]);
+		Assert.Contains("HidingTile(Clone) at (1.7, 0.0, 0.6) turned 0 scale 1\n", l_looks[2]);
+		Assert.Contains("GlassTile(Clone) at (2.8, 0.0, 0.6) turned 0 scale 1 material see-through", l_looks[2]);
+		// the tile beside the proxy turns see-through
+		Assert.Contains("GlassTile(Clone) at (2.8, 0.0, 0.6) turned 0 scale 1 material solid", l_looks[3]);
+		Assert.Contains("HidingTile(Clone) at (2.8, 0.0, 1.7) turned 0 scale 1 hidden", l_looks[3]);
+		// the hedge blocks the way
+		Assert.Contains("[player] tile (0, 1)", l_looks[4]);
+		Assert.Contains("HidingTile(Clone) at (2.8, 0.0, 1.7) turned 0 scale 1\n", l_looks[4]);
+		Assert.Matches(@"FadeOutStep: the tile fades out[\s\S]*FadeInStep: the tile fades in", l_out);
+	}
+
+	[Fact]
 	public void PaidMowersSpendFuelWhileTheyLastThenTheNormalOneReturns()
 	{
 		string[] l_looks = Start.Looks(Start.Level(2, "tap Mower1\nlook\nwait 6\nlook\ntap Mower2\nlook"));

@@ -98,22 +98,23 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ADemoBuildShowsTheDemoLogo()
+	public void ADemoBuildShowsTheDemoLogoAndKeepsTheNextWorldShut()
 	{
+		string l_lastLevel = "wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel10\nwait 3\n" + Start.MowAll;
 		try
 		{
 			Environment.SetEnvironmentVariable("GAME_DEMO", "1");
 			Assert.Contains("UI/DemoLogo [texture]", Start.Run("frames 2\nlook"));
+			Start.Again(l_lastLevel, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1);
+			Assert.Equal(0, Start.Lock("lock.level.1"));
 		}
 		finally
 		{
 			Environment.SetEnvironmentVariable("GAME_DEMO", null);
 		}
-		Assert.DoesNotContain("DemoLogo", Start.Run("frames 2\nlook"));
-		string l_lastLevel = "wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel10\nwait 3\n" + Start.MowAll;
-		Start.Run(l_lastLevel, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1, "demo", 1);
-		Assert.Equal(0, Start.Lock("lock.level.1"));
-		Start.Run(l_lastLevel, "lock.level.0", 10, "settings.controlSet", 1, "settings.tapToGo", 1);
+		// the full game, on the demo's prefs, opens it
+		Assert.DoesNotContain("DemoLogo", Start.Again("frames 2\nlook"));
+		Start.Again(l_lastLevel);
 		Assert.Equal(1, Start.Lock("lock.level.1"));
 	}
 }
