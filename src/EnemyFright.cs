@@ -55,9 +55,6 @@ public class EnemyFright : MonoBehaviour
 		{
 			l_renderer.enabled = !i_hidden;
 		}
-		if(collider != null)
-		{
-			collider.enabled = !i_hidden;
-		}
+		collider.enabled = !i_hidden;
 	}
 }

@@ -73,10 +73,6 @@ public class JoystickControl : Singleton<JoystickControl>
 	private void Request(float i_x, float i_y)
 	{
 		PacManMovement l_player = PacManMovement.Instance;
-		if(l_player == null)
-		{
-			return;
-		}
 		if(i_y == 0f || i_x != 0f)
 		{
 			l_player.MoveRequestX = i_x;

@@ -44,8 +44,8 @@ public class OnTriggerShowTip : MonoBehaviour {
 	}
 
 	void Start() {
-		// Condition-driven tips never fire from the collider, and one already shown is not armed.
-		if(_trigger._kind != LevelTriggerConfig.EKind.None && !p_shown) {
+		// Condition-driven tips never fire from the collider.
+		if(_trigger._kind != LevelTriggerConfig.EKind.None) {
 			p_collider.enabled = false;
 			_trigger.TriggerEnable(OnConditionTriggered);
 		}

@@ -16,11 +16,8 @@ public class GA : MonoBehaviour
 
 public class GA_Settings : ScriptableObject
 {
-	public string CustomArea = "";
-
 	public void SetCustomArea(string customArea)
 	{
-		CustomArea = customArea;
 		Debug.Log("[GA] area " + customArea);
 	}
 }

@@ -141,27 +141,6 @@ public class UIButton : MonoBehaviour
 public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
-	public string normalSprite = "";
-	public string pressedSprite = "";
-
-	public bool isEnabled
-	{
-		get { Collider c = collider; return c != null && c.enabled; }
-		set
-		{
-			Collider c = collider;
-			if(c != null)
-				c.enabled = value;
-			if(target != null)
-				target.spriteName = normalSprite;
-		}
-	}
-
-	void OnPress(bool pressed)
-	{
-		if(target != null && isEnabled)
-			target.spriteName = pressed && pressedSprite.Length > 0 ? pressedSprite : normalSprite;
-	}
 }
 
 /// <summary>Holds a checked state; a click toggles it. A change is sent to the receiver's function
@@ -249,16 +228,12 @@ public class UISlider : MonoBehaviour
 	}
 }
 
-/// <summary>Lays its children out in cells, in rows (Horizontal) or columns (Vertical).</summary>
+/// <summary>Lays its children out in cells, in rows of maxPerLine.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool sorted;
 	public bool hideInactive = true;
 	public bool repositionNow;
 
@@ -279,13 +254,11 @@ public class UIGrid : MonoBehaviour
 		foreach(Transform t in transform)
 			if(!hideInactive || t.gameObject.activeSelf)
 				list.Add(t);
-		if(sorted)
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		int x = 0, y = 0;
 		foreach(Transform t in list)
 		{
 			float depth = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x, depth);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
 			if(++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

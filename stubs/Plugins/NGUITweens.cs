@@ -28,8 +28,6 @@ public abstract class UITweener : MonoBehaviour
 
 	float amountPerDelta { get { return duration > 0f ? 1f / duration : 1000f; } }
 
-	/// <summary>0 to 1: how far along the tween is.</summary>
-
 	float Now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }
 
 	void Start() { Update(); }

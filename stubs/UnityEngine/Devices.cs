@@ -263,7 +263,7 @@ namespace UnityEngine
 			UriBuilder u = new UriBuilder(url);
 			if(u.Scheme == "http" || u.Scheme == "https")
 				u.Host = string.IsNullOrEmpty(host) ? "127.0.0.1" : host;
-			p_task = u.Scheme == "file" ? Task.FromResult(File.ReadAllText(u.Uri.LocalPath)) : sp_client.GetStringAsync(u.Uri);
+			p_task = sp_client.GetStringAsync(u.Uri);
 		}
 
 		public string url { get; private set; }

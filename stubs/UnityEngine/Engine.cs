@@ -42,7 +42,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float time;
-			public float repeat;
 		}
 
 		internal static IEnumerable<GameObject> AllObjects() { return sp_objects.ToArray(); }
@@ -186,19 +185,14 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- invokes
 
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour b, string method, float time)
 		{
-			sp_invokes.Add(new Invocation { target = b, method = method, time = Time.time + time, repeat = repeat });
+			sp_invokes.Add(new Invocation { target = b, method = method, time = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour b, string method)
 		{
 			sp_invokes.RemoveAll(i => i.target == (object)b && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return sp_invokes.Exists(i => i.target == (object)b && i.method == method);
 		}
 
 		static void RunInvokes()
@@ -207,16 +201,8 @@ namespace UnityEngine
 			{
 				if(i.time > Time.time || !sp_invokes.Contains(i))
 					continue;
-				if(i.target.p_destroyed)
-				{
-					sp_invokes.Remove(i);
-					continue;
-				}
-				if(i.repeat > 0f)
-					i.time += i.repeat;
-				else
-					sp_invokes.Remove(i);
-				if(!i.target.gameObject.activeInHierarchy)
+				sp_invokes.Remove(i);
+				if(i.target.p_destroyed || !i.target.gameObject.activeInHierarchy)
 					continue;
 				MethodInfo m = Messages.Find(i.target.GetType(), i.method);
 				if(m != null)

@@ -330,13 +330,6 @@ namespace UnityEngine
 
 		public static Matrix4x4 identity { get { Matrix4x4 r = new Matrix4x4(); r.M[0] = r.M[5] = r.M[10] = r.M[15] = 1f; return r; } }
 
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			r.SetTRS(pos, q, s);
-			return r;
-		}
-
 		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			float[] m = new float[16];
@@ -347,12 +340,6 @@ namespace UnityEngine
 			m[3] = pos.x; m[7] = pos.y; m[11] = pos.z;
 			m[15] = 1f;
 			p_m = m;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			float[] m = M;
-			return new Vector3(m[0] * v.x + m[1] * v.y + m[2] * v.z + m[3], m[4] * v.x + m[5] * v.y + m[6] * v.z + m[7], m[8] * v.x + m[9] * v.y + m[10] * v.z + m[11]);
 		}
 
 		public override string ToString() { return string.Join(" ", M); }
@@ -368,8 +355,6 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
@@ -444,7 +429,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return p_center; } set { p_center = value; } }
 		public Vector3 size { get { return p_extents * 2f; } set { p_extents = value * 0.5f; } }
-		public Vector3 extents { get { return p_extents; } set { p_extents = value; } }
 		public Vector3 min { get { return p_center - p_extents; } }
 		public Vector3 max { get { return p_center + p_extents; } }
 
@@ -566,7 +550,6 @@ namespace UnityEngine
 		public int value { get { return p_mask; } set { p_mask = value; } }
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(sp_names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? sp_names[layer] ?? "" : ""; }
 
 		public static implicit operator int(LayerMask mask) { return mask.p_mask; }
 		public static implicit operator LayerMask(int mask) { LayerMask m = new LayerMask(); m.p_mask = mask; return m; }
@@ -576,14 +559,12 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
 	}
 
 	public struct Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -622,7 +603,6 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
-		public static float InverseLerp(float from, float to, float value) { return from == to ? 0f : Clamp01((value - from) / (to - from)); }
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.17549435E-38f * 8f);
@@ -683,14 +663,5 @@ namespace UnityEngine
 
 		/// <summary>Ints: max excluded (min is returned when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : sp_random.Next(min, max); }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = sp_random.NextDouble() * Math.PI * 2, r = Math.Sqrt(sp_random.NextDouble());
-				return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-			}
-		}
 	}
 }

@@ -64,12 +64,6 @@ namespace UnityEngine
 			return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Rect p = pixelRect;
-			return ViewportToWorldPoint(new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z));
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Rect p = pixelRect;
@@ -125,7 +119,6 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 	}
 
 	public class Renderer : Component
@@ -235,13 +228,11 @@ namespace UnityEngine
 			p_pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y) { return p_pixels[Mathf.Clamp(y, 0, p_height - 1) * p_width + Mathf.Clamp(x, 0, p_width - 1)]; }
 		public void SetPixel(int x, int y, Color color)
 		{
 			if(x >= 0 && y >= 0 && x < p_width && y < p_height)
 				p_pixels[y * p_width + x] = color;
 		}
-		public Color[] GetPixels() { return (Color[])p_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, p_pixels, Math.Min(colors.Length, p_pixels.Length)); }
 		public void Apply() { }
 	}
@@ -328,16 +319,6 @@ namespace UnityEngine
 		public int frequency { get { return p_frequency; } }
 		public int channels { get { return p_channels; } }
 		public int samples { get { return p_channels > 0 ? p_samples.Length / p_channels : 0; } }
-
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			for(int i = 0; i < data.Length; ++i)
-			{
-				int k = offsetSamples * p_channels + i;
-				data[i] = k >= 0 && k < p_samples.Length ? p_samples[k] : 0f;
-			}
-			return true;
-		}
 	}
 
 	public class AudioSource : Behaviour
@@ -505,7 +486,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		[NonSerialized] List<AnimationState> p_states;

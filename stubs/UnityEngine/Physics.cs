@@ -159,14 +159,12 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool freezeRotation;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public RigidbodyInterpolation interpolation;
 	}
 
 	public sealed class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 
 		static readonly HashSet<long> sp_touching = new HashSet<long>();
 		static readonly bool[,] sp_ignored = new bool[32, 32];

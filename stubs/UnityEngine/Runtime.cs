@@ -68,7 +68,6 @@ namespace UnityEngine
 		internal bool p_done;
 		public bool isDone { get { return p_done; } }
 		public float progress { get { return p_done ? 1f : 0.9f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	/// <summary>Runs the coroutines of every script: each resumes when what it yielded is over.</summary>
@@ -231,10 +230,6 @@ namespace UnityEngine
 		static readonly bool[] sp_mouseUp = new bool[3];
 		static readonly HashSet<KeyCode> sp_keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> sp_keysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> sp_keysUp = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> sp_axes = new Dictionary<string, float>();
-		static readonly HashSet<string> sp_buttons = new HashSet<string>();
-		static readonly HashSet<string> sp_buttonsDown = new HashSet<string>();
 		static readonly Queue<Action> sp_queued = new Queue<Action>();
 
 		public static Vector3 mousePosition { get; set; }
@@ -245,13 +240,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return sp_mouseUp[button]; }
 		public static bool GetKey(KeyCode key) { return sp_keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return sp_keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return sp_keysUp.Contains(key); }
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 		public static float GetAxisRaw(string axisName)
 		{
-			float v;
-			if(sp_axes.TryGetValue(axisName, out v))
-				return v;
 			// the project's default axes: the arrows and WASD
 			if(axisName == "Horizontal")
 				return (Held(KeyCode.RightArrow, KeyCode.D) ? 1f : 0f) - (Held(KeyCode.LeftArrow, KeyCode.A) ? 1f : 0f);
@@ -262,9 +252,9 @@ namespace UnityEngine
 		// the project's default Jump button is space
 		static KeyCode ButtonKey(string buttonName) { return buttonName == "Jump" ? KeyCode.Space : KeyCode.None; }
 		static bool Held(KeyCode a, KeyCode b) { return sp_keys.Contains(a) || sp_keys.Contains(b); }
-		public static bool GetButton(string buttonName) { return sp_buttons.Contains(buttonName) || sp_keys.Contains(ButtonKey(buttonName)); }
-		public static bool GetButtonDown(string buttonName) { return sp_buttonsDown.Contains(buttonName) || sp_keysDown.Contains(ButtonKey(buttonName)); }
-		public static void ResetInputAxes() { sp_axes.Clear(); }
+		public static bool GetButton(string buttonName) { return sp_keys.Contains(ButtonKey(buttonName)); }
+		public static bool GetButtonDown(string buttonName) { return sp_keysDown.Contains(ButtonKey(buttonName)); }
+		public static void ResetInputAxes() { }
 
 		// ---- the host's side
 
@@ -291,21 +281,8 @@ namespace UnityEngine
 			{
 				if(pressed && sp_keys.Add(key))
 					sp_keysDown.Add(key);
-				if(!pressed && sp_keys.Remove(key))
-					sp_keysUp.Add(key);
-			});
-		}
-
-		public static void SetAxis(string axisName, float value) { sp_axes[axisName] = value; }
-
-		public static void SetButton(string buttonName, bool pressed)
-		{
-			sp_queued.Enqueue(() =>
-			{
-				if(pressed && sp_buttons.Add(buttonName))
-					sp_buttonsDown.Add(buttonName);
 				if(!pressed)
-					sp_buttons.Remove(buttonName);
+					sp_keys.Remove(key);
 			});
 		}
 
@@ -316,15 +293,11 @@ namespace UnityEngine
 				sp_queued.Dequeue()();
 		}
 
-		internal static bool Pending { get { return sp_queued.Count > 0; } }
-
 		internal static void EndFrame()
 		{
 			Array.Clear(sp_mouseDown, 0, 3);
 			Array.Clear(sp_mouseUp, 0, 3);
 			sp_keysDown.Clear();
-			sp_keysUp.Clear();
-			sp_buttonsDown.Clear();
 		}
 
 		internal static void Clear()
@@ -332,8 +305,6 @@ namespace UnityEngine
 			EndFrame();
 			Array.Clear(sp_mouse, 0, 3);
 			sp_keys.Clear();
-			sp_axes.Clear();
-			sp_buttons.Clear();
 			sp_queued.Clear();
 			mousePosition = Vector3.zero;
 			acceleration = new Vector3(0f, 0f, -1f);
@@ -357,16 +328,9 @@ namespace UnityEngine
 
 		public static int width { get { return sp_width; } }
 		public static int height { get { return sp_height; } }
-		public static Resolution currentResolution { get { return new Resolution { width = sp_width, height = sp_height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = sp_width, height = sp_height }; } }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
-
-		/// <summary>Host-facing: the screen's size in pixels.</summary>
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			sp_width = width;
-			sp_height = height;
-		}
 	}
 
 	public sealed class SystemInfo
@@ -463,8 +427,6 @@ namespace UnityEngine
 			File.WriteAllText(path, b.ToString(), new UTF8Encoding(false));
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }

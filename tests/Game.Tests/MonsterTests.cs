@@ -80,9 +80,10 @@ public class MonsterTests
 	[Fact]
 	public void TheTiltedTwisterKillsTheMonsterAndBreaksTheRockInItsWayThenEnds()
 	{
-		// idle, the twister touches nothing
-		Start.Level(2, 1, "wait 1", 1);
-		Assert.False(GameObject.Find("Twister").collider.enabled);
+		// idle, the twister touches nothing: the monster that hurts the player beside it lives
+		string l_idle = Start.Looks(Play(4, "wait 3\nlook"))[^1];
+		Assert.Contains("health 2", l_idle);
+		Assert.Contains("[monster] Turner(Clone)", l_idle);
 		// from the row of the two ghosts that keep their tiles
 		string l_out = Play(8, "tile 0 2\nwait 1.5\n" + c_twister + "tilt 1 0 0\nwait 2.5\nlook\nwait 2\nlook");
 		Assert.Contains("[twister] tile (5, 2)", Start.Looks(l_out)[^2]);

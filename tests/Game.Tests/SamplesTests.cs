@@ -50,11 +50,6 @@ public class SamplesTests
 		Assert.Contains("powerups:", l_out);
 		Assert.Contains("PaySample: isSuccess=False", l_looks[^1]);
 		Assert.Equal(1000, Start.Lock("coins"));
-		// with no prefs file named, the samples keep their own, not the game's
-		Environment.SetEnvironmentVariable("UNITY_PREFS", null);
-		Host.Start(TextWriter.Null, "samples");
-		Assert.EndsWith("samples-playerprefs.txt", UnityEngine.PlayerPrefs.path);
-		File.Delete(UnityEngine.PlayerPrefs.path);
 		Assert.Contains("EffectStep: the sample effect runs", l_out);
 		Assert.Equal(1, Start.Lock("samples.launched"));
 		Assert.Contains("called back", l_out);

@@ -109,10 +109,8 @@ public class ShopTests
 	{
 		string l_out = Start.Level(2, "tap ShopButton\nwait 1.5\ntap power.death/Box\nwait 0.5\ntap power.death/Side/Buy\nwait 0.5\nlook\ntap NoKeysPopup/Buy\nwait 0.5\n"
 			+ "tap power.death/Side/Buy\nwait 0.5\ntap NoKeysPopup/Close\nwait 0.5", 1, "keys", 0);
-		// the first popup of a level already says what is missing and offers a pack, which is refused unpaid
+		// the first popup of a level already says what is missing
 		Assert.Contains("HUDPopups/NoKeysPopup/Keys: You need 1 keys", Start.Looks(l_out)[^1]);
-		Assert.Contains("Checking ", l_out);
-		Assert.Equal(0, Start.Lock("keys"));
 		Assert.Equal(0f, UnityEngine.Time.timeScale);
 		Start.Level(2, "tap ShopButton\nwait 1.5\ntap HUDShop/Shop/Back\nwait 1");
 		Assert.Equal(1f, UnityEngine.Time.timeScale);

@@ -110,6 +110,10 @@ public class StartTests
 		Assert.Contains("UI/Worlds/Grid/World1/Stats/Percentage: 0 levels, 0 trophies", l_looks[2]);
 		Assert.Contains("[tap] UI/Stages/TopGrid/BtnLevel1", l_looks[3]);
 		Assert.DoesNotContain("[tap] UI/Stages/TopGrid/BtnLevel2", l_looks[3]);
+		// each box shows its trophies and its level's mode
+		Assert.Contains("UI/Stages/TopGrid/BtnLevel1/TimeTrophy [sprite] logro time off_", l_looks[3]);
+		Assert.Contains("UI/Stages/TopGrid/BtnLevel2/Dark [sprite] mode dark", l_looks[3]);
+		Assert.DoesNotContain("BtnLevel1/Dark", l_looks[3]);
 		Assert.Contains("[tap] UI/Controls/Touch", l_looks[4]);
 		Assert.StartsWith("comic", l_looks[5]);
 		Assert.StartsWith("world1", l_looks[6]);
