@@ -96,6 +96,14 @@ public class BlockingTipEffect : MonoBehaviour {
 	}
 	
 	public void Stop(){
+		// A running tip lets go of the effect it waits on, its tip, its pause and the HUD flag.
+		if(p_currentStep != null){
+			if(p_currentStep._preClickEffect) p_currentStep._preClickEffect._onStopCallback -= PreClickFinished;
+			if(p_currentStep._postClickEffect) p_currentStep._postClickEffect._onStopCallback -= PostClickFinished;
+			ComicInGame.Instance.HideTip(p_tipShowId);
+			Logic.Instance.SetPause(false, Logic.FPauseSource.BlockTip);
+			HUDLogic.Instance.BlockingTipRunning(false);
+		}
 		p_currentStepIndex = -1;
 	}
 

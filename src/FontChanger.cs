@@ -46,7 +46,9 @@ public class FontChangerItem {
 					UILabel[] labelsToReposition = Object.FindObjectsOfType<UILabel>();
 
 					foreach(UILabel label in labelsToReposition) {
-						label.transform.localPosition += fontReplacement._labelOffset;
+						if(label.font == fontReplacement._originalFont) {
+							label.transform.localPosition += fontReplacement._labelOffset;
+						}
 					}
 				}
 			}

@@ -8,9 +8,10 @@ public class GenericPopup : Singleton<GenericPopup>
 	private float p_timeTarget;
 	private bool p_ignoreTimeScale;
 
-	public void Start()
+	public override void Awake()
 	{
-		// Update stays off until ShowFor arms a deadline.
+		base.Awake();
+		// Update stays off until ShowFor arms a deadline (Awake runs before a first ShowFor).
 		enabled = false;
 	}
 

@@ -37,6 +37,7 @@ public class GuiFadePanel : MonoBehaviour
 		if(i_duration <= 0)
 		{
 			float a = (i_fadeIn) ? 1.0f : 0.0f;
+			p_state = EState.None;
 			foreach(UIWidget w in p_widgets)
 			{
 				Color c = w.color;

@@ -157,8 +157,8 @@ public class GuiScreenShop : GuiScreen
 
         TweenRotation.Begin(_grid.gameObject, 1f, Quaternion.identity);
         TweenPosition.Begin(_grid.gameObject, 1.0f, new Vector3(0,185,0));
-        // Added on every Activate and never removed, so repeated visits register the handler
-        // again.
+        // Removed first, so repeated visits keep one handler.
+        p_rotation.onFinished -= OnTweenEnd;
         p_rotation.onFinished += OnTweenEnd;
         // Dragging stays off until the rotation tween finishes.
         p_dragPanel.enabled = false;

@@ -53,6 +53,7 @@ public class HUDLogic : HudNotifyTarget
 	private int p_health;
 	private int p_badGrass;
 	private bool p_keysTweening;
+	private bool p_fuelTweening;
 	private bool p_badGrassTweening;
 	private bool p_healthTweening;
 	
@@ -909,11 +910,12 @@ public class HUDLogic : HudNotifyTarget
 		// Two digits with zero padding, so 7 shows as "07". Values of 100 or more show all their
 		// digits.
 		_labelFuel.text = p_fuel.ToString("D2");
-		// Fuel has no tweening flag, unlike health, grass and keys. Each change starts its own
-		// scale tween and disable coroutine.
-		UITweener.Begin<TweenScale>(_labelFuel.gameObject, 0.2f);
-		
-		StartCoroutine(Co_FuelTweenDisable(0.2f));
+		if(!p_fuelTweening)
+		{
+			UITweener.Begin<TweenScale>(_labelFuel.gameObject, 0.2f);
+			StartCoroutine(Co_FuelTweenDisable(0.2f));
+			p_fuelTweening = true;
+		}
 		
 		p_gasBar.SetGas(p_fuel);
 		return;
@@ -944,6 +946,7 @@ public class HUDLogic : HudNotifyTarget
 	{
 		yield return new WaitForSeconds(i_float);
 		p_lblFuelTween.Toggle();
+		p_fuelTweening = false;
 	}
 
 	#endregion

@@ -274,8 +274,8 @@ public class InfoManual : Singleton<InfoManual> {
 	#region Controller changes
 	private void CurrentControllerSet(InfoManualController i_controller) {
 		if(p_currentController != i_controller) {
-            // The field is updated right away, before the coroutine finishes. Fast repeated calls
-            // can therefore run several changes at once.
+            // A change still running gives way to this one.
+            StopAllCoroutines();
             StartCoroutine(Co_ControllerChange(p_currentController, i_controller));
 			p_currentController = i_controller;
 		}

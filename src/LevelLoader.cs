@@ -118,7 +118,7 @@ public class LevelLoader : Singleton<LevelLoader, SingletonPersistentPolicy> {
 		// Clipping group width grows with load progress from 0 to 1.
 		t_barCropRect.width *= p_operation == null ? 0.0f : p_operation.progress;
 		GUI.BeginGroup(t_barCropRect);
-		GUI.DrawTexture(t_barImage, _barImage);
+		GUI.DrawTexture(new Rect(0.0f, 0.0f, t_barImage.width, t_barImage.height), _barImage);
 		GUI.EndGroup();
 
 		GUI.EndGroup();

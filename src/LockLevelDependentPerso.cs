@@ -29,8 +29,8 @@ public class LockLevelDependentPerso: MonoBehaviour
         }
     }
 
-    // OnDisable
-    void OnDisable()
+    // OnDestroy
+    void OnDestroy()
     {
         // If there's a specified lock name
         if(_lockName.Length > 0)

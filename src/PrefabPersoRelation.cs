@@ -106,7 +106,7 @@ public class PrefabPersoRelation
             while(p_persoNumber > p_persoList.Count)
             {
                 // Permutations cover 0 to p_shopPersoNumber + p_nExtra - 1, so values at or above
-                // p_shopPersoNumber become random defaults.
+                // p_shopPersoNumber become random defaults (and are skipped when there are none).
                 p_nExtra++;  // extra increment on number of persos
 
                 // Generate random permutation of N items
@@ -120,7 +120,7 @@ public class PrefabPersoRelation
                 foreach(int i in p)
                     if(i < p_shopPersoNumber)
                         p_persoList.Add(p_shopPersoIndex[i]);
-                    else
+                    else if(p_defaultPersoNumber > 0)
                     {
                         // Default picks are drawn independently, so the same default can repeat,
                         // unlike shop items within one permutation.

@@ -24,7 +24,7 @@ public static class ScreenUtils
 	{
 		int p;
 		
-		// Only a screen of exactly 3:2 gets the identity matrix.
+		// A screen of exactly 3:2 is scaled with no offset.
 		p = IsMorePanoramic();
 		if( p == 1 )
 		{
@@ -36,7 +36,7 @@ public static class ScreenUtils
 		}
 		else
 		{
-			_matrix = Matrix4x4.identity;
+			MatrixCalc(false);
 		}
 	}
 	

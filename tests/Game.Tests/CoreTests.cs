@@ -51,4 +51,14 @@ public class CoreTests
 		Assert.Same(a, b);
 		Assert.True(b.activeSelf);
 	}
+
+	[Fact]
+	public void APopupShownBeforeItsFirstFrameStillHidesOnTime()
+	{
+		GameObject go = new GameObject("popup");
+		go.SetActive(false);
+		go.AddComponent<GenericPopup>().ShowFor(1.0f);
+		Engine.RunSeconds(2.0f);
+		Assert.False(go.activeSelf);
+	}
 }

@@ -208,5 +208,12 @@ public class LevelTipTests
 		Assert.DoesNotContain("TipBox", l_looks[^1]);
 		// once in a lifetime: the next start does not show it again
 		Assert.DoesNotContain("Keep going", Start.Again("wait 1\ntap Play\ntap World1\nwait 1\ntap BtnLevel8\nwait 3\ntap ComicInGame/Skip\nwait 1\ntile 1 0\nwait 3\ntile 0 0\nwait 2\ntile 2 0\nwait 2\ntile 2 1\nwait 1\nlook"));
+		// stopped while it waits, the blocking tip hides and lets the level run again
+		Start.Level(8, "tap ComicInGame/Skip\nwait 14");
+		BlockingTipEffect.FindById("tip-blocking").Stop();
+		Host.Execute("wait 1");
+		Host.Execute("look");
+		Assert.DoesNotContain("TipBox", Start.Looks(Start.Out.ToString())[^1]);
+		Assert.Contains("[level] running True", Start.Looks(Start.Out.ToString())[^1]);
 	}
 }

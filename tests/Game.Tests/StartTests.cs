@@ -8,6 +8,8 @@ using Xunit;
 public static class Start
 {
 	public static string Prefs;
+	/// <summary>What the last run has printed so far (commands run after it add to it).</summary>
+	public static StringWriter Out;
 	/// <summary>What the next run's random numbers start from; each run starts the same way.</summary>
 	public static int Seed = 12345;
 	/// <summary>The scene the next run starts in.</summary>
@@ -33,7 +35,7 @@ public static class Start
 		UnityEngine.Engine.Echo = true;
 		UnityEngine.Random.seed = Seed;
 		Seed = 12345;
-		StringWriter l_out = new StringWriter();
+		StringWriter l_out = Out = new StringWriter();
 		Host.Start(l_out, Scene);
 		Scene = "menu";
 		for(int i = 0; i + 1 < i_locks.Length; i += 2)
