@@ -88,8 +88,6 @@ public static class WorldScene
 		GameObject l_twister = Kit.Obj("Twister", l_helpers);
 		BoxCollider l_funnel = l_twister.AddComponent<BoxCollider>();
 		l_funnel.isTrigger = true;
-		// off until the twister starts (its OnEnable turns it on)
-		l_funnel.enabled = false;
 		l_twister.AddComponent<Rigidbody>().isKinematic = true;
 		l_twister.AddComponent<Twister>().enabled = false;
 		ThumbstackPlacer l_placer = Kit.Add<ThumbstackPlacer>(l_helpers, "ThumbstackPlacer");

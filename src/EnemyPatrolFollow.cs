@@ -299,7 +299,7 @@ public class EnemyPatrolFollow : EnemyPatrol
 
         // A zero step means the chosen waypoint is the current tile, so the next waypoint is taken
         // instead, wrapping at the end of the array.
-        if (p_movementReq.Equals(Vector2i.zero))//Still didn't find reference point interpolate to next patrol
+        if (p_movementReq.Equals(Vector2i.zero) || p_patrolPoint == _patrolPoints.Length)//Still didn't find reference point interpolate to next patrol
         {
             p_patrolPoint++;
             if (p_patrolPoint > _patrolPoints.Length - 1)

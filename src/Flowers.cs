@@ -28,7 +28,8 @@ public class Flowers : MonoBehaviour {
 	private void
     OnTriggerEnter () {
         if (_pickEffect != null) {
-            // Coins are spawned only after the effect stops.
+            // Coins are spawned only after the effect stops, once however often it is entered.
+            _pickEffect._onStopCallback -= effectEnded;
             _pickEffect._onStopCallback += effectEnded;
             _pickEffect.Play();
         }

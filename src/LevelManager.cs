@@ -96,7 +96,8 @@ public class LevelManager : Singleton<LevelManager> {
 			if(_activeLevelNumber < _levelsByNumber.Length)
 			{
 				print ("Loading Level # " + _activeLevelNumber);
-				LoadLevelMap(_levelsByNumber[_activeLevelNumber]);
+				// Loaded through its index, so the current level is the one shown.
+				LoadLevel(System.Array.IndexOf(_levelsByName, _levelsByNumber[_activeLevelNumber]));
 			}
 			
 			this.enabled = false;

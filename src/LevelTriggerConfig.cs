@@ -201,8 +201,8 @@ public class LevelTriggerConfig
 		{
 			LaunchEvent();
 		}
-		// For LastGrassTime the target is moved forward on every tick.
-		if (_kind == EKind.LastGrassTime)
+		// For LastGrassTime the countdown restarts once it has fired.
+		if (_kind == EKind.LastGrassTime && i_time > p_targetTime)
 		{
 			p_targetTime = Logic.Instance._runningTime + _value;
 		}
@@ -213,9 +213,8 @@ public class LevelTriggerConfig
 		object changedBy
 		)
 	{
-		// Fires only when health equals _value - 1 exactly, so a drop that skips that value does
-		// not fire.
-		if (GVars.Instance._health == _value - 1) LaunchEvent();
+		// Fires on any change that leaves health below _value, however far it dropped.
+		if (GVars.Instance._health < _value) LaunchEvent();
 	}
 
 	void OnFuelChanged(

@@ -19,6 +19,7 @@ public class MonsterGenerator : MonoBehaviour
 	private int		   				p_monstersAlive;
 	private float					p_timeLeft;
 	private bool					p_isRabbit;
+	private bool					p_destroyed;
 	
 	private void Start()
 	{
@@ -205,12 +206,14 @@ public class MonsterGenerator : MonoBehaviour
 		p_monstersLeft = 0;
 		enabled = false;
 
-		// Only rabbit spawners drop their live monsters with the tile. The global count falls by
-		// one even if several were alive.
+		p_destroyed = true;
+
+		// Only rabbit spawners drop their live monsters with the tile, and the global count falls
+		// by as many as were alive.
 		if (p_isRabbit)
 		{
+			GVars.Instance._manager.Set(GVars._monstersAlive_str, GVars.Instance._monstersAlive - p_monstersAlive);
 			p_monstersAlive = 0;
-			GVars.Instance._manager.Set(GVars._monstersAlive_str, GVars.Instance._monstersAlive - 1);
 		}
 	}
 
@@ -240,11 +243,15 @@ public class MonsterGenerator : MonoBehaviour
 		i_enemy._onRespawn	-= OnEnemyRespawn;
 
 		// A respawning monster returns to the stock so it can be spawned again, re-enabling a
-		// spawner that had run out.
+		// spawner that had run out, unless its tile was destroyed.
 		if (p_monstersAlive > 0)
 		{
 			p_monstersAlive --;
 			GVars.Instance._manager.Set(GVars._monstersAlive_str, GVars.Instance._monstersAlive - 1);
+
+			// A destroyed spawner takes no monster back.
+			if (p_destroyed)
+				return;
 
 			if (p_monstersLeft == 0)
 			{

@@ -60,7 +60,7 @@ public class PacManMovement : Singleton<PacManMovement>, IEnemyKiller
 	//the god mode that should go off
 	private bool p_invisible;
 	//the invisibility mode
-	private float p_speedMod;
+	private float p_speedMod = 1.0f;
 	//the speed modifier
     
 	private int p_lastLayer = 0;

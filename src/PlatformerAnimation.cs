@@ -28,6 +28,8 @@ public class PlatformerAnimation : MonoBehaviour {
         animation.Stop();
         MoveAnimationsPrepare(0);
         JumpAnimationsPrepare(1);
+        // Falling before any edge was left (after a jump) plays the edge-fall clip too.
+        p_fallAnim = EdgeFallAnimGet();
     }
 
     public virtual void Update() {

@@ -503,17 +503,21 @@ public class ThirdPersonController : MonoBehaviour {
 
     public void 
     JumpOff(Vector3 velocity) {
-        // Only the x component is kept. For example, (3,5,2) becomes (3,0,0) with moveSpeed 3.
+        // Only the x component is kept. For example, (3,5,2) becomes (3,0,0) with moveSpeed 3; a
+        // zero x keeps the facing.
         velocity.y = 0.0f;
         velocity.z = 0.0f;
 
-        moveDirection = velocity.normalized;
+        if (velocity.x != 0.0f)
+            moveDirection = velocity.normalized;
         moveSpeed = Mathf.Abs(velocity.x);
 
         inAirVelocity = velocity;
         transform.rotation = Quaternion.LookRotation(moveDirection);
 
         verticalSpeed = CalculateJumpVerticalSpeed(jumpHeight);
+        // Off the ground from now, so the next ApplyGravity keeps the jump's speed.
+        collisionFlags = CollisionFlags.None;
 		
         SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);
     }

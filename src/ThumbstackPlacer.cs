@@ -29,6 +29,8 @@ public class ThumbstackPlacer : Singleton<ThumbstackPlacer>
 		// Spreads traps over the duration, e.g. 4 traps over 8s places one every 2s, the first at
 		// once.
 		p_period = i_duration/i_count;
+		// A run still going gives way to this one.
+		StopAllCoroutines();
 		StartCoroutine(Co_Place());
 	}
 

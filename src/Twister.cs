@@ -61,8 +61,10 @@ public class Twister : Singleton<Twister>, IEnemyKiller {
 		// toggle all of them.
 		p_renderers = GetComponentsInChildren<Renderer>(true);
 
-		// Starts idle, so Update runs only between StartTwister and StopTwister.
+		// Starts idle, so Update runs only between StartTwister and StopTwister. A component
+		// disabled in Awake gets no OnDisable, so its renderers and collider are turned off here.
 		enabled = false;
+		OnDisable();
 
 		// Squared once so Update can compare sqrMagnitude without a square root. For example, 5
 		// becomes 25. Changing _speed after Awake leaves this value stale.

@@ -74,6 +74,19 @@ public class LevelPlayTests
 	}
 
 	[Fact]
+	public void TriggersFireAfterSecondsWithNoMowingAndOnALifeDropThatSkipsAValue()
+	{
+		Start.Level(2, "wait 1");
+		int l_idle = 0, l_life = 0;
+		new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.LastGrassTime, _value = 2 }.TriggerEnable(t => l_idle++);
+		new LevelTriggerConfig { _kind = LevelTriggerConfig.EKind.LifeLowerThan, _value = 3 }.TriggerEnable(t => l_life++);
+		Host.Execute("wait 3");
+		GVars.Instance._manager.Set(GVars._health_str, 1);
+		Assert.Equal(1, l_idle);
+		Assert.Equal(1, l_life);
+	}
+
+	[Fact]
 	public void PaidMowersSpendFuelWhileTheyLastThenTheNormalOneReturns()
 	{
 		string[] l_looks = Start.Looks(Start.Level(2, "tap Mower1\nlook\nwait 6\nlook\ntap Mower2\nlook"));
