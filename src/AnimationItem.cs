@@ -70,12 +70,13 @@ public class AnimationItem
             if (i_autoStop) {
                 float time = i_time;
 
-                // Wait for end of animation if none was explicit
+                // Wait for end of animation if none was explicit (a Once clip stops, with its time
+                // back at 0)
                 if (time < 0f && (_wrapMode != WrapMode.Loop && _wrapMode != WrapMode.PingPong)) {
                     time = 0f;
                     do {
                         yield return new WaitForEndOfFrame();
-                    } while (p_state.normalizedTime < 1f);
+                    } while (p_state.normalizedTime < 1f && p_anim.IsPlaying(_clipName));
 
                     // If clamp
                     if (_wrapMode == WrapMode.ClampForever) {

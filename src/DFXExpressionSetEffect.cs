@@ -23,7 +23,7 @@ public class DFXExpressionSetEffect : DFXBaseEffect
 	
 	protected override GameObject TargetChange( GameObject i_newTarget )
 	{
-		ExpressionManager expressions = i_newTarget.GetComponent<ExpressionManager>();
+		ExpressionManager expressions = i_newTarget == null ? null : i_newTarget.GetComponent<ExpressionManager>();
 		
 		if( expressions != null )
 		{

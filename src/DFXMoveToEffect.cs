@@ -55,13 +55,12 @@ public class DFXMoveToEffect : DFXTransformModifyEffect
 		}
 		else
 		{
-			// Normalised so the step length depends only on speed and time, never on the distance
-			// left.
+			// Normalised so the step length depends only on speed and time, up to the distance left
+			// (it stops at the destination).
 			Vector3 direction = newPos - _transform.position;
 			direction = direction.normalized;
-			// Translate works in local space by default, so a rotated object may drift off the
-			// world-space direction.
-			_transform.Translate( direction * delta * _speed );
+			// The direction is a world one, whatever the object's rotation.
+			_transform.Translate( direction * Mathf.Min( delta * _speed, Vector3.Distance( newPos, _transform.position ) ), Space.World );
 		}
 		if( _lookToDestination )
 		{

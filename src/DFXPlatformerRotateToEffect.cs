@@ -11,7 +11,7 @@ public class DFXPlatformerRotateToEffect : DFXRotateToEffect
     /// </summary>
     protected override GameObject TargetChange(GameObject i_newTarget)
     {
-        p_controller = i_newTarget.GetComponent<PlatformerController>();
+        p_controller = i_newTarget == null ? null : i_newTarget.GetComponent<PlatformerController>();
         if(p_controller != null)
         {
             _rotationSmoothing = p_controller.movement.rotationSmoothing;

@@ -43,7 +43,8 @@ public class DFXRotateAddEffect : DFXTransformModifyEffect
 	
 	public override void Stop()
 	{
-		if( _transform != null )
+		// A Stop with no Play before it (a step stopped in its delay) leaves the rotation.
+		if( _transform != null && p_timer != null )
 		{
 			// Stop snaps to the final rotation so the effect always ends at its target.
 			_transform.rotation = p_targetQuaternion;

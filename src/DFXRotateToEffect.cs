@@ -39,7 +39,8 @@ public class DFXRotateToEffect : DFXTransformModifyEffect
 	
 	public override void Stop()
 	{
-		if( _transform != null )
+		// A Stop with no Play before it (a step stopped in its delay) leaves the rotation.
+		if( _transform != null && p_timer != null )
 		{
 			_transform.rotation = p_targetQuaternion;
 			p_timer = null;

@@ -23,6 +23,13 @@ public class DFXSequenceList : MonoBehaviour
         }
     }
 
+    private void Update()
+    {
+        enabled = false;
+        _list[p_index]._onStopCallback += NextEffect;
+        _list[p_index].Play();
+    }
+
     private void NextEffect(DFXSequence i_seq)
     {
         // Unhooked first so a sequence that appears twice in the list, or reappears in a loop, is
@@ -34,7 +41,11 @@ public class DFXSequenceList : MonoBehaviour
         {
             if(_loop)
             {
+                // The next round starts in Update, a frame on, so a list that stops at once
+                // does not recurse.
                 p_index = 0;
+                enabled = true;
+                return;
             }
             else
             {

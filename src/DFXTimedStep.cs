@@ -115,12 +115,11 @@ public class DFXTimedStep : MonoBehaviour
         if(p_isPlaying)
         {
             // Cancels the pending delay or timed stop before stopping, so DoStop does not run
-            // twice.
+            // twice; cleared first, as the delayed stop does, so a handler may call Play again.
             StopAllCoroutines();
-            DoStop();
-
             enabled = false;
             p_waiting = null;
+            DoStop();
         }
     }
 

@@ -20,6 +20,7 @@ public abstract class DFXToggleConfig< T > : DFXTransformModifyEffect
 	
 	private T p_originalValue;
 	private bool p_restoreOnStop = false;
+	private bool p_originalFound = false;
 	
 	public override void Play( float i_duration )
 	{
@@ -32,6 +33,7 @@ public abstract class DFXToggleConfig< T > : DFXTransformModifyEffect
 			{
 				// Restore only applies when an original value was actually found.
 				p_restoreOnStop = _restoreOnStop;
+				p_originalFound = true;
 			
 				ValueSet( _newValue );
 				
@@ -48,10 +50,16 @@ public abstract class DFXToggleConfig< T > : DFXTransformModifyEffect
 		{
 			ValueSet( p_originalValue );
 		}
+		p_originalFound = false;
 	}
 	
 	public override void Pause()
 	{
+		// The original goes back even with no restore on stop, so Resume finds it again.
+		if( _transform != null && p_originalFound )
+		{
+			ValueSet( p_originalValue );
+		}
 		Stop();
 	}
 	
