@@ -20,8 +20,8 @@ public class CommonUtils : MonoBehaviour
     {
         string ret = WWW.UnEscapeURL( i_url );
         // Entity replacement runs after unescaping to reverse UrlEncode, which applies entities
-        // before escaping.
-        ret = ret.Replace( "&amp;", "&" ).Replace( "&lt;", "<" ).Replace("&gt;", ">").Replace("&quot;","\"");
+        // before escaping; the ampersand goes last, as it went first there.
+        ret = ret.Replace( "&lt;", "<" ).Replace("&gt;", ">").Replace("&quot;","\"").Replace( "&amp;", "&" );
         return ret;
     }
 
@@ -167,10 +167,8 @@ public class CommonUtils : MonoBehaviour
             if ( secs < 0 )
                 secs = 0;
 
-            // DateTime rejects minutes of 60 or more, so totals of an hour or longer throw and the
-            // method returns null after logging a warning. Fractional seconds are truncated.
-            DateTime t = new DateTime( 1, 1, 1, 0, (int)secs / 60, (int)secs % 60 );
-            ret = t.ToString( "mm:ss" );
+            // Minutes go past 59 for an hour or longer. Fractional seconds are truncated.
+            ret = ( (int)secs / 60 ).ToString( "00" ) + ":" + ( (int)secs % 60 ).ToString( "00" );
         }
         catch ( Exception e )
         {
@@ -523,7 +521,7 @@ public class CommonUtils : MonoBehaviour
         while ( cnt > 0 && ( S == 0 || S > 1 ) );
 
         // If all five tries were rejected, the result is 0 rather than a normal sample.
-        if ( cnt > 0 )
+        if ( S > 0 && S <= 1 )
         {
             // Uses only u of the pair; v's partner sample is discarded.
             float std = UnityEngine.Mathf.Sqrt( -2.0f * UnityEngine.Mathf.Log( S ) / S );
@@ -801,9 +799,8 @@ public class CommonUtils : MonoBehaviour
 
 	public static Rect RectCenter( Rect i_rect )
 	{
-		// The position is moved by half the size, which places the rect's origin at the old center
-		// rather than centering the rect.
-		return new Rect( i_rect.x + i_rect.width / 2, i_rect.y + i_rect.height / 2, i_rect.width, i_rect.height );
+		// The position is moved back by half the size, so the rect is centred on its old origin.
+		return new Rect( i_rect.x - i_rect.width / 2, i_rect.y - i_rect.height / 2, i_rect.width, i_rect.height );
 	}
 
     //can be used both to set a DragAndDrop startPos from mouse coord perspective

@@ -57,6 +57,7 @@ public abstract class Condition : MonoBehaviour
 
   protected virtual void OnDestroy()
   {
-    sp_dict.Remove(_id);
+    // A duplicate leaves the registered condition in place.
+    if (Find(_id) == this) sp_dict.Remove(_id);
   }
 }

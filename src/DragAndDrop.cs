@@ -127,7 +127,8 @@ public class DragAndDropElem
     public bool TapCheck(bool i_onSource)
     {
         bool isIn = false;
-        if( p_hasCollider )
+        // The target is raycast only when it has a collider of its own.
+        if( i_onSource ? p_hasCollider : p_dest.GetComponent<Collider>() != null )
         {
             isIn = RayThrow(i_onSource);
         }

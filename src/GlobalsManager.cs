@@ -50,7 +50,7 @@ public class GlobalsManager : MonoBehaviour
             try
             {
                 // SetValue throws when the type does not match; that case is logged and no
-                // listeners are told.
+                // listeners are told (a listener's own exception is not caught here).
                 l_fieldInfo.SetValue(_managedScript, i_val);
 
                 ValueChangeEventHandler l_changeEvent;
@@ -62,7 +62,7 @@ public class GlobalsManager : MonoBehaviour
                     l_changeEvent(i_val, null);
                 }
             }
-            catch(Exception)
+            catch(ArgumentException)
             {
                 Debug.LogError("Invalid type");
             }

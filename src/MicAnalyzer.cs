@@ -72,8 +72,9 @@ public class MicAnalyzer : MonoBehaviour
             // Hz per spectrum bin; the bins cover half the sample rate. Example: 48000 / (2 *
             // 1024) ≈ 23.4 Hz.
             p_info._delta = p_info._sampleRate / (2.0f * p_sampleCount);
-            // One frame's worth of output samples, e.g. 48000 / 60 = 800.
-            p_info._samples = new float[p_info._sampleRate / Application.targetFrameRate];
+            // One frame's worth of output samples, e.g. 48000 / 60 = 800 (the default -1 runs at
+            // the mobile platforms' 30).
+            p_info._samples = new float[p_info._sampleRate / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30)];
             p_info._spectrum = new float[p_sampleCount];
             p_info._rms = 0.0f;
             // Starts at the floor value so listeners read silence before the first sample arrives.
@@ -154,7 +155,7 @@ public class MicAnalyzer : MonoBehaviour
 
 		// The root mean square of the sample buffer, then converted to dB against _dbReference and
 		// floored at _dbClamp.
-		p_info._rms = Mathf.Sqrt(sum / p_sampleCount);
+		p_info._rms = Mathf.Sqrt(sum / p_info._samples.Length);
         p_info._db = 20.0f * Mathf.Log10(p_info._rms / _parameters._dbReference);
 		if (p_info._db < _dbClamp) p_info._db = _dbClamp;
 

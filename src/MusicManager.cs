@@ -164,10 +164,11 @@ public class MusicManager : Singleton<MusicManager>
 	public void UnMuteMusic()
     {
 		p_MuteMusic = false;
-        // A running fade takes over the volume itself, so it is not set here.
-        if (!p_fading)
+        // A running fade takes over the volume itself, so it is not set here; with no soundtrack
+        // there is no current source.
+        if (!p_fading && p_CurrentMusicSource != null)
         {
-            p_CurrentMusicSource.audio.volume = _MusicVolume;
+            p_CurrentMusicSource.audio.volume = GetVolume(_MusicVolume);
         }
     }
 }        

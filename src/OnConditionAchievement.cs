@@ -15,6 +15,14 @@ public class OnConditionAchievement : MonoBehaviour
     }
   }
 
+  private void OnDestroy()
+  {
+    if (_condition != null)
+    {
+      _condition._onNewValue -= ConditionValueChanged;
+    }
+  }
+
   /// <summary>
   /// Adds one progress step each time the condition turns true. A condition that toggles counts
   /// every rise.

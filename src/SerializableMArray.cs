@@ -131,9 +131,8 @@ public class SerializableMArray<T>
         Int64 index = 0;
         Int64 inc   = 1;
 
-        // A wrong number of indices gives -1, and so does any non-empty index list on an empty
-        // container.
-        if (i_indices.Length != rank)
+        // A wrong number of indices gives -1, and so does any index list on an empty container.
+        if (i_indices.Length != rank || p_array == null)
             return -1;
 
         for(Int32 i = 0; i < rank; i++)

@@ -22,6 +22,11 @@ public class Spectrogram : MonoBehaviour
 		if (_micAnalyzer == null) _micAnalyzer = GetComponent<MicAnalyzer>();
 		if (_micAnalyzer != null) _micAnalyzer._onMicSample += OnMicSample;
 	}
+
+	private void OnDestroy()
+	{
+		if (_micAnalyzer != null) _micAnalyzer._onMicSample -= OnMicSample;
+	}
 	
 	private void OnMicSample(MicAnalyzer i_analyzer, MicAnalysisInfo i_info)
 	{

@@ -185,7 +185,8 @@ public class ThrowGesture : MonoBehaviour
 	{
 		Rect hitRect = new Rect( 0, 0, 0, 0 );
 		
-		Vector3 position = transform.position;
+		// The thrown object, which need not be the one holding this component.
+		Vector3 position = _object.transform.position;
 		Vector3 pointer = Camera.main.WorldToScreenPoint( position );
 		hitRect.x = pointer.x;
 		hitRect.y = pointer.y;
@@ -195,10 +196,10 @@ public class ThrowGesture : MonoBehaviour
 		{
 			// Screen size is measured by projecting one bounds-width step along each world axis
 			// from the object.
-			Vector3 spaceSize = GetComponent<Collider>().bounds.size;
-			Vector3 moveX = Camera.main.WorldToScreenPoint( transform.position + new Vector3( spaceSize.x, 0, 0 ) );
+			Vector3 spaceSize = _object.GetComponent<Collider>().bounds.size;
+			Vector3 moveX = Camera.main.WorldToScreenPoint( position + new Vector3( spaceSize.x, 0, 0 ) );
 			pixelSpaceSize.x = moveX.x - pointer.x;
-			moveX = Camera.main.WorldToScreenPoint( transform.position + new Vector3( 0, spaceSize.y, 0 ) );
+			moveX = Camera.main.WorldToScreenPoint( position + new Vector3( 0, spaceSize.y, 0 ) );
 			pixelSpaceSize.y = moveX.y - pointer.y;
 		}
 		hitRect.x -= pixelSpaceSize.x/2;
@@ -228,7 +229,7 @@ public class ThrowGesture : MonoBehaviour
 		return angle;
 	}
 
-	public void OnDisabled()
+	public void OnDisable()
 	{
 		p_origin.x = float.PositiveInfinity;
 	}

@@ -149,9 +149,9 @@ public class iTweenPath : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		// The key is the lowercased name, so two enabled paths whose names differ only in case
-		// clash, and Dictionary.Add throws on the second.
-		paths.Add(pathName.ToLower(), this);
+		// The key is the lowercased name, so of two enabled paths whose names differ only in case
+		// the later one is found.
+		paths[pathName.ToLower()] = this;
 	}
 	
 	/// <summary>

@@ -175,7 +175,7 @@ namespace UnityEngine
 		/// <summary>Host settings: the platform and language the game sees.</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static int targetFrameRate { get; set; } = 30;
+		public static int targetFrameRate { get; set; } = -1;
 		/// <summary>The installed package: the program's own file.</summary>
 		public static string dataPath
 		{

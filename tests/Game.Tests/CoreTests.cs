@@ -61,4 +61,24 @@ public class CoreTests
 		Engine.RunSeconds(2.0f);
 		Assert.False(go.activeSelf);
 	}
+
+	[Fact]
+	public void TheMicrophoneIsAnalysedAtTheDefaultFrameRate()
+	{
+		Application.targetFrameRate = -1;
+		GameObject go = new GameObject("mic");
+		go.SetActive(false);
+		go.AddComponent<AudioSource>();
+		go.AddComponent<MicRecorder>();
+		go.AddComponent<MicAnalyzer>()._parameters = new MicAnalysisParams();
+		go.SetActive(true);
+		Engine.Frames(3);
+		Assert.True(go.audio.isPlaying);
+	}
+
+	[Fact]
+	public void ARectIsCentredOnItsPosition()
+	{
+		Assert.Equal(new Rect(95.0f, 45.0f, 10.0f, 10.0f), CommonUtils.RectCenter(new Rect(100.0f, 50.0f, 10.0f, 10.0f)));
+	}
 }
