@@ -81,7 +81,7 @@ public class Comic : MonoBehaviour {
 			_colorTransitionSpeed = 0;
 		}
 		
-		StartCoroutine( Test() );
+		StartCoroutine( Co_PlaySteps() );
 	}
 	
 	void Update() {
@@ -111,7 +111,7 @@ public class Comic : MonoBehaviour {
 	}
 	
 	
-	IEnumerator Test() {
+	IEnumerator Co_PlaySteps() {
 		bool end = false;
 		end = p_stepIndex >= _steps.Length;
 		while( !end ) {

@@ -157,7 +157,7 @@ public class ComicInGame : Singleton<ComicInGame> {
 		// Listeners are cleared on every launch, so subscribe after calling Launch.
 		_onCompleteCallback = null;
 		p_stepIndex = 0;
-		StartCoroutine(Test());
+		StartCoroutine(Co_PlaySteps());
 	}
 	
 	/// <summary>
@@ -182,7 +182,7 @@ public class ComicInGame : Singleton<ComicInGame> {
 		}
 	}
 	
-	IEnumerator Test() {
+	IEnumerator Co_PlaySteps() {
 		bool end = false;
 		bool anim = _frameAnimation;
 		// Tracks the right panel's character to decide when it slides out for a new speaker.

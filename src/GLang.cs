@@ -181,9 +181,9 @@ public class GLang : Singleton<GLang, SingletonPersistentPolicy> {
 		Debug.Log("Total entries = " + sp_current_lang.Count );
 		
 		// FontChanger may not exist yet.
-		FontChanger fchng = FontChanger.Instance;
-		if(fchng != null) {
-			fchng.ChangeFonts();
+		FontChanger fontChanger = FontChanger.Instance;
+		if(fontChanger != null) {
+			fontChanger.ChangeFonts();
 		}
 		
 		return true;

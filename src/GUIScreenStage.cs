@@ -38,12 +38,12 @@ public class GuiScreenStage : GuiScreen {
         // indexes all ten, so both loops must fill the array.
         p_levelBoxes = new GameObject[10];
         for(int i =0; i < 5; i++) {
-            GameObject box = NGUITools.AddChild(_topGrid.gameObject, _levelBoxPrefab) as GameObject;
+            GameObject box = NGUITools.AddChild(_topGrid.gameObject, _levelBoxPrefab);
             p_levelBoxes[i] = box;
         }
 
         for (int i = 0; i < 5; i++) {
-            GameObject box = NGUITools.AddChild(_bottomGrid.gameObject, _levelBoxPrefab) as GameObject;
+            GameObject box = NGUITools.AddChild(_bottomGrid.gameObject, _levelBoxPrefab);
             p_levelBoxes[i+5] = box;
         }
     }
@@ -75,9 +75,9 @@ public class GuiScreenStage : GuiScreen {
         i_id--;
         bool[] stars = new bool[3];
         // Each trophy is earned when its stored lock value is nonzero.
-        stars[0] = locks["lock.level." + (p_world) + "." + i_id + ".completed"] != 0 ? true : false;
-        stars[1] = locks["lock.level." + (p_world) + "." + i_id + ".time"] != 0 ? true : false;
-        stars[2] = locks["lock.level." + (p_world) + "." + i_id + ".kills"] != 0 ? true : false;
+        stars[0] = locks["lock.level." + (p_world) + "." + i_id + ".completed"] != 0;
+        stars[1] = locks["lock.level." + (p_world) + "." + i_id + ".time"] != 0;
+        stars[2] = locks["lock.level." + (p_world) + "." + i_id + ".kills"] != 0;
         GuiLevelBox levelBox = i_go.GetComponent<GuiLevelBox>();
         if(levelBox) {
 			levelBox.UpdateTrophies(stars[0], stars[1], stars[2]);

@@ -264,10 +264,10 @@ public class GuiScreenShop : GuiScreen
                 l_available = true;
                 l_buyState = 1;
 
-                var l_time = NGUITools.FindInParents<HudShopAvailCheck>(i_item.gameObject);
-                if (l_time != null)
+                var l_availCheck = NGUITools.FindInParents<HudShopAvailCheck>(i_item.gameObject);
+                if (l_availCheck != null)
                 {
-                    l_available = l_time.IsAvailable;
+                    l_available = l_availCheck.IsAvailable;
                 }
 
                 l_buyState = l_available ? 1 : 0;

@@ -266,8 +266,8 @@ public class HUDLogic : HudNotifyTarget
 	{
 		p_buttonsEnabled = i_value;
 		
-		foreach(GameObject ebo in _buttonEnabledControlledObjects)
-			ebo.SetActive(p_buttonsEnabled);
+		foreach(GameObject controlledObject in _buttonEnabledControlledObjects)
+			controlledObject.SetActive(p_buttonsEnabled);
 			
 		_btnPause.gameObject.SetActiveRecursively(p_buttonsEnabled);
 		// The gas bar is only switched on here. Disabling the buttons leaves it as it is.
@@ -288,7 +288,7 @@ public class HUDLogic : HudNotifyTarget
 			if (p_lawnMowerController.Activate(i_parameter, out timeUsed))
 			{
 				// ... then use the progressbar to signal the duration
-				p_gasBar.SetProgressTime(i_parameter >= 2 ? true : false, timeUsed);
+				p_gasBar.SetProgressTime(i_parameter >= 2, timeUsed);
 			}
 		}
 		else if (i_hudType == HudNotify.EHudType.NoCashPopup)
@@ -894,7 +894,7 @@ public class HUDLogic : HudNotifyTarget
 		if(!p_keysTweening)
 		{
 			UITweener.Begin<TweenScale>(_labelKeys.gameObject, 0.2f);
-			StartCoroutine(Co_CoinsTweenDisable(0.2f));
+			StartCoroutine(Co_KeysTweenDisable(0.2f));
 			p_keysTweening = true;
 		}
 	}
@@ -918,33 +918,32 @@ public class HUDLogic : HudNotifyTarget
 		}
 		
 		p_gasBar.SetGas(p_fuel);
-		return;
 	}
 
-	IEnumerator Co_CoinsTweenDisable(float i_float)
+	IEnumerator Co_KeysTweenDisable(float i_delay)
 	{
-		yield return new WaitForSeconds(i_float);
+		yield return new WaitForSeconds(i_delay);
 		p_lblKeysTween.Toggle();
 		p_keysTweening = false;
 	}
 
-	IEnumerator Co_BadGrassTweenDisable(float i_float)
+	IEnumerator Co_BadGrassTweenDisable(float i_delay)
 	{
-		yield return new WaitForSeconds(i_float);
+		yield return new WaitForSeconds(i_delay);
 		p_lblBadGrassTween.Toggle();
 		p_badGrassTweening = false;
 	}
 
-	IEnumerator Co_HealthTweenDisable(float i_float)
+	IEnumerator Co_HealthTweenDisable(float i_delay)
 	{
-		yield return new WaitForSeconds(i_float);
+		yield return new WaitForSeconds(i_delay);
 		p_lblHealthTween.Toggle();
 		p_healthTweening = false;
 	}
 
-	IEnumerator Co_FuelTweenDisable(float i_float)
+	IEnumerator Co_FuelTweenDisable(float i_delay)
 	{
-		yield return new WaitForSeconds(i_float);
+		yield return new WaitForSeconds(i_delay);
 		p_lblFuelTween.Toggle();
 		p_fuelTweening = false;
 	}

@@ -27,7 +27,7 @@ public class HighResTextureManager : MonoBehaviour
                 // Every material in the item receives the same texture.
                 l_mat.mainTexture = l_useHighRes ? l_item._highRes : l_item._normal;
                 // A null texture for the chosen resolution throws here.
-                int l_imgSize = (int)l_mat.mainTexture.width;
+                int l_imgSize = l_mat.mainTexture.width;
                 l_totalUsed += l_imgSize;
             }
         }

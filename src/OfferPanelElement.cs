@@ -162,14 +162,14 @@ public class OfferPanelElement : MonoBehaviour
         // Find the smallest pack we can buy
         int realPack = MoneyPrice.FindPackToBuy(amount);
         string cost = MoneyPrice.Get(realPack);
-        int metal = MoneyPrice.GetNumKeys(realPack);
+        int packKeys = MoneyPrice.GetNumKeys(realPack);
 
         NoKeysPopup confirmation = NoKeysPopup.Instance;
 
         if (confirmation != null)
         {
             // The popup reports the shortfall together with the pack that will actually be bought.
-            confirmation.ConfigSet(amount, metal, cost, string.Empty, PurchasePremiumCurrencyConfirmed);
+            confirmation.ConfigSet(amount, packKeys, cost, string.Empty, PurchasePremiumCurrencyConfirmed);
         }
 
         GuiScreenShop.Instance.NoKeysPopup();

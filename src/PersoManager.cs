@@ -24,8 +24,8 @@ public class PersoManager: Singleton<PersoManager>
         Init();
 
         // Level init all relations
-        foreach(PrefabPersoRelation ppr in p_table.Values)
-            ppr.LevelInit();
+        foreach(PrefabPersoRelation relation in p_table.Values)
+            relation.LevelInit();
     }
 
     // Increment the number of persos available for a certain prefab
