@@ -40,7 +40,7 @@ public class EnemyRandom : EnemyBase
     protected override bool CanOccupyTile()
     {
         // With _dontGoBack the tile-occupancy check is bypassed and always passes.
-        return _dontGoBack ? true : base.CanOccupyTile();
+        return _dontGoBack || base.CanOccupyTile();
     }
 
     protected override void Init()

@@ -72,7 +72,7 @@ public class EnemySkeleton : EnemyBase
         p_playerTraj.Clear();
         p_movementReq = Vector2i.zero;
         p_movement = Vector2i.zero;
-        if ((bool)_plugin)
+        if (_plugin)
         {
             _plugin.Cmd("Bury");
         }
@@ -134,7 +134,7 @@ public class EnemySkeleton : EnemyBase
                     // point.
                     p_playerTraj.Enqueue(p_playerController.TileCoord);
                     NextPoint();
-                    if ((bool)_plugin)
+                    if (_plugin)
                     {
                         _plugin.Cmd("Raise");
                     }

@@ -67,7 +67,7 @@ public class Fuel : PickableItem
 			Logic logic = Logic.Instance;
 			p_callbackOn = false;
 			if (logic != null)
-				logic._onGrassMowed -= new System.Action<int, Vector3>(OnGrassMowed);
+				logic._onGrassMowed -= OnGrassMowed;
 		}
 	}
 
@@ -78,7 +78,7 @@ public class Fuel : PickableItem
 		if (i_count >= p_grass)
 		{
 			p_callbackOn = false;
-			Logic.Instance._onGrassMowed -= new System.Action<int, Vector3>(OnGrassMowed);
+			Logic.Instance._onGrassMowed -= OnGrassMowed;
 			Spawn(i_position);
 		}
 	}
@@ -86,7 +86,7 @@ public class Fuel : PickableItem
 	public void Seed()
 	{
 		p_callbackOn = true;
-		Logic.Instance._onGrassMowed += new System.Action<int, Vector3>(OnGrassMowed);
+		Logic.Instance._onGrassMowed += OnGrassMowed;
 		gameObject.SetActiveRecursively(false);
 
 		// Normal around the midpoint with sigma a quarter of the range, e.g. min 10, max 30 gives

@@ -118,10 +118,9 @@ public class ISC : Singleton<ISC, SingletonPersistentPolicy>
 	}
 	public void LevelLoad(int i_level, int i_sceneLevel)
 	{
-		var t_level = i_level;
 		p_sceneLevel = i_sceneLevel;
 
-		Singleton<LevelLoader, SingletonPersistentPolicy>.Instance.Load(t_level);
+		Singleton<LevelLoader, SingletonPersistentPolicy>.Instance.Load(i_level);
 	}
 
 
@@ -167,10 +166,10 @@ public class ISC : Singleton<ISC, SingletonPersistentPolicy>
 		var t_sw = Singleton<SocialWrapper, SingletonPersistentPolicy>.Instance;
 
 		var t_id = i_achievement._id;
-		int p_find = t_id.LastIndexOf ('.');
-		while(p_find >= 0)
+		int t_find = t_id.LastIndexOf ('.');
+		while(t_find >= 0)
 		{
-			t_id = t_id.Remove(p_find);
+			t_id = t_id.Remove(t_find);
 			
 			if(t_sw._achievementTable.ContainsKey(t_id))
 			{
@@ -178,7 +177,7 @@ public class ISC : Singleton<ISC, SingletonPersistentPolicy>
 				break;
 			}
 
-			p_find = t_id.LastIndexOf ('.');
+			t_find = t_id.LastIndexOf ('.');
 		}
 	}
 }

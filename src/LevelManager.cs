@@ -52,7 +52,7 @@ public class LevelManager : Singleton<LevelManager> {
 		if(_levelsByName == null || _levelsByName.Length == 0)
 		{
 			System.Collections.IComparer comparer = new CompareMap();
-			_levelsByName = (TiledMap[])GetComponentsInChildren<TiledMap>();
+			_levelsByName = GetComponentsInChildren<TiledMap>();
 			p_list = new System.Collections.ArrayList(_levelsByName);
 			p_list.Sort(comparer);
 			_levelsByName = (TiledMap[])p_list.ToArray(typeof(TiledMap));

@@ -449,10 +449,10 @@ public class Logic : Singleton<Logic> {
 			if(i_grass._bad) {
 				// Health is lowered through the manager so OnHealthChange can run game over at 0;
 				// the hurt animation only plays if the player survives.
-				int nbad = GVars.Instance._health-1;
+				int health = GVars.Instance._health-1;
 				LevelStats.Instance.NewEvent ("hit-by:badGrass");
-				_varMngr.Set (GVars._health_str, nbad);
-				if(nbad > 0) {
+				_varMngr.Set (GVars._health_str, health);
+				if(health > 0) {
 					Singleton <PacManMovement, SingletonStandardPolicy>.Instance.SpinesHurt ();
 				}
 			} else if(p_grassList.Contains (i_grass)) {

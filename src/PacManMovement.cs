@@ -1265,8 +1265,8 @@ public class PacManMovement : Singleton<PacManMovement>, IEnemyKiller
 	public void TilePosSet(Vector2i i_pos, bool i_inform)
 	{
 		//set new position
-		p_tileX = (int) i_pos.x;
-		p_tileY = (int) i_pos.y;
+		p_tileX = i_pos.x;
+		p_tileY = i_pos.y;
 		p_tileXOld = p_tileX;
 		p_tileYOld = p_tileY;
         

@@ -17,7 +17,7 @@ public class PickableItem : MonoBehaviour
 		p_picking = false;
 		p_pickable = true;
 		// Squared distance is cached so Update avoids a square root.
-		p_srqDist = _pickupDistance*_pickupDistance;
+		p_sqrDist = _pickupDistance*_pickupDistance;
 	}
 	
 	protected virtual void Update()
@@ -34,7 +34,7 @@ public class PickableItem : MonoBehaviour
 		float dz = myPos.z-playerPos.z;
 		float sqrDist = dx*dx+dz*dz;
 		// Height is ignored; only x and z count.
-		if (p_srqDist > sqrDist)
+		if (p_sqrDist > sqrDist)
 		{
 			// Set before PickUp so later frames do not start the effect twice while it plays.
 			p_picking = true;
@@ -62,7 +62,7 @@ public class PickableItem : MonoBehaviour
 		}
 		else
 		{
-			_pickupEffect._onStopCallback += new System.Action<DFXSequence>(OnPickupEffectFinished);
+			_pickupEffect._onStopCallback += OnPickupEffectFinished;
 
 			_pickupEffect.Play(p_me.gameObject, p_playerTransform.gameObject);
 		}
@@ -70,7 +70,7 @@ public class PickableItem : MonoBehaviour
 
 	void OnPickupEffectFinished(DFXSequence i_seq)
 	{
-		i_seq._onStopCallback -= new System.Action<DFXSequence>(OnPickupEffectFinished);
+		i_seq._onStopCallback -= OnPickupEffectFinished;
 		
 		PickedUp();
 	}
@@ -87,5 +87,5 @@ public class PickableItem : MonoBehaviour
 
 	protected bool p_pickable;
 
-	float p_srqDist;
+	float p_sqrDist;
 }

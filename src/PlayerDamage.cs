@@ -59,7 +59,7 @@ public class PlayerDamage : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (p_controller.enabled == false && p_vars._levelRunning)
+        if (!p_controller.enabled && p_vars._levelRunning)
         {
             if (_hurtEffect != null)
             {

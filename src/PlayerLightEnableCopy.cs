@@ -8,7 +8,7 @@ public class PlayerLightEnableCopy : MonoBehaviour
     /// </summary>
     void Update()
     {
-        bool visible = Lighting.PlayerLight == null ? false : Lighting.PlayerLight.enabled;
+        bool visible = Lighting.PlayerLight != null && Lighting.PlayerLight.enabled;
         light.enabled = visible;
         enabled = false;
     }

@@ -219,7 +219,7 @@ public class PowerUp : MonoBehaviour
 
 				if (p_takeEffect != null)
 				{
-					p_takeEffect._onStopCallback += new System.Action<DFXSequence>(OnTakeFinished);
+					p_takeEffect._onStopCallback += OnTakeFinished;
 					
 					p_takeEffect.Play(p_visual.gameObject, sp_player.gameObject);
 				}
@@ -327,7 +327,7 @@ public class PowerUp : MonoBehaviour
 	{
 		if (p_dropEffect != null)
 		{
-			p_dropEffect._onStopCallback += new System.Action<DFXSequence>(OnDropFinished);
+			p_dropEffect._onStopCallback += OnDropFinished;
 			
 			p_dropEffect.Play(p_visual.gameObject, sp_player.gameObject);
 		}
@@ -369,7 +369,7 @@ public class PowerUp : MonoBehaviour
 
 	void OnTakeFinished(DFXSequence i_seq)
 	{
-		i_seq._onStopCallback -= new System.Action<DFXSequence>(OnTakeFinished);
+		i_seq._onStopCallback -= OnTakeFinished;
 
 		// Recorded as running only after the take effect ends, so a Disable during the effect does
 		// not see it.
@@ -379,7 +379,7 @@ public class PowerUp : MonoBehaviour
 
 	void OnDropFinished(DFXSequence i_seq)
 	{
-		i_seq._onStopCallback -= new System.Action<DFXSequence>(OnDropFinished);
+		i_seq._onStopCallback -= OnDropFinished;
 
 		Destroy(gameObject);
 	}

@@ -46,8 +46,8 @@ public class PowerUps : Singleton<PowerUps>
 
 		enabled = false;
 
-		Logic.Instance._onGrassMowed += new System.Action<int, Vector3>(OnGrassMowed);
-		Logic.Instance._onRunningTimeChanged += new Action<float>(OnTimeChanged);
+		Logic.Instance._onGrassMowed += OnGrassMowed;
+		Logic.Instance._onRunningTimeChanged += OnTimeChanged;
 	}
 
 	public void ConfigSet(LevelConfig i_levelCfg, PowerUpGeneratorConfig i_config, TiledMap i_map)

@@ -25,7 +25,7 @@ public class VisibleTrigger : MonoBehaviour {
 		}
 		// Without an effect the trigger is done from the start, and visibility callbacks are
 		// ignored.
-		p_done = _effect != null ? false : true;
+		p_done = _effect == null;
         // Stays disabled until visible, so the countdown runs only while the object is on screen.
         enabled = false;
 	}
