@@ -12,24 +12,24 @@ public class DFXParticleEmisionEnableEffect : DFXTransformModifyEffect
 		if( _transform != null )
 		{
 			// Without _recursive, only components on the transform itself are affected.
-			ParticleEmitter[] _emitters;
-			ParticleSystem[] _unityParticles;
+			ParticleEmitter[] emitters;
+			ParticleSystem[] unityParticles;
 			if( _recursive )
 			{
-				_emitters = _transform.GetComponentsInChildren< ParticleEmitter >( true );
-				_unityParticles = _transform.GetComponentsInChildren< ParticleSystem >( true );
+				emitters = _transform.GetComponentsInChildren< ParticleEmitter >( true );
+				unityParticles = _transform.GetComponentsInChildren< ParticleSystem >( true );
 			}
 			else
 			{
-				_emitters = _transform.GetComponents< ParticleEmitter >();
-				_unityParticles = _transform.GetComponents< ParticleSystem >();
+				emitters = _transform.GetComponents< ParticleEmitter >();
+				unityParticles = _transform.GetComponents< ParticleSystem >();
 			}
 			
-			foreach( ParticleEmitter emt in _emitters )
+			foreach( ParticleEmitter emt in emitters )
 			{
 				emt.emit = _emitValue;
 			}
-			foreach( ParticleSystem unityParticle in _unityParticles )
+			foreach( ParticleSystem unityParticle in unityParticles )
 			{
 				unityParticle.enableEmission = _emitValue;
 			}

@@ -11,17 +11,17 @@ public class DFXParticleSystemRewindEffect : DFXTransformModifyEffect
 	{
 		if( _transform != null )
 		{
-			ParticleSystem[] _unityParticles;
+			ParticleSystem[] unityParticles;
 			if( _recursive )
 			{
-				_unityParticles = _transform.GetComponentsInChildren< ParticleSystem >( true );
+				unityParticles = _transform.GetComponentsInChildren< ParticleSystem >( true );
 			}
 			else
 			{
-				_unityParticles = _transform.GetComponents< ParticleSystem >();
+				unityParticles = _transform.GetComponents< ParticleSystem >();
 			}
 			
-			foreach( ParticleSystem unityParticle in _unityParticles )
+			foreach( ParticleSystem unityParticle in unityParticles )
 			{
 				if( _clear )
 				{
