@@ -272,7 +272,7 @@ public class CommonUtils : MonoBehaviour
     //clones the color argument but renumbers its alpha
     public static Color AlphaSet( Color i_color, float i_alpha )
     {
-        return new Color( i_color.r, i_color.g, i_color.b, i_alpha ); ;
+        return new Color( i_color.r, i_color.g, i_color.b, i_alpha );
     }
 
     //allows for control over disabling/enabling all the children parented to i_obj, and then manually disabling/enabling i_obj itself last to avoid unnecessary/recursive behavior that could occur if using SetActive(..) method within OnEnabled/OnDisabled scripts. i.e. Parent enables/disables child.
